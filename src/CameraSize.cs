@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class CameraSize : MonoBehaviour {
+
+	void Awake () 
+    {
+
+    }
+    
+}
