@@ -553,7 +553,7 @@ public class AchievemantManager : MonoBehaviour
         {
             if (_clear[index]._succesCount <= _value[index])
             {
-                if (_clear[index]._rewardType==E.REWARD.REWARD_COIN)
+                if (_clear[index]._rewardType==E.REWARDTYPE.GOLD)
                 {
                     TrackingManager.TrackAchievement(_clear[index]._name);
                 }

@@ -206,7 +206,7 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
                 if (temp[i].name.Contains("Monster"))
                 {
                     _meshRenderer.Add(temp[i]);
-                    temp[i].materials[i].mainTexture = GameManager.Instance._monster2Tex[count];
+                    temp[i].material.mainTexture = GameManager.Instance._monster2Tex[count];
                 }
             }
 

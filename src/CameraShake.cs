@@ -83,7 +83,7 @@ public class CameraShake : MonoBehaviour
             shake = 0;
 			if (bossShake > 0)
 			{
-				camTransform.localPosition = originalPos + Random.insideUnitSphere * bossShakeAmount;
+				camTransform.localPosition = bossZoominOriginalPos + Random.insideUnitSphere * bossShakeAmount;
 				bossShake -= Time.deltaTime * decreaseFactor;
 				
 				if (bossShake <= 0)
@@ -95,7 +95,7 @@ public class CameraShake : MonoBehaviour
 			{
 				_isBossShakeEnd = false;
                 bossShake = 0f;
-                camTransform.localPosition = originalPos;
+                camTransform.localPosition = bossZoominOriginalPos;
 			}
 		}
 		else if(GameManager.Instance._gameState == E.GAMESTATE.BOSS_DEAD)

@@ -184,7 +184,7 @@ public class CostumeItem : MonoBehaviour
     {
         SoundManager.Instance.PlaySFXSound("SFX_quest_paper");
         _info.gameObject.SetActive(true);
-        _info.ShowInfo(_costumeSprite.sprite, _costumeName.text, _data._desc, 0, _data._passive, _infoTransform);
+        _info.ShowInfo(_costumeSprite.sprite, _costumeName.text, _data._desc, 0, _data._passive, _infoTransform, false);
     }
 
     public void CostumeBuy()

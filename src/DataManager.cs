@@ -26,6 +26,8 @@ public class DataManager : MonoBehaviour
 	private string _TalkDataURL = "http://203.0.113.10/Web/Devil/TalkData.json?t=";
 	private string _AchieveDataURL = "http://203.0.113.10/Web/Devil/AchieveData.csv?t=";
 	private string _GameSettingsURL = "http://203.0.113.10/Web/Devil/GameSettings.json?t=";
+	private string _CostumeDataURL = "http://203.0.113.10/Web/Devil/CostumeData.json?t=";
+	private string _DailyAchieveDataURL = "http://203.0.113.10/Web/Devil/DailyAchieveData.csv?t=";
 	
 	[SerializeField]
 	private string languageKey = string.Empty;
@@ -356,6 +358,14 @@ public class DataManager : MonoBehaviour
 			yield return StartCoroutine(www.RequestURL(_GameSettingsURL));
 			
 			www._OnHttpRequest -= RequestGameSettings;
+			www._OnHttpRequest += RequestCostumeData;
+			_CostumeDataURL += UnityEngine.Random.value;
+			yield return StartCoroutine(www.RequestURL(_CostumeDataURL));
+			www._OnHttpRequest -= RequestCostumeData;
+			www._OnHttpRequest += RequestDailyAchievemantData;
+			_DailyAchieveDataURL += UnityEngine.Random.value;
+			yield return StartCoroutine(www.RequestURL(_DailyAchieveDataURL));
+			www._OnHttpRequest -= RequestDailyAchievemantData;
 		}
 		else
 		{

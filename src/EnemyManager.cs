@@ -397,11 +397,10 @@ public class EnemyManager : MonoBehaviour {
         }
         yield break;
       }
-      // Survivors step forward only after the enemy at index 2 dies, after waitTime.
-      if (area == 2)
+      // Survivors behind the dead enemy step forward at once, so each lane index matches its
+      // list position before another death or spawn uses it.
+      if (area < _enemyLive.Count)
       {
-
-        yield return new WaitForSeconds(waitTime);
 
         for (int loop = 0; loop < _enemyLive.Count; loop++)
         {

@@ -224,7 +224,9 @@ public class GameManager : MonoBehaviour
 		
 		// The resume path runs only when both the saved coin count and the saved kill count are
 		// nonzero. It restores them without the skip animation.
-		if(DataManager.Instance.CoinBeforeShowEnding != 0 && DataManager.Instance.KillBeforeShowEnding != 0)
+		int coinBeforeShowEnding = DataManager.Instance.CoinBeforeShowEnding;
+		int killBeforeShowEnding = DataManager.Instance.KillBeforeShowEnding;
+		if(coinBeforeShowEnding != 0 && killBeforeShowEnding != 0)
 		{
 			SoundManager.Instance.PlayBGMSound("BGM_Battle");
 
@@ -232,14 +234,14 @@ public class GameManager : MonoBehaviour
 			// overwrites the saved resume values.
 			_gameState = E.GAMESTATE.SKIP;
 			
-			CurrentCoin = DataManager.Instance.CoinBeforeShowEnding;
+			CurrentCoin = coinBeforeShowEnding;
 			
 			
 			_uiMgr.DisplayCoin();
 			
 			// Each saved kill is replayed one at a time through CheckGameStage. This lets every
 			// stage and wave boundary be crossed in order, rather than jumping the score once.
-			for(int i=0;i<DataManager.Instance.KillBeforeShowEnding;++i) {
+			for(int i=0;i<killBeforeShowEnding;++i) {
 				_gameScore++;
 				CheckGameStage();
 				_enemyManager._summonCount++;
@@ -1001,7 +1003,7 @@ public class GameManager : MonoBehaviour
 			
 			// For amounts over 5, each coin carries amount/5, and the fractional parts build up in
 			// up. Whenever up reaches 1, that coin takes the whole part. For 12, the first coins
-			// carry 2, 2, then 3. For 5 or less, _amount is not set here.
+			// carry 2, 2, then 3. For 5 or less, each coin carries 1.
 			if(fAmount > 5f)
 			{
 				int AddAmount = (int)fAmount / 5;
@@ -1014,6 +1016,8 @@ public class GameManager : MonoBehaviour
 				
 				coin._amount = AddAmount;
 			}	
+			else
+				coin._amount = 1;
 			
 			coin.Gogo();
 			

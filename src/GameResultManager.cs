@@ -91,6 +91,7 @@ public class GameResultManager : MonoBehaviour
 	{
 		AdsTimer.Instance.OnAdsEnableDelegate -= ShowAdsButton;
 		PopupManager.Instance.DefaultBackKeyDelegate -= BackKeyDelegate;
+		PopupManager.Instance.ExistBackKeyDelegate -= StartGameDelegate;
 		AdsTimer.Instance.OnAdsTimerRunDelegate -= _coolTime.TimerRun;
 	}
 
@@ -243,10 +244,9 @@ public class GameResultManager : MonoBehaviour
 
 	IEnumerator ScoreUpdate(int score)
 	{
-		// The count-up lasts 0.025 s per point, capped at 80 points, so it takes 2 s at most. A
-		// score of 0 gives a lerpTime of 0, so perc becomes NaN or infinite and the loop ends only
-		// if that comparison passes.
-		float lerpTime = Mathf.Min(score, 80) * 0.025f;
+		// The count-up lasts 0.025 s per point (at least one), capped at 80 points, so it takes 2 s
+		// at most.
+		float lerpTime = Mathf.Min(Mathf.Max(score, 1), 80) * 0.025f;
 		float currentLerpTime = Time.time;
 
 		int playerScore = 0;

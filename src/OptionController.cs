@@ -87,6 +87,7 @@ public class OptionController : MonoBehaviour {
 			_bgmSprite.sprite = _bgmVolumeOn;
 
 		SoundManager.Instance._BGM_Source.volume = value; 
+		DataManager.Instance.BGMVolume = value;
 	}
 	
 	public void SetSFXVolume(float value)
@@ -100,6 +101,7 @@ public class OptionController : MonoBehaviour {
 		SoundManager.Instance._SFX_Source.volume = value * mult; 
 		// The SFX slider also drives the BGMSFX source.
 		SoundManager.Instance._BGMSFX_Source.volume = value * mult; 
+		DataManager.Instance.SFXVolume = value;
 	}
 
 	public void OnBGMButton()

@@ -28,7 +28,7 @@ public class PopupGold : PopupForm
 		_desc.text = LocalTextData.GetLocalText("TEXT_COINDOUBLE_DESC",DataManager.Instance._languageKey);
 		// Reads the current coin count when the popup is set up, so later coin changes do not
 		// update it.
-		_descCoin.text = string.Format("{0} X2)",GameManager.Instance._currentCoin);
+		_descCoin.text = string.Format("{0} X2",GameManager.Instance._currentCoin);
 		// Both confirm buttons share the same label key.
 		_confirmBtnText.text = LocalTextData.GetLocalText("TEXT_ENCOUNTER_OK_BT", DataManager.Instance._languageKey);
 		_confirm1BtnText.text = LocalTextData.GetLocalText("TEXT_ENCOUNTER_OK_BT", DataManager.Instance._languageKey);

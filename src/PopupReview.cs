@@ -19,25 +19,25 @@ public class PopupReview : PopupForm
         _confirmBtnText.text = LocalTextData.GetLocalText("TEXT_RATE_LIKEIT", DataManager.Instance._languageKey);
         _confirm1BtnText.text = LocalTextData.GetLocalText("TEXT_RATE_LATER", DataManager.Instance._languageKey) ;
 
-        cvo = cancel;
-        cvm = callback;
-        cvn = callback2;
+        _cancel = cancel;
+        _callback = callback;
+        _callback2 = callback2;
     }
 
     public override void OnConfirm()
     {
-        cvm(null);
-        cvo(null);
+        _callback(null);
+        _cancel(null);
     }
     
     public override void OnCancel()
     {
-        cvo(null);
+        _cancel(null);
     }
 
     public override void OnConfirm1()
     {
-        cvn(null);
-        cvo(null);
+        _callback2(null);
+        _cancel(null);
     }
 }

@@ -81,9 +81,9 @@ public class PopupStarterPackOne : PopupForm
         _Item2PriceText.text = LocalTextData.GetLocalText("TEXT_PKG_ITEM2_PRICE",DataManager.Instance._languageKey);
         _Item3PriceText.text = LocalTextData.GetLocalText("TEXT_PKG_ITEM3_PRICE",DataManager.Instance._languageKey);
 
-        cvo = cancel;
-        cvm = callback;
-        cvn = callback2;
+        _cancel = cancel;
+        _callback = callback;
+        _callback2 = callback2;
 
         for (int i = 0; i < _souldOut.Count;i++)
         {
@@ -104,18 +104,18 @@ public class PopupStarterPackOne : PopupForm
     public void OnConfirm(int index)
     {
         SoundManager.Instance.PlaySFXSound("SFX_bt_ok");
-        cvm(index);
+        _callback(index);
     }
     
     public override void OnCancel()
     {
         SoundManager.Instance.PlaySFXSound("SFX_bt_cancel");
-        cvo(null);
+        _cancel(null);
     }
 
     public override void OnConfirm1()
     {
-        cvn(null);
+        _callback2(null);
     }
 
     public void SetSoldOut()

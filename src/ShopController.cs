@@ -300,7 +300,7 @@ public class ShopController : MonoBehaviour {
     //코스튬을 설정할 때마다 유저 정보 변경
     public void SetCurrentCostume(CostumeData data)
     {
-        if(data._type == E.COSTUME_TYPE.NONE)
+        if(data._type == E.COSTUMETYPE.NONE)
         {
             _costumeOnOff.SetActive(false);
         }
@@ -403,6 +403,11 @@ public class ShopController : MonoBehaviour {
 
     public void ShowAngelShop()
     {
+        PopupManager.Instance.ExistBackKeyDelegate -= ShowAngelShop;
+        SetAciveDoubleFalse();
+        PopupManager.Instance._angelShopPopUp.InitPopup(string.Empty, string.Empty, cvt, cvs);
+        PopupManager.Instance._angelShopPopUp.gameObject.SetActive(true);
+        PopupManager.Instance._currentActivePopUp.Add(PopupManager.Instance._angelShopPopUp.gameObject);
     }
 
     public void ActiveFonfirmShop()
@@ -533,7 +538,7 @@ public class ShopController : MonoBehaviour {
                     DataManager.Instance.SetItemData(DataManager.Instance._inAppWeaponData["package_wep"].index, false);
                     PlayerPrefs.SetInt("package_wep", 1);
                     DataManager.Instance.PlayerEquipID = DataManager.Instance._inAppWeaponData["package_wep"].index;
-                    PassiveManager.Instance.SetCostumeData(DataManager.Instance.PlayerEquipID);
+                    _weaponList[DataManager.Instance.PlayerEquipID].OnItemSelectToEquip();
                     Purchased("package_wep");
                 }
                 else if (num == 7)
@@ -542,7 +547,7 @@ public class ShopController : MonoBehaviour {
                     DataManager.Instance.SetItemData(DataManager.Instance._inAppWeaponData["package_wep"].index, false);
                     PlayerPrefs.SetInt("package_wep", 1);
                     DataManager.Instance.PlayerEquipID = DataManager.Instance._inAppWeaponData["package_wep"].index;
-                    PassiveManager.Instance.SetCostumeData(DataManager.Instance.PlayerEquipID);
+                    _weaponList[DataManager.Instance.PlayerEquipID].OnItemSelectToEquip();
                     Restored("package_wep");
                 }
             };
@@ -617,6 +622,7 @@ public class ShopController : MonoBehaviour {
                     DataManager.Instance.SetCostumeData(DataManager.Instance._inAppWeaponData["package_wing"].index, false);
                     PlayerPrefs.SetInt("package_wing", 1);
                     DataManager.Instance.PlayerCostumeID = DataManager.Instance._inAppWeaponData["package_wing"].index;
+                    _costumeList[DataManager.Instance.PlayerCostumeID].OnItemSelectToEquip();
                     Purchased("package_wing");
                 }
                 else if (num == 7)
@@ -625,7 +631,7 @@ public class ShopController : MonoBehaviour {
                     DataManager.Instance.SetCostumeData(DataManager.Instance._inAppWeaponData["package_wing"].index, false);
                     PlayerPrefs.SetInt("package_wing", 1);
                     DataManager.Instance.PlayerCostumeID = DataManager.Instance._inAppWeaponData["package_wing"].index;
-                    PassiveManager.Instance.SetCostumeData(DataManager.Instance.PlayerCostumeID);
+                    _costumeList[DataManager.Instance.PlayerCostumeID].OnItemSelectToEquip();
                     Restored("package_wing");
                 }
             };

@@ -143,7 +143,7 @@ public class UpgradeItemInfo : MonoBehaviour {
         }
         if (_upgradeController._currentItem != this) {
             _upgradeController._currentItem._itemSelected.gameObject.SetActive(false);
-            // The old cell's image goes back to the first _itemOnSprite entry.
+            // The old cell's image goes back to its own gun sprite.
             _upgradeController._currentItem.SetWeaponOnSprite();
             for (int i = 0; i < _upgradeController._currentItem._itemPassive.Count; i++) {
                 PassiveManager.Instance.DeletePassive(_upgradeController._currentItem._itemPassive[i]);
@@ -179,7 +179,7 @@ public class UpgradeItemInfo : MonoBehaviour {
     }
 
     public void SetWeaponOnSprite() {
-        _itemImage.sprite = _upgradeController._sprite._itemOnSprite[0];
+        _itemImage.sprite = _upgradeController._sprite.GetGunSprite(DataManager.Instance._weaponData[_id]._assetName);
     }
 
     /// <summary>

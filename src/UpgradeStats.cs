@@ -105,9 +105,7 @@ public class UpgradeStats : MonoBehaviour
         {
             _upgradeController.CalculateAll();
      
-            // This always uses price table 2, whatever the row, so only the defence row is sure to
-            // show its own price.
-            _showPrice.text = DataManager.Instance._upgradePrice[2]._data[ _Index ].ToString();
+            _showPrice.text = price.ToString();
 
         }
         yield break;
@@ -230,7 +228,7 @@ public class UpgradeStats : MonoBehaviour
         float time = 0.0f;
 
         // The level just bought was a passive level, so the icon of the next unreached passive
-        // slot is revealed, chosen by how many passives were already passed.
+        // slot is revealed, chosen by how many passives were already passed, and that count moves on.
         if (_Index == first + 1 || _Index == second + 1 || _Index == third + 1)
         {
             if( _passiveToIndex == 0 )
@@ -250,6 +248,7 @@ public class UpgradeStats : MonoBehaviour
                 tempData = GetPassiveData( 2 );
                 _ThirdSkillUnlock.sprite = _upgradeController._sprite.GetIconSprite( tempData._icon );
             }
+            _passiveToIndex++;
         }
         else
         {
@@ -271,9 +270,8 @@ public class UpgradeStats : MonoBehaviour
     }
 
     /// <summary>
-    /// Buying needs coins at least equal to price. CheckName(false) raises _Index and reprices
-    /// before the coins are taken, so price at that point still holds the cost of the level being
-    /// bought.
+    /// Buying needs coins at least equal to price, the cost of the level being bought. The coins
+    /// are taken before CheckName(false) raises _Index and reprices to the next level.
     /// </summary>
     public void OnBuy()
     {
@@ -282,17 +280,17 @@ public class UpgradeStats : MonoBehaviour
         {
             return;
         }
+        DataManager.Instance._coin -= price;
         if( !upgradeDone ) 
         {
             CheckName( false );
         }
-        DataManager.Instance._coin -= price;
 
 
         AchievemantManager.Instance.CheckArchievemant( E.ACHIEVEMANT.UPGRADECOUNT, 1 );
 
         // After this increment, _Index is the new level. Up to 14 the wheel turns one step; past
-        // that, the row finishes and grants the final passive.
+        // that, the row finishes and shows the final passive (PassiveManager applies passives by level).
         if ( _Index <= 14 )
         {
             _indexSpace += xSpace;
@@ -318,13 +316,6 @@ public class UpgradeStats : MonoBehaviour
             tempData = GetPassiveData( 2 );
             _ThirdSkillUnlock.sprite = _upgradeController._sprite.GetIconSprite( tempData._icon );
         
-
-            if( !upgradeDone )
-            {
-                // upgradeDone keeps the final passive from being added twice when the player buys
-                // again after maxing.
-                PassiveManager.Instance.AddPassive(_unlockPassive[_passiveToIndex]);
-            }
             
             _isUpgrade.SetActive( false );
             _UpgradeDone.SetActive( true );
@@ -439,7 +430,7 @@ public class UpgradeStats : MonoBehaviour
 
     /// <summary>
     /// With start set, this loads the saved level, price and cumulative bonus. Without it, it
-    /// applies one purchase: price takes the cost at the current level and _Index moves up by one.
+    /// applies one purchase: _Index moves up by one and price takes the next level's cost.
     /// It returns false only for an unrecognised name.
     /// </summary>
     public bool CheckName(bool start)
@@ -453,12 +444,11 @@ public class UpgradeStats : MonoBehaviour
                     DataManager.Instance.PlayerAtkLv += 1;
                 }
 
-                // Both branches store the same price and add one to _Index. They differ only in
-                // the shown price: here it is the next level's cost, while at the third unlock it
-                // stays the current level's cost.
+                // Both branches add one to _Index. Here price and the shown price become the next
+                // level's cost; at the third unlock, the last level, both stay the current cost.
                 if ( _Index != third )
                 {
-                    price = DataManager.Instance._upgradePrice[0]._data[_Index];
+                    price = DataManager.Instance._upgradePrice[0]._data[_Index + 1];
                     _showPrice.text = DataManager.Instance._upgradePrice[0]._data[ ++_Index ].ToString();
                 }
                 else
@@ -498,7 +488,7 @@ public class UpgradeStats : MonoBehaviour
 
                 if ( _Index != third )
                 {
-                    price = DataManager.Instance._upgradePrice[1]._data[_Index];
+                    price = DataManager.Instance._upgradePrice[1]._data[_Index + 1];
                     _showPrice.text = DataManager.Instance._upgradePrice[1]._data[ ++_Index ].ToString();
                 }
                 else
@@ -513,9 +503,7 @@ public class UpgradeStats : MonoBehaviour
             else
             {
                 _Index              = DataManager.Instance.PlayerSpeedLv;
-                // At start this reads price table 0, even though purchases on this row read table
-                // 1.
-                price = DataManager.Instance._upgradePrice[ 0 ]._data[ _Index ];
+                price = DataManager.Instance._upgradePrice[ 1 ]._data[ _Index ];
 
                 _showCurrentUpgradeStat += ( _Index * DataManager.Instance._upgradeData[1]._data._increaseAmount );
             }
@@ -537,7 +525,7 @@ public class UpgradeStats : MonoBehaviour
                 }
                 if ( _Index != third )
                 {
-                    price = DataManager.Instance._upgradePrice[2]._data[_Index];
+                    price = DataManager.Instance._upgradePrice[2]._data[_Index + 1];
                     _showPrice.text = DataManager.Instance._upgradePrice[2]._data[ ++_Index ].ToString();
                 }
                 else
@@ -553,7 +541,7 @@ public class UpgradeStats : MonoBehaviour
             else
             {
                 _Index              = DataManager.Instance.PlayerDefLv;
-                price = DataManager.Instance._upgradePrice[ 0 ]._data[ _Index ];
+                price = DataManager.Instance._upgradePrice[ 2 ]._data[ _Index ];
                 _showCurrentUpgradeStat += ( _Index * DataManager.Instance._upgradeData[2]._data._increaseAmount );
             }
 

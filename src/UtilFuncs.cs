@@ -221,7 +221,7 @@ public static class UtilFuncs
 	}
 
 	//<Summary> 좌표계산을 로컬로 이동 밀어내기 </Summary>
-	public static IEnumerator RectTransformMoveFromLocal( RectTransform obj, Vector2 toValue, float time, CallbackDelegate callback )
+	public static IEnumerator RectTransformMoveFromLocal( RectTransform obj, Vector2 toValue, float time, CallbackDelegate callback = null )
 	{
 		float startTime = Time.time;
 		Vector2 startValue = obj.localPosition;
@@ -247,7 +247,7 @@ public static class UtilFuncs
 	}
 
 	//<Summary> 좌표계산을 로컬로 이동 당기기 </Summary>
-	public static IEnumerator RectTransformMoveToLocal( RectTransform obj, Vector2 toValue, float time, CallbackDelegate callback )
+	public static IEnumerator RectTransformMoveToLocal( RectTransform obj, Vector2 toValue, float time, CallbackDelegate callback = null )
 	{
 		float startTime = Time.time;
 		Vector2 startValue = obj.localPosition;

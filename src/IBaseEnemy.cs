@@ -1,0 +1,4 @@
+// Marker interface of the regular enemies (CBaseEmemy); nothing calls through it.
+public interface IBaseEnemy
+{
+}

@@ -1,0 +1,46 @@
+// Draws the skill gauge: one SkillGauge cell per hit a bullet needs, lit as the current bullet reloads.
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SkillGaugeController : MonoBehaviour
+{
+	public SkillGauge _gaugeTemplate;
+	public float _cellSpace = 20.0f;
+
+	List<SkillGauge> _gauges = new List<SkillGauge>();
+
+	public void InitGauge(int count)
+	{
+		for (int i = 0; i < _gauges.Count; ++i)
+		{
+			Destroy(_gauges[i].gameObject);
+		}
+		_gauges.Clear();
+
+		for (int i = 0; i < count; ++i)
+		{
+			GameObject cell = Instantiate(_gaugeTemplate.gameObject) as GameObject;
+			cell.transform.SetParent(transform, false);
+			cell.transform.localPosition = new Vector3(_cellSpace * i, 0, 0);
+			cell.SetActive(true);
+			_gauges.Add(cell.GetComponent<SkillGauge>());
+		}
+		_gaugeTemplate.gameObject.SetActive(false);
+
+		SkillOn(0, 0);
+	}
+
+	/// <summary>
+	/// count is the loaded bullets (UIManager shows those); reloadCount is how many hits of the
+	/// bullet being loaded are in, so that many cells show the on image.
+	/// </summary>
+	public void SkillOn(int count, int reloadCount)
+	{
+		for (int i = 0; i < _gauges.Count; ++i)
+		{
+			bool on = i < reloadCount;
+			_gauges[i]._onImg.gameObject.SetActive(on);
+			_gauges[i]._offImg.gameObject.SetActive(!on);
+		}
+	}
+}
