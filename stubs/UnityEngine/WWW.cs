@@ -12,6 +12,7 @@ namespace UnityEngine
 
 		readonly string _url;
 		volatile bool _isDone;
+		Task _download;
 		string _error;
 		byte[] _bytes = new byte[0];
 
@@ -27,7 +28,7 @@ namespace UnityEngine
 				return;
 			}
 			UriBuilder request = new UriBuilder(source) { Scheme = target.Scheme, Host = target.Host, Port = target.Port };
-			Task.Run(() => Download(request.Uri));
+			_download = Task.Run(() => Download(request.Uri));
 		}
 
 		async Task Download(Uri uri)
@@ -48,8 +49,9 @@ namespace UnityEngine
 			_isDone = true;
 		}
 
-		public override bool keepWaiting { get { return !_isDone; } }
-		public bool isDone { get { return _isDone; } }
+		// Frames take no wall-clock time here, so the first poll waits for the download to end.
+		public override bool keepWaiting { get { return !isDone; } }
+		public bool isDone { get { if (_download != null) _download.Wait(TimeSpan.FromSeconds(30)); return _isDone; } }
 		public string url { get { return _url; } }
 		public string error { get { return _isDone ? _error : null; } }
 		public byte[] bytes { get { return _isDone ? _bytes : new byte[0]; } }

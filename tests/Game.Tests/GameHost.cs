@@ -1,0 +1,62 @@
+// Runs the host as a player would: fresh saves, the scenes registered, commands fed one a line, output captured.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class GameHost
+{
+	static StringWriter _out;
+
+	public static string SaveDir { get; private set; }
+
+	// Boots the game (scene 0) with an empty save folder, or with the given one to keep earlier saves.
+	public static void Start(string saveDir = null)
+	{
+		SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(SaveDir);
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+		_out = new StringWriter();
+		Console.SetOut(_out);
+		Engine.Reset();
+		Scenes.Register();
+		Engine.LoadScene(0);
+	}
+
+	public static void Run(params string[] commands)
+	{
+		foreach (string command in commands)
+			Program.Execute(command);
+	}
+
+	// Boots, waits for the title, and starts the game scene.
+	public static void StartGame(string saveDir = null)
+	{
+		Start(saveDir);
+		RunUntil(() => Engine.LoadedLevel == 1, 20);
+		Run("click StartButton", "wait 1");
+	}
+
+	// Steps frames until the condition holds (at most the given seconds of game time).
+	public static bool RunUntil(Func<bool> condition, float seconds)
+	{
+		for (int i = 0; i < seconds * 30; i++)
+		{
+			if (condition())
+				return true;
+			Engine.Step();
+		}
+		return condition();
+	}
+
+	public static string Output { get { return _out.ToString(); } }
+
+	public static string Look()
+	{
+		int before = _out.GetStringBuilder().Length;
+		Run("look");
+		return _out.ToString().Substring(before);
+	}
+}
