@@ -7,6 +7,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+	// DataManager._buildLocal as the boot scene sets it; false loads the tables from the data server
+	public static bool BuildLocal = true;
+
 	public static void Register()
 	{
 		Engine.RegisterScene(0, Boot);
@@ -75,7 +78,7 @@ public static partial class Scenes
 		Add<SplashManager>("SplashManager");
 
 		DataManager data = Add<DataManager>("DataManager");
-		data._buildLocal = true;
+		data._buildLocal = BuildLocal;
 		data._playerDataAsset = Data("PlayerData");
 		data._enemyDataAsset = Data("EnemyData");
 		data._stageDataAsset = Data("StageLevelData");
@@ -124,6 +127,10 @@ public static partial class Scenes
 		AchievemantManager achieve = Add<AchievemantManager>("AchievemantManager");
 		achieve._achieveIcon = Sprites("AchieveIcon", (int)E.ACHIEVEMANT.MAX_ACHIVEMANT);
 		achieve._getSprite = Sprites("GetSprite", 2).ToArray();
+		achieve._popUpAnimator = Add<Animator>("AchievePopUp", achieve.transform);
+		achieve._achieveCompleteText = Add<Text>("CompleteText", achieve._popUpAnimator.transform);
+		achieve._achieveCompleteName = Add<Text>("CompleteName", achieve._popUpAnimator.transform);
+		achieve._achieveCompleteIcon = Add<Image>("CompleteIcon", achieve._popUpAnimator.transform);
 
 		BootPopups(Add<PopupManager>("PopupManager"));
 
@@ -136,15 +143,36 @@ public static partial class Scenes
 	static void BootPopups(PopupManager popups)
 	{
 		Transform root = popups.transform;
-		popups._canSkipPopUp = Add<PopupCanSkip>("PopupCanSkip", root, false);
-		popups._errorPopUp = Add<PopupError>("PopupError", root, false);
-		popups._buffPopUp = Add<PopupBuff>("PopupBuff", root, false);
-		popups._goldPopUp = Add<PopupGold>("PopupGold", root, false);
-		popups._angelShopPopUp = Add<PopupStarterPackOne>("PopupStarterPackOne", root, false);
-		popups._angelShopConfirmPopup = Add<PopUpAngelConfirm>("PopUpAngelConfirm", root, false);
-		popups._exitAngelShopPopUp = Add<PopUpExit>("PopUpExit", root, false);
+		popups._canSkipPopUp = PopupWithButtons<PopupCanSkip>("PopupCanSkip", root, false, false, true);
+		popups._errorPopUp = PopupWithButtons<PopupError>("PopupError", root, true, false, false);
+		popups._buffPopUp = PopupWithButtons<PopupBuff>("PopupBuff", root, true, false, true);
+		popups._goldPopUp = PopupWithButtons<PopupGold>("PopupGold", root, true, false, true);
+		popups._reviewPopUp = PopupWithButtons<PopupReview>("PopupReview", root, true, true, false);
+		popups._angelShopPopUp = StarterPack(PopupWithButtons<PopupStarterPackOne>("PopupStarterPackOne", root, false, false, true));
+		popups._angelShopConfirmPopup = PopupWithButtons<PopUpAngelConfirm>("PopUpAngelConfirm", root, true, false, true);
+		popups._exitAngelShopPopUp = PopupWithButtons<PopUpExit>("PopUpExit", root, true, false, true);
 		popups._toastPopUp = Obj("ToastPopUp", root, false);
 		popups._toastText = Add<Text>("ToastText", popups._toastPopUp.transform);
+		popups._toastIcon = Add<Image>("ToastIcon", popups._toastPopUp.transform);
+	}
+
+	// the three packages: a buy button each (OnConfirm(0/1/2)) with its price label and its sold-out mark
+	static PopupStarterPackOne StarterPack(PopupStarterPackOne pack)
+	{
+		pack._souldOut = new List<Image>();
+		Text[] prices = new Text[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int index = i;
+			Button buy = Add<Button>("BuyButton" + i, pack.transform);
+			buy.onClick.AddListener(() => pack.OnConfirm(index));
+			prices[i] = Add<Text>("Price", buy.transform);
+			pack._souldOut.Add(Add<Image>("SoldOut", buy.transform, false));
+		}
+		pack._confirmBtnText = prices[0];
+		pack._Item2PriceText = prices[1];
+		pack._Item3PriceText = prices[2];
+		return pack;
 	}
 
 	// ---- 1: title ----
@@ -153,9 +181,32 @@ public static partial class Scenes
 	{
 		TitleManager title = Add<TitleManager>("TitleManager");
 		Add<Button>("StartButton").onClick.AddListener(title.OnGameStart);
-		Add<OptionController>("OptionController");
-		foreach (string name in new string[] { "Load", "Save", "FanSite", "MoreGames", "RestorePurchase", "Credit", "Eula" })
-			Obj(name);
+
+		// the options panel: active in the scene, its Awake hides it; Start (on the first opening) Finds its parts by name
+		OptionController option = Add<OptionController>("OptionController");
+		Transform panel = option.transform;
+		Add<Button>("OptionButton").onClick.AddListener(() => option.gameObject.SetActive(true));
+		option._titleText = Add<Text>("_titleText", panel);
+		option.BGMSlider = Add<Slider>("BGMSlider", panel);
+		option.SFXSlider = Add<Slider>("SFXSlider", panel);
+		option._bgmSprite = OptionButton("BGMButton", panel, option.OnBGMButton).gameObject.AddComponent<Image>();
+		option._sfxSprite = OptionButton("SFXButton", panel, option.OnSFXButton).gameObject.AddComponent<Image>();
+		option._tutorialReplay = Add<Text>("_tutorialReplay", OptionButton("TutorialReplay", panel, option.OnTutorialReplay).transform);
+		foreach (string name in new string[] { "Load", "Save" })
+			Add<Image>("GameObject", Obj(name, panel).transform);
+		option._fanSiteText = Add<Text>("_fanSiteText", OptionButton("FanSite", panel, option.OnFansiteOpen).transform);
+		option._moreGamesText = Add<Text>("_moreGamesText", OptionButton("MoreGames", panel, option.OnMoreGamesOpen).transform);
+		option._purchaseText = Add<Text>("_purchaseText", OptionButton("RestorePurchase", panel, option.OnRestorePurchase).transform);
+		option._creditText = Add<Text>("_creditText", OptionButton("Credit", panel, option.OnCreditOpen).transform);
+		option._eulaText = Add<Text>("_eulaText", OptionButton("Eula", panel, option.OnEulaButton).transform);
+		Add<Text>("Text (2)", panel);
+	}
+
+	static Button OptionButton(string name, Transform parent, UnityEngine.Events.UnityAction action)
+	{
+		Button button = Add<Button>(name, parent);
+		button.onClick.AddListener(action);
+		return button;
 	}
 
 	// ---- 3: ending ----
@@ -164,5 +215,12 @@ public static partial class Scenes
 	{
 		EndingManager ending = Add<EndingManager>("EndingManager");
 		ending._endingText = Many<Text>("EndingText", 5, ending.transform, false);
+		ending._camera = Add<Camera>("Main Camera");
+		ending._camera.tag = "MainCamera";
+		ending._camera.orthographicSize = 3.6f;
+		ending._elise = Add<Animator>("Elise");
+		Button infinity = Add<Button>("GoInfinityButton", ending.transform, false);
+		infinity.onClick.AddListener(ending.GoInfinityMode);
+		ending._goInfinityButton = infinity.gameObject;
 	}
 }

@@ -741,6 +741,7 @@ public class DataManager : MonoBehaviour
 				break;
 			case "IAP":
 				data._type = E.COSTUMETYPE.IAP;
+				data._unlockIAPCode = (string)node[i]["iapCode"];
 				break;
 			case "PACKAGE":
 				data._type = E.COSTUMETYPE.PACKAGE;
@@ -1369,7 +1370,7 @@ public class DataManager : MonoBehaviour
 
 		if(PlayerDefLv >= 15)
 			_StatsNotiState = false;
-		else if(_coin >= _upgradePrice[1]._data[PlayerDefLv])
+		else if(_coin >= _upgradePrice[2]._data[PlayerDefLv])
 		{
 			_StatsNotiState = true;
 			if (eventOnCoinChangeValue != null)
@@ -1383,7 +1384,7 @@ public class DataManager : MonoBehaviour
 
 		if(PlayerSpeedLv >= 15)
 			_StatsNotiState = false;
-		else if(_coin >= _upgradePrice[2]._data[PlayerSpeedLv])
+		else if(_coin >= _upgradePrice[1]._data[PlayerSpeedLv])
 		{
 			_StatsNotiState = true;
 			if (eventOnCoinChangeValue != null)

@@ -700,7 +700,7 @@ public class GameManager : MonoBehaviour
 	
 	/// <summary>
 	/// Returns true only when ads are not removed, coins were earned and a 0–99 roll falls below
-	/// _adRatebuff. A rate of 30 gives a 30% chance, and 100 or more always shows the popup. While
+	/// _adRateGoldDouble. A rate of 30 gives a 30% chance, and 100 or more always shows the popup. While
 	/// it is true, result display is left to the popup callbacks.
 	/// </summary>
 	public bool SetActiveGoldPopUp()
@@ -718,7 +718,7 @@ public class GameManager : MonoBehaviour
 						
 			int questAdRate = UnityEngine.Random.Range (0, 100);
 			
-			if(DataManager.Instance._gameSettings._adRatebuff > questAdRate)
+			if(DataManager.Instance._gameSettings._adRateGoldDouble > questAdRate)
 			{
 				CallbackDelegate YesResponse = delegate (object value) {
 					TalbeMex.SocialManager.Instance.LeaderboardProgress(GameScore);

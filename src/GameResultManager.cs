@@ -437,7 +437,20 @@ public class GameResultManager : MonoBehaviour
 	}
 	public void CheckReview()
 	{
-		Debug.Log("CheckReview");
+		// From the third result on, the player is asked once; either answer counts as asked.
+		if (PlayerPrefs.GetInt("ShowReviewCount", 0) != 0 || PlayerPrefs.GetInt("PlayCountForReview", 0) < 3)
+			return;
+		CallbackDelegate OnLater = delegate (object value)
+		{
+			PlayerPrefs.SetInt("ShowReviewCount", PlayerPrefs.GetInt("ShowReviewCount", 0) + 1);
+		};
+		CallbackDelegate OnLike = delegate (object value)
+		{
+			OnLater(value);
+			Application.OpenURL("https://store.example/");
+			StartCoroutine("StartThanksPopup");
+		};
+		PopupManager.Instance.ActivePopup("Review_0", OnLike, OnLater);
 	}
 
 	IEnumerator StartThanksPopup()

@@ -29,6 +29,7 @@ public class PopupManager : MonoBehaviour
 	public PopupStarterPackOne _angelShopPopUp;
 	public PopUpAngelConfirm _angelShopConfirmPopup;
 	public PopUpExit _exitAngelShopPopUp;
+	public PopupReview _reviewPopUp;
 
 	[Header("Toast")]
 	public GameObject _toastPopUp;
@@ -106,6 +107,8 @@ public class PopupManager : MonoBehaviour
 				return _angelShopConfirmPopup;
 			case "AngelQuit":
 				return _exitAngelShopPopUp;
+			case "Review":
+				return _reviewPopUp;
 		}
 		return null;
 	}

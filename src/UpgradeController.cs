@@ -37,6 +37,9 @@ public class UpgradeController : MonoBehaviour
 		{
 			_itemList[i].SetItem(DataManager.Instance._weaponData[i], i != equipID && DataManager.Instance.GetItemData(i), i);
 			_itemList[i]._itemSelected.gameObject.SetActive(i == equipID);
+			// This screen sells for gold only: a weapon sold for money gets no buy button here.
+			if (DataManager.Instance._weaponData[i]._type != E.UNLOCKTYPE.GOLD)
+				_itemList[i]._showButton.SetActive(false);
 		}
 
 		_currentItem = _itemList[equipID];

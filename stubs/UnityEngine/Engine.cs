@@ -130,7 +130,7 @@ namespace UnityEngine
 			_frame = 0;
 			_phase = 0;
 			_time = 0;
-			_unscaled = 0;
+			// the real-time clock runs on, as the scripts' static state does (AdSwitcherManager's last show time)
 			_levelLoadTime = 0;
 			_deltaTime = 0f;
 			_loadedLevel = -1;

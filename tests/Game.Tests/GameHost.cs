@@ -31,6 +31,13 @@ public static class GameHost
 			Program.Execute(command);
 	}
 
+	// Boots and waits for the title scene; false if it never came.
+	public static bool StartTitle(string saveDir = null)
+	{
+		Start(saveDir);
+		return RunUntil(() => Engine.LoadedLevel == 1, 20);
+	}
+
 	// Boots, waits for the title, and starts the game scene.
 	public static void StartGame(string saveDir = null)
 	{

@@ -1,0 +1,230 @@
+// The screens around a run: the skip minimap at the start, pause, game over with the coin-double offer, the result screen, the review prompt.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class ScreenTests
+{
+	// Boots with a best score and gold in the save tables (tutorial done, as the game leaves them) and lands the player.
+	static void Land(int best, int coin)
+	{
+		GameHost.Start();
+		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
+		PlayerPrefs.SetInt("Tutorial", 1);
+		DataManager.Instance._highScore = best;
+		DataManager.Instance._coin = coin;
+		GameHost.Run("click StartButton");
+		NextRun();
+	}
+
+	static void NextRun()
+	{
+		Assert.True(GameHost.RunUntil(() => Engine.LoadedLevel == 2, 10));
+		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5");
+	}
+
+	// The player shoots (button down, the clip's shot, button up) until the run has this many kills.
+	static void Kill(int score)
+	{
+		for (int i = 0; i < 100 && GameManager.Instance.GameScore < score; i++)
+			GameHost.Run("send AttackButton OnPointerDown", "send PlayerModel EventAttackActive left", "wait 0.2",
+				"send PlayerModel EventCanChangeState", "send AttackButton OnPointerUp", "wait 0.3");
+		Assert.Equal(score, GameManager.Instance.GameScore);
+	}
+
+	// The player stops; the dark gauge fills, the time-out death clip ends and the run is over.
+	static void TimeOut()
+	{
+		Assert.True(GameHost.RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
+		GameHost.Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 1");
+	}
+
+	static bool Shown(string name)
+	{
+		return Engine.FindActive(name) != null;
+	}
+
+	static string Saved()
+	{
+		return File.ReadAllText(Path.Combine(GameHost.SaveDir, "PZPlayerBasic.pzd"));
+	}
+
+	[Fact]
+	public void SkipAheadPaysTheGoldAndStartsAtTheChosenStage()
+	{
+		Land(60, 100);
+		string screen = GameHost.Look();
+		Assert.Contains("_readyMoney: 100", screen);
+		Assert.Contains("_ok: Start at 50 kills", screen);
+		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/75").GetComponent<UnityEngine.UI.Button>().interactable);
+
+		GameHost.Run("click 25", "click BoostButton", "wait 3", "send PlayerModel EventSkipActionEnd", "wait 2");
+		Assert.False(Shown("SkipMinimap"));
+		Assert.Equal(25, GameManager.Instance.GameScore);
+		Assert.Equal(E.GAMESTATE.PLAY, GameManager.Instance._gameState);
+		Assert.Contains("COIN,75,", Saved());
+	}
+
+	[Fact]
+	public void SkipWithoutTheGoldShowsTheToastAndClosingStartsFromStageOne()
+	{
+		Land(60, 10);
+		GameHost.Run("click BoostButton");
+		Assert.Contains("ToastText: Not enough gold.", GameHost.Look());
+		Assert.Equal(10, DataManager.Instance._coin);
+
+		GameHost.Run("click CancelButton", "wait 2");
+		Assert.False(Shown("SkipMinimap"));
+		Assert.Equal(0, GameManager.Instance.GameScore);
+		Assert.Equal(E.GAMESTATE.PLAY, GameManager.Instance._gameState);
+	}
+
+	[Fact]
+	public void WithoutASkipTierOnlyTheStartIsOfferedAndTheBackKeyStarts()
+	{
+		Land(20, 100);
+		Assert.True(Shown("OnlyStartButton"));
+		Assert.False(Shown("CanSkipButtons"));
+		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/25").GetComponent<UnityEngine.UI.Button>().interactable);
+
+		GameHost.Run("key Escape", "wait 2");
+		Assert.False(Shown("SkipMinimap"));
+		Assert.Equal(E.GAMESTATE.PLAY, GameManager.Instance._gameState);
+	}
+
+	[Fact]
+	public void PauseAndResumeByButtonAndBackKeyThenQuitToTheTitle()
+	{
+		Land(0, 0);
+		GameHost.Run("click OnlyStartButton", "wait 2", "click PauseButton");
+		Assert.True(Shown("GamePause"));
+		Assert.Equal(0f, Time.timeScale);
+		GameHost.Run("click ResumeButton");
+		Assert.False(Shown("GamePause"));
+		Assert.Equal(1f, Time.timeScale);
+
+		GameHost.Run("key Escape");
+		Assert.True(Shown("GamePause"));
+		GameHost.Run("key Escape");
+		Assert.False(Shown("GamePause"));
+
+		GameHost.Run("key Escape", "click QuitButton", "wait 1");
+		Assert.Equal(1, Engine.LoadedLevel);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void GameOverDoublesTheCoinsByVideoAndMarksAndSavesTheNewBest()
+	{
+		Land(25, 100);
+		GameHost.Run("click 25", "click BoostButton", "wait 3", "send PlayerModel EventSkipActionEnd", "wait 3");
+		Kill(27);
+		TimeOut();
+		int coins = GameManager.Instance._currentCoin;
+		Assert.True(coins > 0);
+		Assert.Contains("_descCoin: " + coins + " X2", GameHost.Look());
+
+		GameHost.Run("click PopupGold/ConfirmButton", "wait 4");
+		Assert.True(Shown("GameResult"));
+		Assert.False(Shown("PauseButton"));
+		GameHost.Run("send CoinState eventOnCoinDouble", "wait 2");
+		string screen = GameHost.Look();
+		Assert.Contains("_playerScoreText: 27", screen);
+		Assert.Contains("_coinText: " + (coins * 2), screen);
+		Assert.Contains("_desc: You can now start further ahead. Gold bonus 25%", screen);
+		Assert.Equal(75 + coins * 2, DataManager.Instance._coin);
+		Assert.Contains("HIGHSCORE,27,", Saved());
+
+		Assert.True(Shown("BestMarkAnim"));
+		GameHost.Run("send BestMarkAnim EventBestMarkOn");
+		Assert.True(Shown("BestMarkImg"));
+	}
+
+	[Fact]
+	public void RefusingTheCoinDoubleShowsTheResultWithTheRunsCoins()
+	{
+		Land(30, 0);
+		GameHost.Run("click CancelButton", "wait 2");
+		Kill(1);
+		TimeOut();
+		int coins = GameManager.Instance._currentCoin;
+		GameHost.Run("click PopupGold/CancelButton", "wait 3");
+		string screen = GameHost.Look();
+		Assert.Contains("_coinText: " + coins, screen);
+		Assert.Contains("_bestText: 30", screen);
+		Assert.False(Shown("BestMarkAnim"));
+		Assert.False(Shown("PopupCanSkip"));
+		Assert.Equal(coins, DataManager.Instance._coin);
+		Assert.Equal(30, DataManager.Instance._highScore);
+	}
+
+	// a run that ends with no kill: no coins, so no offer; straight to the result
+	static void LoseARun()
+	{
+		GameHost.Run("click OnlyStartButton", "wait 1");
+		TimeOut();
+		GameHost.Run("wait 2");
+		Assert.True(Shown("GameResult"));
+	}
+
+	[Fact]
+	public void RestartWithTheBuffVideoGivesTheNextRunAShield()
+	{
+		Land(0, 0);
+		LoseARun();
+		GameHost.Run("click ReStartButton");
+		Assert.Contains("_title: Blessing", GameHost.Look());
+		GameHost.Run("click PopupBuff/ConfirmButton", "wait 4");
+		NextRun();
+		GameHost.Run("click OnlyStartButton", "wait 1");
+		Assert.Equal(1, GameManager.Instance._testPlayer._adsShieldCount);
+	}
+
+	[Fact]
+	public void TheBuffRefusedTheBackKeyShowsTheResultOverTheCoinOfferThenGoesToTheTitle()
+	{
+		Land(0, 0);
+		LoseARun();
+		GameHost.Run("click ReStartButton", "click PopupBuff/CancelButton");
+		NextRun();
+		GameHost.Run("click OnlyStartButton", "wait 1");
+		Assert.Equal(0, GameManager.Instance._testPlayer._adsShieldCount);
+
+		Kill(1);
+		TimeOut();
+		GameHost.Run("key Escape", "wait 3");
+		Assert.Equal(2, Engine.LoadedLevel);
+		Assert.False(Shown("PopupGold"));
+		Assert.Contains("_coinText: " + GameManager.Instance._currentCoin, GameHost.Look());
+
+		GameHost.Run("key Escape", "wait 1");
+		Assert.Equal(1, Engine.LoadedLevel);
+	}
+
+	[Fact]
+	public void TheResultTitleButtonGoesToTheTitle()
+	{
+		Land(0, 0);
+		LoseARun();
+		GameHost.Run("click TitleButton", "wait 1");
+		Assert.Equal(1, Engine.LoadedLevel);
+	}
+
+	[Fact]
+	public void AfterAFewPlaysTheReviewIsAskedOnceAndLikingItOpensTheStoreAndThanks()
+	{
+		Land(0, 0);
+		PlayerPrefs.SetInt("PlayCountForReview", 2);
+		LoseARun();
+		Assert.Contains("_confirmBtnText: I LIKE IT", GameHost.Look());
+		GameHost.Run("click PopupReview/ConfirmButton", "wait 1");
+		Assert.Contains("Application.OpenURL: https://store.example/", GameHost.Output);
+		Assert.Contains("_title: Thank you", GameHost.Look());
+		Assert.Equal(1, PlayerPrefs.GetInt("ShowReviewCount"));
+
+		GameHost.Run("click PopupError/ConfirmButton", "click TitleButton", "wait 1", "click StartButton");
+		NextRun();
+		LoseARun();
+		Assert.False(Shown("PopupReview"));
+	}
+}
