@@ -107,7 +107,7 @@ public static partial class Scenes
 		foreach (GameObject skill in counter._skills)
 			skill.AddComponent<BoxCollider2D>();
 		counter._endObject = Obj("CounterEnd", counter.transform);
-		counter._endObject.transform.position = new Vector3(0, 0.5f, 0);
+		counter._endObject.transform.position = new Vector3(8, 0.5f, 0);
 		player._csMgr = new CounterSkillManager[] { counter };
 
 		// one shield per charge is cloned from this template (its clip gives the spread)
@@ -269,6 +269,7 @@ public static partial class Scenes
 		_game._monster4_weaponTex = BattleTextures("Monster4Weapon");
 		_game._monster4_shieldTex = BattleTextures("Monster4Shield");
 
+		_enemies.transform.position = new Vector3(14, 0, 0);	// the lanes lie right of the player
 		_enemies._enemyDead = new List<CBaseEmemy>();
 		_enemies._enemyLive = new List<CBaseEmemy>();
 		_enemies._enemyWalkOut = new List<CBaseEmemy>();
@@ -349,7 +350,7 @@ public static partial class Scenes
 		EnemyBoss boss = Add<EnemyBoss>("EnemyBoss", _enemies.transform);
 		_enemies._bossEnemy = boss;
 		boss._emTest = _enemies;
-		boss.transform.position = new Vector3(-9, 0.5f, 0);
+		boss.transform.localPosition = new Vector3(-9, 0.5f, 0);
 		boss._bosses = new GameObject[BossNames.Length];
 		boss._bossHeads = new GameObject[BossNames.Length];
 		for (int i = 0; i < BossNames.Length; i++)

@@ -137,6 +137,8 @@ public static partial class Scenes
 		Add<AdSwitcherManager>("AdSwitcherManager");
 		Add<AdsTimer>("AdsTimer");
 		Add<LCNotification>("LCNotification");
+		Add<TalbeMex.ChartboostManager>("ChartboostManager");
+		Add<AdColonyManager>("AdColonyManager");
 	}
 
 	// the popups live under the persistent PopupManager

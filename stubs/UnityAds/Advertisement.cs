@@ -23,12 +23,15 @@ namespace UnityEngine.Advertisements
 		static bool _isShowing;
 		static UnityAdsVideo _video;
 
+		// Only a test sets this: the network has no video to give (no fill), so nothing is ready.
+		public static bool NoFill;
+
 		public static bool isShowing { get { return _isShowing; } }
 
 		public static bool IsReady(string placementId)
 		{
-			Console.WriteLine("[UnityAds] IsReady " + placementId + ": " + !_isShowing);
-			return !_isShowing;
+			Console.WriteLine("[UnityAds] IsReady " + placementId + ": " + (!_isShowing && !NoFill));
+			return !_isShowing && !NoFill;
 		}
 
 		public static void Show(string placementId, ShowOptions options)

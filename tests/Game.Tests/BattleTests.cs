@@ -11,7 +11,7 @@ public class BattleTests
 	static void Land(string saveDir = null)
 	{
 		GameHost.StartGame(saveDir);
-		GameHost.Run("wait 1", "send PlayerModel EventPlayerLandingEffect", "send PlayerModel EventPlayerLanding");
+		GameHost.Run("wait 1", "send PlayerModel EventPlayerLandingEffect", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState");
 	}
 
 	// a returning player: no tutorial; the back key on the skip prompt starts play, enemies come in
@@ -19,7 +19,7 @@ public class BattleTests
 	{
 		GameHost.StartGame();
 		PlayerPrefs.SetInt("Tutorial", 1);
-		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "key Escape");
+		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState", "key Escape");
 		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), 20);
 	}
 
@@ -29,6 +29,27 @@ public class BattleTests
 		for (int i = 0; i < times; i++)
 			GameHost.Run("send PlayerModel EventAttackActive left", "send PlayerModel EventCanChangeState", "send PlayerModel EventChangeState Attack1");
 	}
+
+	static CBaseEmemy Front { get { return Enemies._enemyLive[0]; } }
+
+	// an animation event of an enemy's body clip
+	static void Clip(CBaseEmemy enemy, string method)
+	{
+		GameHost.Run("send " + Engine.PathOf(enemy._monsters[0]) + " " + method);
+	}
+
+	// the guard button pressed as the front enemy's hit lands (a just guard); the counter shot may touch it
+	static void JustGuard(string counter = null)
+	{
+		GameHost.Run("send GuardButton OnPointerDown");
+		Clip(Front, "EventAttackActive");
+		GameHost.Run("wait 0.3");
+		if (counter != null)
+			GameHost.Run("touch " + Engine.PathOf(Front.gameObject) + " " + counter);
+		GameHost.Run("send GuardButton OnPointerUp", "send PlayerModel EventCanChangeState", "send PlayerModel EventChangeState CounterAttack", "wait 0.5");
+	}
+
+	static float Gauge { get { return Game._darkGauge._darkGauge.fillAmount; } }
 
 	static void Guarded(int times)
 	{
@@ -46,6 +67,123 @@ public class BattleTests
 		Assert.Equal(E.GAMESTATE.TUTORIAL, Game._gameState);
 		Assert.Contains("_tutorialDialogue: Hold the attack button to shoot.", GameHost.Look());
 		Assert.NotEmpty(Enemies._enemyLive);
+	}
+
+	[Fact]
+	public void EnemiesWalkToTheirLanesRunTheirSequenceAndHitThePlayer()
+	{
+		Play();
+		Assert.Equal(new[] { 0, 1, 2 }, Enemies._enemyLive.Select(e => e._area));
+		Assert.Equal(new[] { -12.5f, -10.5f, -8.5f }, Enemies._enemyLive.Select(e => e.transform.localPosition.x));
+		GameHost.RunUntil(() => Front._state == E.UNITSTATE.PREATTACK, 5);
+		Clip(Front, "EventReadyToNextAttack");
+		Assert.Equal(E.UNITSTATE.ATTACK, Front._state);
+		Clip(Front, "EventAttackActive");
+		Assert.Equal(E.UNITSTATE.DAMAGED, Game._testPlayer._state);
+		Assert.Contains("Text: 5", GameHost.Look());
+
+		Enemies._enemyLive[1].UnitDamaged(1000);	// the middle one dies: the one behind closes up
+		GameHost.Run("wait 1.5");
+		Assert.Equal(Enumerable.Range(0, Enemies._enemyLive.Count), Enemies._enemyLive.Select(e => e._area));
+	}
+
+	[Fact]
+	public void HeldAttackShootsTheFrontEnemyAndChargesTheSkillGauge()
+	{
+		Play();
+		GameHost.Run("send AttackButton OnPointerDown", "wait 0.1");
+		Assert.Contains(Game._testPlayer._state, new[] { E.UNITSTATE.ATTACK, E.UNITSTATE.ATTACK_2, E.UNITSTATE.ATTACK_3, E.UNITSTATE.ATTACK_4, E.UNITSTATE.ATTACK_5, E.UNITSTATE.CRITICAL_1, E.UNITSTATE.CRITICAL_2 });
+		CBaseEmemy front = Front;
+		Shot();
+		Assert.Contains(front._hp, new[] { 20f, 10f });
+		Assert.Equal(front._hp / 30f, front._hpSlider._amount);
+		Assert.Contains("Text: " + (30 - front._hp), GameHost.Look());
+		Assert.Single(Game._uiMgr._skillGaugeController.GetComponentsInChildren<SkillGauge>(), g => g._onImg.gameObject.activeSelf);
+
+		front.PlayerStateChange(E.UNITSTATE.GUARD);	// its sequence raises the guard
+		float hp = front._hp;
+		Shot();
+		Assert.Contains(hp - front._hp, new[] { 3f, 6f });
+	}
+
+	[Fact]
+	public void SkillShotHitsEveryEnemyStunsTheGuardingAndUsesABullet()
+	{
+		Play();
+		Front._hp = Front._maxHP = 1000;
+		CBaseEmemy[] live = Enemies._enemyLive.ToArray();
+		Shot(5);
+		Assert.Equal(1, Game._testPlayer.SkillBulletCount());
+		Front.PlayerStateChange(E.UNITSTATE.GUARD);	// its sequence raises the guard
+		float guardHp = live[0]._hp;
+		GameHost.Run("click SkillButton", "send PlayerModel EventUnitSpecialAttackActive");
+		Assert.Equal(0, Game._testPlayer.SkillBulletCount());
+		Assert.Equal(9f, guardHp - live[0]._hp);
+		Assert.True(live[0]._stun);
+		Assert.All(live.Skip(1), e => Assert.False(e._live));
+	}
+
+	[Fact]
+	public void JustGuardsLaunchCountersAndTheThirdIsASuperCounter()
+	{
+		Play();
+		Front._hp = Front._maxHP = 1000;
+		JustGuard("CounterSkill");
+		Assert.Equal(970f, Front._hp);
+		JustGuard();
+		Assert.True(Game._testPlayer._counterSuccessMgr._marks[1].activeSelf);
+		JustGuard("SuperCounterSkill");
+		Assert.Equal(910f, Front._hp);
+
+		GameHost.Run("send GuardButton OnPointerDown", "wait 0.5");	// late: a plain guard
+		Clip(Front, "EventAttackActive");
+		Assert.Contains("Text: 1", GameHost.Look());
+	}
+
+	[Fact]
+	public void HitsCostGaugeUnlessShieldedAndAFullGaugeEndsTheRun()
+	{
+		GameHost.StartGame();
+		PlayerPrefs.SetInt("Tutorial", 1);
+		PassiveManager.Instance.AdsBuffFlag = true;
+		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState", "key Escape");
+		GameHost.RunUntil(() => Enemies._enemyLive.Count > 0 && !Front._isMoving, 10);
+		float gauge = Gauge;
+		Clip(Front, "EventAttackActive");
+		Assert.Equal(0, Game._testPlayer._adsShieldCount);
+		Assert.NotEqual(E.UNITSTATE.DAMAGED, Game._testPlayer._state);
+		GameHost.Run("wait 1");
+		Assert.True(Gauge > gauge);
+		gauge = Gauge;
+		Clip(Front, "EventAttackActive");
+		Clip(Front, "EventAttackActive");	// inside the invincible time
+		Assert.InRange(Gauge - gauge, 0.05f, 0.06f);
+		Assert.True(Time.timeScale < 0.5f);
+
+		GameHost.RunUntil(() => Game._gameState == E.GAMESTATE.TIMEOUT, 200);
+		GameHost.Run("send PlayerModel EventDeadEffect", "send PlayerModel EventTimeOutDeadAnimFinish", "wait 1");
+		Assert.Equal(E.GAMESTATE.OVER, Game._gameState);
+	}
+
+	[Fact]
+	public void KillsScoreDropCoinsAndSoulsAndAdvanceTheStage()
+	{
+		Play();
+		int coins = DataManager.Instance._coin;
+		float gauge = Gauge;
+		while (Game._gameScore < 1)
+			Shot();
+		GameHost.Run("wait 4");
+		Assert.True(Gauge < gauge);
+		Assert.InRange(Game._currentCoin, 1, 2);
+		Assert.Equal(coins + Game._currentCoin, DataManager.Instance._coin);
+		Assert.Contains("_displayCoin: " + Game._currentCoin, GameHost.Look());
+
+		while (Game._gameScore < 24)
+			GameHost.Run("send PlayerModel EventAttackActive left", "wait 0.4");
+		Assert.Equal(1, Game._gameStage);
+		GameHost.RunUntil(() => Enemies.BossAppearFlag, 5);
+		Assert.True(Enemies._bossEnemy._live);
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class BossTests
 	{
 		GameHost.StartGame(saveDir);
 		PlayerPrefs.SetInt("Tutorial", 1);
-		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "key Escape", "wait 3");
+		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState", "key Escape", "wait 3");
 	}
 
 	// holds attack and lets the attack clip fire until the condition holds
@@ -46,8 +46,76 @@ public class BossTests
 		GameHost.Run("send Pendants EventPendantAnimationEnd", "wait 1.5", "send PlayerModel EventPlayerJumping", "wait 0.5", "send PlayerModel EventPlayerLanding", "wait 2");
 	}
 
+	static float Gauge { get { return Game._darkGauge._darkGauge.fillAmount; } }
+
 	[Fact]
-	public void TheLastBossLeadsToTheEndingAndEndlessPlayResumesAt400()
+	public void TheWaveBossAppearsWithItsBannerAndItsProjectileHitsThePlayer()
+	{
+		Play();
+		ShootUntil(() => Enemies.BossAppearFlag);
+		Assert.Equal("Boss1", Body);
+		GameHost.Run("send Boss1 EventAppearStart", "wait 0.3", "send Boss1 EventAppearZoomIn", "wait 0.5");
+		Assert.Equal(E.GAMESTATE.BOSS_APPEAR, Game._gameState);
+		Assert.Equal(1.5f, Game._camera.orthographicSize);
+		Assert.Contains("_bossNameDes: Murmur the Whisperer", GameHost.Look());
+		GameHost.Run("send BossCanvas EventBossNameDisplayEnd", "send Boss1 EventAppearZoomOut", "wait 0.5", "send Boss1 EventAppearEnd", "wait 0.5");
+		Assert.Equal(E.GAMESTATE.PLAY, Game._gameState);
+		Assert.Contains("_dialogueBossText: Stop right there!", GameHost.Look());
+		float gauge = Gauge;
+		GameHost.Run("send Boss1 EventBoss1Attack1", "wait 2");
+		Assert.Equal(E.UNITSTATE.DAMAGED, Game._testPlayer._state);
+		Assert.True(Gauge - gauge >= 0.1f);
+	}
+
+	[Fact]
+	public void TheBossTakesHitsOutsideItsMissFlyAndGuardStatesAndDiesWithTheDeathZoom()
+	{
+		Play();
+		ShootUntil(() => Enemies.BossAppearFlag);
+		Intro();
+		float hp = Boss._hp;
+		GameHost.Run("send Boss1 EventBossStateMiss 1");
+		ShootUntil(() => true);
+		GameHost.Run("send PlayerModel EventAttackActive left", "send Boss1 EventBossStateMiss 0", "send Boss1 EventBossStateFly 1", "send PlayerModel EventAttackActive left",
+			"send Boss1 EventBossStateFly 0", "send Boss1 EventBossStateHellFireGaurd 1", "send PlayerModel EventAttackActive left", "send Boss1 EventBossStateHellFireGaurd 0");
+		Assert.Equal(hp, Boss._hp);
+		Assert.Equal(3, Game._uiMgr._displayDmgMgr._missAnimator.Concat(Game._uiMgr._displayDmgMgr._blockAnimator).Count(a => a.calls.Contains("SetTrigger Miss") || a.calls.Contains("SetTrigger Block")));
+		GameHost.Run("send PlayerModel EventAttackActive left");
+		Assert.True(Boss._hp < hp);
+		hp = Boss._hp;
+		GameHost.Run("click SkillButton", "send PlayerModel EventUnitSpecialAttackActive", "send PlayerModel EventCanChangeState", "send PlayerModel EventChangeState SAttack1",
+			"send Boss1 EventBoss1Attack1", "wait 0.7", "send GuardButton OnPointerDown", "wait 0.5", "touch EnemyBoss CounterSkill");
+		Assert.Equal(hp - 60, Boss._hp);
+		ShootUntil(() => !Boss._live);
+		GameHost.Run("send Boss1 EventDeadZoomIn", "wait 0.1");
+		Assert.Equal(E.GAMESTATE.BOSS_DEAD, Game._gameState);
+		GameHost.Run("wait 3");
+		Assert.Equal(E.GAMESTATE.JUMP, Game._gameState);
+	}
+
+	[Fact]
+	public void AfterTheBossThePendantPlaysAndThePlayerJumpsToTheNextWave()
+	{
+		Play();
+		ShootUntil(() => Enemies.BossAppearFlag);
+		Intro();
+		ShootUntil(() => !Boss._live);
+		GameHost.Run("send Boss1 EventDeadZoomIn", "wait 1", "send Boss1 EventDeadZoomOut", "send Boss1 EventBossDead", "wait 2");
+		Assert.Equal(1, Game._gameWave);
+		Assert.Contains("SetTrigger Piece0", Game._pendantsAnim.calls);
+		Assert.True(Game._uiMgr._blackBG.activeSelf);
+		Assert.DoesNotContain("SetTrigger JumpUp", Game._testPlayer._animator.calls);
+		GameHost.Run("send Pendants EventPendantAnimationEnd", "wait 1.5");
+		Assert.Contains("SetTrigger JumpUp", Game._testPlayer._animator.calls);
+		GameHost.Run("send PlayerModel EventPlayerJumping", "wait 0.5");
+		Assert.Equal("Background1", BackgroundChanger.Instance._background.sprite.name);
+		GameHost.Run("send PlayerModel EventPlayerLanding", "wait 4");
+		Assert.Contains("_displayStageNameName: Area 2", GameHost.Look());
+		Assert.NotEmpty(Enemies._enemyLive);
+	}
+
+	[Fact]
+	public void TheLastBossAppearsAfterTheFinalWaveAndItsDeathLoadsTheEnding()
 	{
 		Play();
 		for (int wave = 0; wave < 4; wave++)
@@ -56,15 +124,30 @@ public class BossTests
 		GameHost.Run("send Pendants EventAppearStoneElise", "send StoneElise EventCreateLastBoss", "wait 0.5");
 		Assert.Equal("LastBoss", Body);
 		Intro();
+		Assert.Contains("_dialogueBossText: You are the last one.", GameHost.Look());
 		ShootUntil(() => !Boss._live);
 		GameHost.Run("send LastBoss EventDeadZoomIn", "wait 1", "send LastBoss EvnetLastBossDead", "send LastBoss EventLastBossDeadEffect",
 			"send StoneElise EventElisePurifySound", "send StoneElise EventShowEnding", "wait 2");
 		Assert.Equal(3, Engine.LoadedLevel);
-		int coin = DataManager.Instance._coin;
-		GameHost.Run("send EndingManager EventEndingEnd", "wait 30", "click GoInfinityButton", "wait 1", "send PlayerModel EventPlayerLanding", "wait 3");
+		GameHost.Run("send EndingManager EventEndingEnd", "wait 30", "click GoInfinityButton", "wait 1");
 		Assert.Equal(2, Engine.LoadedLevel);
+	}
+
+	[Fact]
+	public void EndlessPlayResumesWithTheCoinsAndKillsSavedAt400()
+	{
+		GameHost.Start();
+		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
+		PlayerPrefs.SetInt("Tutorial", 1);
+		DataManager.Instance.CoinBeforeShowEnding = 123;	// as GameManager keeps them when the score reaches 400
+		DataManager.Instance.KillBeforeShowEnding = 400;
+		GameHost.Run("click StartButton", "wait 1", "send PlayerModel EventPlayerLanding", "wait 3");
 		Assert.Equal(400, Game._gameScore);
 		Assert.Equal(4, Game._gameWave);
 		Assert.Equal(E.GAMESTATE.PLAY, Game._gameState);
+		Assert.Contains("_displayCoin: 123", GameHost.Look());
+		Assert.Contains("_displayStageNameName: Endless field", GameHost.Look());
+		GameHost.RunUntil(() => Enemies._enemyLive.Count > 0, 5);
+		Assert.NotEmpty(Enemies._enemyLive);
 	}
 }

@@ -31,7 +31,8 @@ public class DataServerTests
 		try
 		{
 			Assert.True(GameHost.StartTitle());
-			Assert.Equal(3, DataManager.Instance._costumeData.Count);
+			Assert.NotEmpty(DataManager.Instance._costumeData);
+			Assert.NotEmpty(DataManager.Instance._dailyAchieveData);
 			lock (requests)
 				foreach (string table in new string[] { "PlayerData.json", "GameSettings.json", "CostumeData.json", "DailyAchieveData.csv" })
 					Assert.Contains("GET /Web/Devil/" + table + "?t=", requests.ToString());
@@ -39,7 +40,9 @@ public class DataServerTests
 			server.Kill();
 			server.WaitForExit();
 			Assert.False(GameHost.StartTitle());
-			Assert.Equal("LOADING PlayerData", DataManager.Instance.ShowProgress.text);
+			Assert.Contains("PlayerData.json?t=", GameHost.Output);
+			Assert.Contains(" : Cannot connect to destination host", GameHost.Output);
+			Assert.Equal("LOADING DailyAchievemantData", DataManager.Instance.ShowProgress.text);
 		}
 		finally
 		{

@@ -19,7 +19,7 @@ public class ScreenTests
 
 	static void NextRun()
 	{
-		Assert.True(GameHost.RunUntil(() => Engine.LoadedLevel == 2, 10));
+		Assert.True(GameHost.RunUntil(() => GameManager.Instance != null && GameManager.Instance._gameState == E.GAMESTATE.READY, 10));
 		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5");
 	}
 
@@ -156,6 +156,34 @@ public class ScreenTests
 		Assert.False(Shown("PopupCanSkip"));
 		Assert.Equal(coins, DataManager.Instance._coin);
 		Assert.Equal(30, DataManager.Instance._highScore);
+	}
+
+	[Fact]
+	public void AFailedVideoShowsTheErrorAndItsConfirmGoesOnWithoutTheReward()
+	{
+		Land(0, 0);
+		GameHost.Run("click OnlyStartButton", "wait 1");
+		Kill(1);
+		TimeOut();
+		int coins = GameManager.Instance._currentCoin;
+		UnityEngine.Advertisements.Advertisement.NoFill = true;
+		try
+		{
+			GameHost.Run("click PopupGold/ConfirmButton");
+			Assert.Contains("_desc: The video could not be shown.", GameHost.Look());
+			GameHost.Run("click PopupError/ConfirmButton", "wait 3");
+			Assert.False(Shown("PopupError"));
+			Assert.Contains("_coinText: " + coins, GameHost.Look());
+
+			GameHost.Run("wait 10", "click ReStartButton", "click PopupBuff/ConfirmButton", "click PopupError/ConfirmButton");
+			NextRun();
+		}
+		finally
+		{
+			UnityEngine.Advertisements.Advertisement.NoFill = false;
+		}
+		GameHost.Run("click OnlyStartButton", "wait 1");
+		Assert.Equal(0, GameManager.Instance._testPlayer._adsShieldCount);
 	}
 
 	// a run that ends with no kill: no coins, so no offer; straight to the result

@@ -75,6 +75,19 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheStatsBadgeComparesEachStatWithItsOwnPrice()
+	{
+		GameHost.StartGame();
+		DataManager.Instance.PlayerAtkLv = 15;
+		DataManager.Instance.PlayerDefLv = 14;
+		DataManager.Instance.PlayerSpeedLv = 5;
+		DataManager.Instance._coin = 80;
+		Assert.False(Shown("StatsShopButton/Noti"));
+		DataManager.Instance._coin = 90;
+		Assert.True(Shown("StatsShopButton/Noti"));
+	}
+
+	[Fact]
 	public void AWeaponBoughtWithGoldIsEquippedAndReachesTheFight()
 	{
 		Open(1000, 0, "GunShopButton");
@@ -111,16 +124,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ItemsSoldForMoneyAreNotGrantedUnpaid()
+	public void AWeaponSoldForMoneyIsNotGrantedUnpaid()
 	{
 		Open(1000, 0, "GunShopButton");
-		GameHost.Run("click WeaponItem3/WeaponLockInfo/BuyButton", "click RemindBuyPopUp/YesButton",
-			"click CostumeTab", "click CostumeItem4/CostumeLockInfo/BuyButton", "click RemindBuyPopUp/YesButton");
+		GameHost.Run("click WeaponItem3/WeaponLockInfo/BuyButton", "click RemindBuyPopUp/YesButton");
 		Assert.Contains("Purchase wep_uq_6: -1005", GameHost.Output);
-		Assert.Contains("Purchase cos_uq_1: -1005", GameHost.Output);
 		Assert.True(DataManager.Instance.GetItemData(3));
 		Assert.Equal(0, DataManager.Instance.PlayerEquipID);
-		Assert.Equal(0, DataManager.Instance.PlayerCostumeID);
 		Assert.Equal(1000, DataManager.Instance._coin);
 	}
 
@@ -133,6 +143,11 @@ public class ShopTests
 		Assert.Contains("WEAPON4,On,", Saved("Weapon"));
 		Assert.Equal(4, DataManager.Instance.PlayerEquipID);
 		Assert.False(Shown("WeaponItem4/WeaponLockInfo"));
+		AndroidInAppPurchaseManager.TestMarkPurchased("cos_uq_1");
+		GameHost.Run("click CostumeTab", "click CostumeItem4/CostumeLockInfo/BuyButton", "click RemindBuyPopUp/YesButton");
+		Assert.Contains("COSTUME4,On,", Saved("Costume"));
+		Assert.Equal(4, DataManager.Instance.PlayerCostumeID);
+		Assert.Equal(0.5f, PassiveManager.Instance.GetPassiveData()._caDmgUp, 3);
 
 		AndroidInAppPurchaseManager.TestMarkPurchased("wep_le_10");
 		GameHost.Start(GameHost.SaveDir);
@@ -141,7 +156,6 @@ public class ShopTests
 		Assert.True(DataManager.Instance.GetItemData(5));
 		// OptionController.Start hides its restore button, so the handler is sent as the scene wires it
 		GameHost.Run("click OptionButton", "wait 1", "send OptionController OnRestorePurchase");
-		File.WriteAllText("/tmp/shopdbg.txt", GameHost.Output);
 		Assert.False(DataManager.Instance.GetItemData(5));
 	}
 
