@@ -13,7 +13,7 @@ public static partial class Scenes
 		// Start: the monster comes back when the cool time ends; Bye: it leaves once the reward is paid
 		monster._ani = monster.gameObject.AddComponent<Animation>();
 		monster._ani.AddClip(Clip("Idle"), "Idle");
-		monster._ani.AddClip(Clip("Start", 0f, "eventSetActive", 1f, "eventSetIdle", 1f, "eventSetOnEnableButton"), "Start");
+		monster._ani.AddClip(Clip("Start", 0f, "eventSetActive", 0.9f, "eventSetOnEnableButton", 1f, "eventSetIdle"), "Start");
 		monster._ani.AddClip(Clip("Bye", 0f, "eventSetDisableButton", 0f, "eventPlaySetEyeBye", 0.5f, "eventSetActiveFalse"), "Bye");
 		monster._ani2 = Add<Animation>("Eye", monster.transform);
 		monster._ani2.AddClip(Clip("Eye_Bye"), "Eye_Bye");

@@ -21,6 +21,7 @@ public static partial class Scenes
 		camera.transform.localPosition = new Vector3(0, 0, -10);
 		CameraShake shake = camera.gameObject.AddComponent<CameraShake>();
 		shake.camTransform = camera.transform;
+		shake.bossZoominOriginalPos = camera.transform.localPosition;
 		_game._camera = camera;
 		_game._cameraShakeMgr = shake;
 		_game._uiMgr = _ui;
@@ -291,7 +292,7 @@ public static partial class Scenes
 			GameObject body = Obj(BodyNames[i], root, false);
 			body.AddComponent<Animator>();
 			body.AddComponent<EnemyAnimationEvent>()._baseEnemy = enemy;
-			BattleRenderer<SkinnedMeshRenderer>("Monster_body", body.transform, "monster");
+			BattleRenderer<SkinnedMeshRenderer>(i == 2 ? "monster_body" : "Monster_body", body.transform, "monster");	// the witch's mesh is named in lower case
 			if (i == 0)
 				BattleRenderer<SkinnedMeshRenderer>("Weapon_skin", body.transform, "weapon");
 			BattleRenderer<MeshRenderer>(i == 3 ? "Sword" : "Weapon", body.transform, "weapon");

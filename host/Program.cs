@@ -5,8 +5,10 @@ using UnityEngine;
 
 public static class Program
 {
+	// --data-server: the boot scene with DataManager._buildLocal off, so the tables come from DATA_SERVER
 	public static void Main(string[] args)
 	{
+		Scenes.BuildLocal = Array.IndexOf(args, "--data-server") < 0;
 		Scenes.Register();
 		Engine.LoadScene(0);
 		string line;

@@ -166,10 +166,9 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			int index = i;
-			Button buy = Add<Button>("BuyButton" + i, pack.transform);
-			buy.onClick.AddListener(() => pack.OnConfirm(index));
-			prices[i] = Add<Text>("Price", buy.transform);
-			pack._souldOut.Add(Add<Image>("SoldOut", buy.transform, false));
+			Transform buy = ScreenButton("BuyButton" + i, pack.transform, () => pack.OnConfirm(index)).transform;
+			prices[i] = Add<Text>("Price", buy);
+			pack._souldOut.Add(Add<Image>("SoldOut", buy, false));
 		}
 		pack._confirmBtnText = prices[0];
 		pack._Item2PriceText = prices[1];
@@ -187,28 +186,21 @@ public static partial class Scenes
 		// the options panel: active in the scene, its Awake hides it; Start (on the first opening) Finds its parts by name
 		OptionController option = Add<OptionController>("OptionController");
 		Transform panel = option.transform;
-		Add<Button>("OptionButton").onClick.AddListener(() => option.gameObject.SetActive(true));
+		ScreenButton("OptionButton", null, () => option.gameObject.SetActive(true));
 		option._titleText = Add<Text>("_titleText", panel);
 		option.BGMSlider = Add<Slider>("BGMSlider", panel);
 		option.SFXSlider = Add<Slider>("SFXSlider", panel);
-		option._bgmSprite = OptionButton("BGMButton", panel, option.OnBGMButton).gameObject.AddComponent<Image>();
-		option._sfxSprite = OptionButton("SFXButton", panel, option.OnSFXButton).gameObject.AddComponent<Image>();
-		option._tutorialReplay = Add<Text>("_tutorialReplay", OptionButton("TutorialReplay", panel, option.OnTutorialReplay).transform);
+		option._bgmSprite = ScreenButton("BGMButton", panel, option.OnBGMButton).gameObject.AddComponent<Image>();
+		option._sfxSprite = ScreenButton("SFXButton", panel, option.OnSFXButton).gameObject.AddComponent<Image>();
+		option._tutorialReplay = ScreenLabel("TutorialReplay", panel, option.OnTutorialReplay, "_tutorialReplay");
 		foreach (string name in new string[] { "Load", "Save" })
 			Add<Image>("GameObject", Obj(name, panel).transform);
-		option._fanSiteText = Add<Text>("_fanSiteText", OptionButton("FanSite", panel, option.OnFansiteOpen).transform);
-		option._moreGamesText = Add<Text>("_moreGamesText", OptionButton("MoreGames", panel, option.OnMoreGamesOpen).transform);
-		option._purchaseText = Add<Text>("_purchaseText", OptionButton("RestorePurchase", panel, option.OnRestorePurchase).transform);
-		option._creditText = Add<Text>("_creditText", OptionButton("Credit", panel, option.OnCreditOpen).transform);
-		option._eulaText = Add<Text>("_eulaText", OptionButton("Eula", panel, option.OnEulaButton).transform);
+		option._fanSiteText = ScreenLabel("FanSite", panel, option.OnFansiteOpen, "_fanSiteText");
+		option._moreGamesText = ScreenLabel("MoreGames", panel, option.OnMoreGamesOpen, "_moreGamesText");
+		option._purchaseText = ScreenLabel("RestorePurchase", panel, option.OnRestorePurchase, "_purchaseText");
+		option._creditText = ScreenLabel("Credit", panel, option.OnCreditOpen, "_creditText");
+		option._eulaText = ScreenLabel("Eula", panel, option.OnEulaButton, "_eulaText");
 		Add<Text>("Text (2)", panel);
-	}
-
-	static Button OptionButton(string name, Transform parent, UnityEngine.Events.UnityAction action)
-	{
-		Button button = Add<Button>(name, parent);
-		button.onClick.AddListener(action);
-		return button;
 	}
 
 	// ---- 3: ending ----
@@ -221,8 +213,6 @@ public static partial class Scenes
 		ending._camera.tag = "MainCamera";
 		ending._camera.orthographicSize = 3.6f;
 		ending._elise = Add<Animator>("Elise");
-		Button infinity = Add<Button>("GoInfinityButton", ending.transform, false);
-		infinity.onClick.AddListener(ending.GoInfinityMode);
-		ending._goInfinityButton = infinity.gameObject;
+		ending._goInfinityButton = ScreenButton("GoInfinityButton", ending.transform, ending.GoInfinityMode, false).gameObject;
 	}
 }

@@ -461,7 +461,6 @@ public class EnemyBoss : CBaseUnit
 	public void EventAppearStart()
 	{
 		GameManager.Instance.BossAppearStart();
-		BossShake();
 	}
 
 	public void EventAppearZoomIn()

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -10,21 +9,30 @@ public class AdsTests
 	static void Boot(string saveDir = null)
 	{
 		GameHost.Start(saveDir);
-		// the ad switcher's last show time, as a new process has it
-		typeof(AdSwitcherManager).GetField("lastShowTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
 		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
 		PlayerPrefs.SetInt("Tutorial", 1);
 	}
 
-	// From the title: a run that times out, then its result screen.
-	static void PlayARun()
+	// From the title into a run, up to its start (the player's landing is still to come).
+	static void StartARun()
 	{
 		GameHost.Run("click StartButton");
 		Assert.True(GameHost.RunUntil(() => GameManager.Instance != null && GameManager.Instance._gameState == E.GAMESTATE.READY, 10));
+	}
+
+	// The player lands and starts, then stands still until the run times out; its result screen.
+	static void LoseTheRun()
+	{
 		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5", "click OnlyStartButton");
 		Assert.True(GameHost.RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
 		GameHost.Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 3");
 		Assert.NotNull(Engine.FindActive("GameResult"));
+	}
+
+	static void PlayARun()
+	{
+		StartARun();
+		LoseTheRun();
 	}
 
 	// the result screen's reward: every stat at level 0 counts the first price of table 0 once
@@ -49,10 +57,13 @@ public class AdsTests
 	public void TheAdMonsterPaysGoldForAVideoThenComesBackAfterFiveMinutes()
 	{
 		Boot();
+		// today's goals, as saved, start with watching a video
+		PlayerPrefs.SetInt("Daily0", DataManager.Instance._dailyAchieveData.FindIndex(d => d._achievetype == E.ACHIEVEMANT.ADVIEW));
+		Boot(GameHost.SaveDir);
+		Assert.Equal(E.ACHIEVEMANT.ADVIEW, AchievemantManager.Instance._dailyAchieve[0]._achievetype);
 		PlayARun();
 		int reward = Reward();
 		Assert.Contains("AdsRewardText: " + reward, GameHost.Look());
-		int daily = AchievemantManager.Instance._dailyAchieve.FindIndex(d => d._achievetype == E.ACHIEVEMANT.ADVIEW);
 
 		WatchTheVideo();
 		string screen = GameHost.Look();
@@ -61,8 +72,7 @@ public class AdsTests
 		Assert.DoesNotContain("AdsRewardText", screen);
 		Assert.DoesNotContain("CoolTimeText", screen);
 		Assert.Contains("[Analytics] CustomEvent GoldGain {amount=" + reward + ", type=Ad_devil}", GameHost.Output);
-		if (daily >= 0)
-			Assert.Equal(1, PlayerPrefs.GetInt("Daily" + daily + "Value"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Daily0Value"));
 
 		// the next run's result screen shows the cool time; after five minutes the monster is back
 		float paid = Time.realtimeSinceStartup;
@@ -77,6 +87,8 @@ public class AdsTests
 		screen = GameHost.Look();
 		Assert.Contains("AdsRewardText: " + reward, screen);
 		Assert.DoesNotContain("CoolTimeText", screen);
+		GameHost.Run("click AdsReward", "wait 4");
+		Assert.Equal(2 * reward, DataManager.Instance._coin);
 	}
 
 	static int Left()
@@ -104,7 +116,7 @@ public class AdsTests
 		foreach (string reminder in new string[] { "172800s: DEVIL EATER / The devils are waiting for you.",
 			"604800s: DEVIL EATER / A week has passed. Come back and fight.", "1296000s: DEVIL EATER / Elise is waiting for you.",
 			"2592000s: DEVIL EATER / It has been a month. Come back!" })
-			Assert.Contains("ScheduleLocalNotification #", GameHost.Output.Substring(GameHost.Output.IndexOf(reminder) - 40));
+			Assert.Matches(@"ScheduleLocalNotification #\d+ in " + Regex.Escape(reminder), GameHost.Output);
 
 		// back after two minutes: the reminders go, the time away is taken off
 		Away(120);
@@ -117,12 +129,99 @@ public class AdsTests
 		GameHost.Run("pause");
 		left = Left();
 		Away(60);
+		float start = Time.realtimeSinceStartup;
 		Boot(GameHost.SaveDir);
 		Assert.Contains("CancelAllLocalNotifications (4 scheduled)", GameHost.Output);
 		Assert.Equal(reward, DataManager.Instance._coin);
-		System.IO.File.AppendAllText("/tmp/ads-dbg.txt", "DBG " + AdsTimer.Instance.Minute + " " + AdsTimer.Instance.Second + " " + Time.realtimeSinceStartup + " " + left + " " + PlayerPrefs.GetString("LastPlayTime") + "\n");
-		Assert.InRange(Left() + Time.realtimeSinceStartup, left - 61, left - 59);
+		Assert.InRange(Left() + Time.realtimeSinceStartup - start, left - 61, left - 59);
 		PlayARun();
 		Assert.Contains(string.Format("CoolTimeText: {0:00}:{1:00}", AdsTimer.Instance.Minute, AdsTimer.Instance.Second), GameHost.Look());
+	}
+
+	[Fact]
+	public void AFailedVideoPaysNothingAndTheMonsterStaysForALaterTry()
+	{
+		Boot();
+		PlayARun();
+		UnityEngine.Advertisements.Advertisement.NoFill = true;
+		try
+		{
+			GameHost.Run("click AdsReward");
+			Assert.Contains("_desc: The video could not be shown.", GameHost.Look());
+			GameHost.Run("click PopupError/ConfirmButton", "wait 1");
+		}
+		finally
+		{
+			UnityEngine.Advertisements.Advertisement.NoFill = false;
+		}
+		Assert.Equal(0, DataManager.Instance._coin);
+		Assert.True(AdsTimer.Instance.AdsEnable);
+		// a try within ten seconds of the failed one is dropped; a later one pays
+		GameHost.Run("click AdsReward", "wait 4");
+		Assert.Equal(1, Count("Show Begin"));
+		GameHost.Run("wait 6", "click AdsReward", "wait 4");
+		Assert.Equal(2, Count("Show Begin"));
+		Assert.Equal(Reward(), DataManager.Instance._coin);
+	}
+
+	[Fact]
+	public void AwayLongerThanTheCoolTimeTheMonsterIsBackAtTheNextStart()
+	{
+		Boot();
+		PlayARun();
+		WatchTheVideo();
+		GameHost.Run("pause");
+		Away(301);
+		Boot(GameHost.SaveDir);
+		Assert.True(AdsTimer.Instance.AdsEnable);
+		PlayARun();
+		string screen = GameHost.Look();
+		Assert.Contains("AdsRewardText: " + Reward(), screen);
+		Assert.DoesNotContain("CoolTimeText", screen);
+	}
+
+	[Fact]
+	public void InterstitialsShowWhenTheOptionsTheGameTheShopAndTheAchievementsOpen()
+	{
+		Boot();
+		GameHost.Run("click OptionButton", "wait 1");
+		StartARun();
+		GameHost.Run("click StatsShopButton", "wait 1", "click ShopClose", "click AchievementButton", "wait 1");
+		foreach (string screen in new string[] { "OptionController", "GameManager", "Shop", "Achievement" })
+			Assert.Equal(1, Count("[Chartboost] showInterstitial " + screen + ": shown and closed"));
+	}
+
+	[Fact]
+	public void UpgradesPurchasesAndTheGameOverReachAnalyticsWithTheirValues()
+	{
+		Boot();
+		StartARun();
+		DataManager.Instance._coin = 1000;
+		GameHost.Run("click StatsShopButton", "wait 1", "click StatsAtk/BuyButton", "click GunTab",
+			"click WeaponItem2/WeaponLockInfo/BuyButton", "click RemindBuyPopUp/YesButton", "wait 1", "click WeaponUnlock/CloseButton", "click ShopClose");
+		string gun = LocalTextData.GetLocalText(DataManager.Instance._weaponData[2]._name, "ko_KR");
+		LoseTheRun();
+		foreach (string sent in new string[] { "Upgrade {UpgradeType=Attack, UpgradeLevel=1}", "GoldUse {amount=" + (1000 - DataManager.Instance._coin - 300) + ", type=Upgrade}",
+			"WeaponBuy {WeaponName=" + gun + ", CurrentWeaponCount=0}", "GoldUse {amount=300, type=Buy_weapon}",
+			"BuyWeapon {id=" + DataManager.Instance._weaponData[2]._id + "}", "GoldGain {amount=0, type=Ingame}",
+			"GameOver {OverStage=" + DataManager.Instance._stageData[0]._name + ", OverScore=0, WeaponName=" + gun + ", PlayCoin=0, LevelAtk=1, LevelDef=0, LevelSpd=0, TotalPlay=1}" })
+			Assert.Equal(1, Count("[Analytics] CustomEvent " + sent));
+		Assert.Contains("[AdUtils] finishSession", GameHost.Output);
+	}
+
+	[Fact]
+	public void RecordingsStartFromTheOptionsAndAreUploadedOrOpenedFromTheResultScreen()
+	{
+		Boot();
+		GameHost.Run("click OptionButton", "wait 1", "send OptionController EveryplayStart", "send OptionController EveryplayEnd", "send OptionController EveryplayOpen");
+		Assert.Contains("[Everyplay] StartRecording\n[Everyplay] StopRecording\n[Everyplay] SetMetadata Score=10\n[Everyplay] ShowSharingModal", GameHost.Output);
+		GameHost.Run("send OptionController EveryplayStart");
+		PlayARun();
+		Assert.True(Everyplay.IsRecording());
+		GameHost.Run("click EveryplayButton");
+		Assert.False(Everyplay.IsRecording());
+		Assert.Contains("SetMetadata Score=0", GameHost.Output);
+		GameHost.Run("click EveryplayButton");
+		Assert.Equal(2, Count("[Everyplay] Show: opens Everyplay"));
 	}
 }

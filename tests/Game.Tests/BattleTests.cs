@@ -187,6 +187,17 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void EachCoinDropPaysItsOwnAmountThoughPooledCoinsAreReused()
+	{
+		Play();
+		int coin = Game._currentCoin;
+		foreach (int amount in new[] { 12, 12, 2 })
+			Game.CoinDrain(Vector3.zero, amount);
+		GameHost.Run("wait 5");
+		Assert.Equal(coin + 26, Game._currentCoin);
+	}
+
+	[Fact]
 	public void TutorialRunsStepByStepAndTheNextRunSkipsIt()
 	{
 		Land();

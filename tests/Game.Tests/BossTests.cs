@@ -29,8 +29,11 @@ public class BossTests
 	static void Intro()
 	{
 		string b = Body, zoom = b == "LastBoss" ? "EventLastBossAppear" : "EventAppear";
-		GameHost.Run("send " + b + " EventAppearStart", "wait 0.3", "send " + b + " " + zoom + "ZoomIn", "wait 0.5",
-			"send BossCanvas EventBossNameDisplayEnd", "send " + b + " " + zoom + "ZoomOut", "wait 0.5", "send " + b + " EventAppearEnd", "wait 0.5");
+		GameHost.Run("send " + b + " EventAppearStart", "wait 0.3", "send " + b + " " + zoom + "ZoomIn", "wait 0.5");
+		if (b == "Boss3" || b == "Boss4")	// their wake-up shakes the zoomed camera
+			GameHost.Run("send " + b + (b == "Boss3" ? " EventBoss3AppearStart" : " EventBoss4WakeUpHandSound"), "wait 1.5");
+		Assert.Equal(new Vector3(Boss._bossHead.transform.position.x - 1, Boss._bossHead.transform.position.y, -2000), Game._camera.transform.localPosition);
+		GameHost.Run("send BossCanvas EventBossNameDisplayEnd", "send " + b + " " + zoom + "ZoomOut", "wait 0.5", "send " + b + " EventAppearEnd", "wait 0.5");
 	}
 
 	// kills the wave and its boss; the death clip, the pendant clip, then the jump clips
@@ -118,6 +121,7 @@ public class BossTests
 	public void TheLastBossAppearsAfterTheFinalWaveAndItsDeathLoadsTheEnding()
 	{
 		Play();
+		int start = GameHost.Output.Length;	// (a reset's teardown of the previous test may log)
 		for (int wave = 0; wave < 4; wave++)
 			ClearWave();
 		Assert.Equal(400, Game._gameScore);
@@ -131,6 +135,7 @@ public class BossTests
 		Assert.Equal(3, Engine.LoadedLevel);
 		GameHost.Run("send EndingManager EventEndingEnd", "wait 30", "click GoInfinityButton", "wait 1");
 		Assert.Equal(2, Engine.LoadedLevel);
+		Assert.DoesNotContain("Exception", GameHost.Output.Substring(start));
 	}
 
 	[Fact]

@@ -37,7 +37,7 @@ public class DataServerTests
 				foreach (string table in new string[] { "PlayerData.json", "GameSettings.json", "CostumeData.json", "DailyAchieveData.csv" })
 					Assert.Contains("GET /Web/Devil/" + table + "?t=", requests.ToString());
 
-			server.Kill();
+			server.Kill(true);
 			server.WaitForExit();
 			Assert.False(GameHost.StartTitle());
 			Assert.Contains("PlayerData.json?t=", GameHost.Output);
@@ -49,7 +49,7 @@ public class DataServerTests
 			Scenes.BuildLocal = true;
 			Environment.SetEnvironmentVariable("DATA_SERVER", null);
 			if (!server.HasExited)
-				server.Kill();
+				server.Kill(true);
 		}
 	}
 }

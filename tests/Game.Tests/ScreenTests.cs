@@ -255,4 +255,17 @@ public class ScreenTests
 		LoseARun();
 		Assert.False(Shown("PopupReview"));
 	}
+
+	[Fact]
+	public void LaterClosesTheReviewAndCountsAsAsked()
+	{
+		Land(0, 0);
+		PlayerPrefs.SetInt("PlayCountForReview", 2);
+		LoseARun();
+		GameHost.Run("click PopupReview/Confirm1Button", "wait 1");
+		Assert.False(Shown("PopupReview"));
+		Assert.False(Shown("PopupError"));
+		Assert.DoesNotContain("Application.OpenURL", GameHost.Output);
+		Assert.Equal(1, PlayerPrefs.GetInt("ShowReviewCount"));
+	}
 }

@@ -51,7 +51,7 @@ public class StartTests
 		finally
 		{
 			LCDebug.isDebug = false;
-			File.Move(sheet + ".away", sheet);
+			File.Move(sheet + ".away", sheet, true);
 		}
 	}
 
