@@ -9,8 +9,8 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	static readonly string[] BodyNames = { "Guardian", "Swifter", "Witch", "Tanker", "Gold", "Other" };
-	static GameObject _playerHitPoint;
 	static readonly string[] BossNames = { "Boss1", "Boss2", "Boss3", "Boss4", "LastBoss" };
+	static GameObject _playerHitPoint;
 
 	static void BuildBattle()
 	{
@@ -46,7 +46,7 @@ public static partial class Scenes
 		return textures;
 	}
 
-	static Renderer BattleRenderer<T>(string name, Transform parent, string material) where T : Renderer
+	static T BattleRenderer<T>(string name, Transform parent, string material) where T : Renderer
 	{
 		T renderer = Add<T>(name, parent);
 		renderer.material = new Material { name = material };
@@ -90,7 +90,7 @@ public static partial class Scenes
 		BattleRenderer<SkinnedMeshRenderer>("body_back", model.transform, "player_back");
 		BattleRenderer<MeshRenderer>("gun_l_basic", model.transform, "shopImg_wep_basic");
 		BattleRenderer<MeshRenderer>("gun_r_basic", model.transform, "shopImg_wep_basic");
-		player._skillWeaponMeshRenderer = (MeshRenderer)BattleRenderer<MeshRenderer>("gun_large", model.transform, "gun_large_01");
+		player._skillWeaponMeshRenderer = BattleRenderer<MeshRenderer>("gun_large", model.transform, "gun_large_01");
 
 		player._guardEffect = Many<ParticleSystem>("GuardEffect", 4, root);
 		player._skipGunEffect = Many<ParticleSystem>("SkipGunEffect", 2, root);

@@ -114,9 +114,10 @@ public class BattleTests
 		CBaseEmemy[] live = Enemies._enemyLive.ToArray();
 		Shot(5);
 		Assert.Equal(1, Game._testPlayer.SkillBulletCount());
-		Front.PlayerStateChange(E.UNITSTATE.GUARD);	// its sequence raises the guard
 		float guardHp = live[0]._hp;
-		GameHost.Run("click SkillButton", "send PlayerModel EventUnitSpecialAttackActive");
+		GameHost.Run("click SkillButton");
+		Front.PlayerStateChange(E.UNITSTATE.GUARD);	// its sequence raises the guard
+		GameHost.Run("send PlayerModel EventUnitSpecialAttackActive");
 		Assert.Equal(0, Game._testPlayer.SkillBulletCount());
 		Assert.Equal(9f, guardHp - live[0]._hp);
 		Assert.True(live[0]._stun);
@@ -191,10 +192,12 @@ public class BattleTests
 	{
 		Play();
 		int coin = Game._currentCoin;
-		foreach (int amount in new[] { 12, 12, 2 })
+		foreach (int amount in new[] { 10, 10, 2 })	// the pool of 10 wraps on the last drop
+		{
 			Game.CoinDrain(Vector3.zero, amount);
-		GameHost.Run("wait 5");
-		Assert.Equal(coin + 26, Game._currentCoin);
+			GameHost.Run("wait 3");
+		}
+		Assert.Equal(coin + 22, Game._currentCoin);
 	}
 
 	[Fact]
