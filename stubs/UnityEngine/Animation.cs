@@ -1,6 +1,5 @@
-// Unity engine stand-in: Animator, Animation, AnimationClip, AnimationEvent, RuntimeAnimatorController; they record what they are told, nothing moves; an Animation's added clips deliver their events.
+// Unity engine stand-in: Animator, Animation, AnimationClip, AnimationEvent, RuntimeAnimatorController; they record what they are told (triggers, bools, the state or clip played), nothing plays: clip events come from the host's send.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -22,11 +21,6 @@ namespace UnityEngine
 		public AnimationEvent[] events { get { return _events.ConvertAll(e => e.Copy()).ToArray(); } }
 
 		public void AddEvent(AnimationEvent evt) { _events.Add(evt.Copy()); }
-
-		internal List<AnimationEvent> SortedEvents()
-		{
-			return _events.OrderBy(e => e.time).ToList();
-		}
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -91,55 +85,21 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		static List<Animation> _running = new List<Animation>();
-
-		Dictionary<string, AnimationClip> _clips = new Dictionary<string, AnimationClip>();
 		string _playing;
-		AnimationClip _current;
-		double _startedAt;
-		int _next;
 
 		public AnimationClip clip = new AnimationClip();
 
-		public bool isPlaying { get { return _playing != null; } }
-
 		public bool IsPlaying(string name) { return _playing == name; }
-
-		public void AddClip(AnimationClip clip, string newName) { _clips[newName] = clip; }
 
 		public bool Play()
 		{
 			return clip != null && Play(clip.name);
 		}
 
-		// the clip starts from its beginning; its events reach this object's scripts as its time passes
 		public bool Play(string animation)
 		{
 			_playing = animation;
-			_clips.TryGetValue(animation, out _current);
-			_startedAt = Engine._time;
-			_next = 0;
-			if (_current != null && !_running.Contains(this))
-				_running.Add(this);
 			return true;
-		}
-
-		// the animation update of a frame: delivers each due event of the playing clips
-		internal static void Advance()
-		{
-			foreach (Animation a in _running.ToArray())
-			{
-				AnimationClip current = a._current;
-				List<AnimationEvent> events = current == null ? null : current.SortedEvents();
-				while (events != null && a._current == current && a._next < events.Count && !a._destroyed && a.isActiveAndEnabled
-					&& events[a._next].time <= Engine._time - a._startedAt + 1e-6)
-				{
-					AnimationEvent e = events[a._next++];
-					Engine.Send(a._gameObject, e.functionName, e.stringParameter == "" ? null : e.stringParameter);
-				}
-				if (a._current == current && (a._destroyed || !a.isActiveAndEnabled || events == null || a._next >= events.Count))
-					_running.Remove(a);
-			}
 		}
 	}
 }

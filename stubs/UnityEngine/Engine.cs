@@ -90,7 +90,6 @@ namespace UnityEngine
 				if (mb._live && mb._started && !mb._destroyed)
 					Call(mb, "Update");
 			CoroutinePhase();
-			Animation.Advance();
 			foreach (MonoBehaviour mb in _behaviours.ToArray())
 				if (mb._live && mb._started && !mb._destroyed)
 					Call(mb, "LateUpdate");

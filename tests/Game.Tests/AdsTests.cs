@@ -53,6 +53,14 @@ public class AdsTests
 		Assert.Equal(1, Count("[UnityAds] Show rewardedVideo"));
 	}
 
+	// the monster's clip the result screen played: its events reach the monster as a user would send them
+	static void Clip(string name, params string[] events)
+	{
+		Assert.True(Engine.FindActive("AdsMonster").GetComponent<Animation>().IsPlaying(name));
+		foreach (string e in events)
+			GameHost.Run("send AdsMonster " + e);
+	}
+
 	[Fact]
 	public void TheAdMonsterPaysGoldForAVideoThenComesBackAfterFiveMinutes()
 	{
@@ -66,6 +74,7 @@ public class AdsTests
 		Assert.Contains("AdsRewardText: " + reward, GameHost.Look());
 
 		WatchTheVideo();
+		Clip("Bye", "eventSetDisableButton", "eventPlaySetEyeBye", "eventSetActiveFalse");
 		string screen = GameHost.Look();
 		Assert.Contains("ToastText: You got " + reward + " gold!", screen);
 		Assert.Contains("_userCoinText: " + reward, screen);
@@ -83,7 +92,7 @@ public class AdsTests
 		Assert.DoesNotContain("AdsRewardText", screen);
 		Assert.True(GameHost.RunUntil(() => AdsTimer.Instance.AdsEnable, 300));
 		Assert.InRange(Time.realtimeSinceStartup - paid, 298f, 302f);
-		GameHost.Run("wait 2");
+		Clip("Start", "eventSetActive", "eventSetOnEnableButton", "eventSetIdle");
 		screen = GameHost.Look();
 		Assert.Contains("AdsRewardText: " + reward, screen);
 		Assert.DoesNotContain("CoolTimeText", screen);
