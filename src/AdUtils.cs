@@ -1,11 +1,9 @@
+// Ad helper: the rewarded video reports to AdSwitcherManager's callbacks, interstitials between screens go to Chartboost.
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using TalbeMex;
 
-/// <summary>
-/// Ad helper: the rewarded video reports to AdSwitcherManager's callbacks, interstitials between screens go to Chartboost.
-/// </summary>
 public class AdUtils
 {
 	// Nothing in the game sells ad removal.

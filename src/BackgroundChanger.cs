@@ -17,9 +17,6 @@ public class BackgroundChanger : MonoBehaviour
 		_instance = this;
 	}
 
-	/// <summary>
-	/// The parallax layers take the sprites of the same theme.
-	/// </summary>
 	public void ImageChange(int index)
 	{
 		if (index < 0)
@@ -27,6 +24,7 @@ public class BackgroundChanger : MonoBehaviour
 			index = GameManager.Instance.GetStageTheme();
 		}
 		_background.sprite = _backgroundImages[index];
+		// The parallax layers take the same theme's sprites.
 		BackgroundManager.Instance.InitObjects();
 	}
 }

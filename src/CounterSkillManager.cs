@@ -1,4 +1,4 @@
-// One counter shot: a trigger object tagged for CBaseEmemy.OnTriggerEnter2D that sweeps from the player across the lanes.
+// One counter shot: a trigger object, tagged for the enemies' OnTriggerEnter2D, that flies from the player's gun to _endObject.
 using UnityEngine;
 using System.Collections;
 
@@ -12,10 +12,6 @@ public class CounterSkillManager : MonoBehaviour
 
 	IEnumerator _skillMove;
 
-	/// <summary>
-	/// The shot starts at this object's position (the player's gun) and is switched off when it
-	/// reaches _endObject; an enemy it touches on the way takes the counter damage.
-	/// </summary>
 	public void SkillActive(int kind)
 	{
 		if (_skillMove != null)

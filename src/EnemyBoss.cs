@@ -57,10 +57,7 @@ public class EnemyBoss : CBaseUnit
 	float _hellfireHP;
 	float _secretHP;
 
-	/// <summary>
-	/// The body is chosen by the wave's stage theme (the last boss by isLastBoss); showing it starts
-	/// its appear clip, whose events run the intro. The AI starts at EventAppearEnd.
-	/// </summary>
+	// The body is chosen by the stage theme (the last boss by isLastBoss); its appear clip runs the intro.
 	public void EnemySummon(EnemyData enemyData, int area, float mult, bool isLastBoss)
 	{
 		_isLastBoss = isLastBoss;
@@ -108,12 +105,10 @@ public class EnemyBoss : CBaseUnit
 		StartCoroutine("HellfireRegen");
 	}
 
-	/// <summary>
-	/// The GameSettings lists hold one value per boss; a shorter list repeats its last value.
-	/// </summary>
+	// The GameSettings lists hold one value per boss, the last boss last.
 	int Setting(List<int> values)
 	{
-		return values[Mathf.Min(_bossIndex, values.Count - 1)];
+		return values[_bossIndex];
 	}
 
 	Vector3 HeadPos()
@@ -121,10 +116,7 @@ public class EnemyBoss : CBaseUnit
 		return _bossHead.transform.position;
 	}
 
-	/// <summary>
-	/// Same sequence rules as CBaseEmemy.AIUpdate: a step with stateTime 0, or an attack step,
-	/// waits for EventReadyToNextAttack; other steps wait stateTime plus or minus its range.
-	/// </summary>
+	// The sequence rules of CBaseEmemy.AIUpdate.
 	IEnumerator AIUpdate()
 	{
 		while (_live)
@@ -204,9 +196,6 @@ public class EnemyBoss : CBaseUnit
 
 	//	Hits
 
-	/// <summary>
-	/// While missing or flying every hit misses.
-	/// </summary>
 	bool HitMissed()
 	{
 		if (IsMiss || IsFly)
@@ -217,10 +206,7 @@ public class EnemyBoss : CBaseUnit
 		return false;
 	}
 
-	/// <summary>
-	/// A raised guard blocks the hit. The spirit guard breaks only to a counter; the hellfire wall
-	/// takes the damage on its own HP. A broken guard comes back after its revive time.
-	/// </summary>
+	// The spirit guard breaks only to a counter; the hellfire wall takes the damage on its own HP.
 	bool HitGuarded(float damage, bool isCounter)
 	{
 		if (IsSpiritGaurd && !_spiritDown)
@@ -250,9 +236,7 @@ public class EnemyBoss : CBaseUnit
 		return true;
 	}
 
-	/// <summary>
-	/// A landed hit: while the secret is up it takes the damage instead of the boss.
-	/// </summary>
+	// While the secret is up it takes the damage instead of the boss.
 	void TakeDamage(float damage, bool isCritical)
 	{
 		int randomVoice = Random.Range(0, 3);
@@ -312,9 +296,7 @@ public class EnemyBoss : CBaseUnit
 		return true;
 	}
 
-	/// <summary>
-	/// A boss is not stunned by the skill shot; the shot only deals its damage.
-	/// </summary>
+	// A boss is not stunned by the skill shot.
 	public bool UnitSkillDamaged(int damage, float stunTime)
 	{
 		if (!_live || HitMissed() || HitGuarded(damage, false))
@@ -327,7 +309,7 @@ public class EnemyBoss : CBaseUnit
 		return true;
 	}
 
-	public void UnitCounterDamaged(float multiple = 1.0f)
+	public void UnitCounterDamaged(float multiple)
 	{
 		if (!_live || HitMissed())
 		{
@@ -364,11 +346,8 @@ public class EnemyBoss : CBaseUnit
 		}
 	}
 
-	/// <summary>
-	/// A wave boss's kill is scored at once, and PendantAnimationFlag is raised first, so the jump
-	/// that a wave change starts waits for the death clip and the pendant. The last boss is not
-	/// scored: its death leads to the ending.
-	/// </summary>
+	// PendantAnimationFlag is raised before the kill is scored, so the jump of the wave change waits for the pendant.
+	// The last boss is not scored: its death leads to the ending.
 	void BossDead()
 	{
 		_live = false;
@@ -425,9 +404,7 @@ public class EnemyBoss : CBaseUnit
 		bat.Gogo(0.15f);
 	}
 
-	/// <summary>
-	/// Hits the player directly, as a regular enemy's AttackActive does.
-	/// </summary>
+	// As a regular enemy's AttackActive.
 	void HitPlayer()
 	{
 		GameManager.Instance.TestEnemyAttack(_attack);
@@ -483,9 +460,6 @@ public class EnemyBoss : CBaseUnit
 		GameManager.Instance.LastBossAppearZoomOut(HeadPos());
 	}
 
-	/// <summary>
-	/// The intro is over: play resumes, the boss can be hit and its AI sequence starts.
-	/// </summary>
 	public void EventAppearEnd()
 	{
 		if (_isLastBoss)
@@ -511,9 +485,7 @@ public class EnemyBoss : CBaseUnit
 		GameManager.Instance.BossDeadZoomOut(HeadPos());
 	}
 
-	/// <summary>
-	/// End of a wave boss's death clip: the boss leaves and the pendant piece is shown.
-	/// </summary>
+	// End of a wave boss's death clip: the boss leaves and the pendant piece is shown.
 	public void EventBossDead()
 	{
 		_bosses[_bossIndex].SetActive(false);
@@ -570,17 +542,12 @@ public class EnemyBoss : CBaseUnit
 		SetMagicSquares(false);
 	}
 
-	/// <summary>
-	/// n is the scythe (index into GameManager._mobSkillDeadScythe).
-	/// </summary>
+	// n indexes GameManager._mobSkillDeadScythe.
 	public void EventBoss2Attack(int n)
 	{
 		DeathScythe(n, HeadPos());
 	}
 
-	/// <summary>
-	/// The third attack throws scythe n from magic square n.
-	/// </summary>
 	public void EventBoss2Attack3(int n)
 	{
 		DeathScythe(n, _magicSquares[n].transform.position);
@@ -598,9 +565,7 @@ public class EnemyBoss : CBaseUnit
 		HitPlayer();
 	}
 
-	/// <summary>
-	/// Bat n of a volley, each set 0.3 units above the one before.
-	/// </summary>
+	// Bat n of a volley, each 0.3 units above the one before.
 	public void EventBoss3Attack(int n)
 	{
 		Bat(HeadPos() + Vector3.up * (0.3f * n));
@@ -658,9 +623,7 @@ public class EnemyBoss : CBaseUnit
 		_deadEffect.Play();
 	}
 
-	/// <summary>
-	/// Darkball n of a volley, each set 0.3 units above the one before.
-	/// </summary>
+	// Darkball n of a volley, each 0.3 units above the one before.
 	public void EventBoss4Fireball(int n)
 	{
 		Darkball(HeadPos() + Vector3.up * (0.3f * n));
@@ -785,9 +748,7 @@ public class EnemyBoss : CBaseUnit
 		HitPlayer();
 	}
 
-	/// <summary>
-	/// Restarts the ground effect whose object name the clip gives.
-	/// </summary>
+	// Restarts the ground effect whose object name the clip gives.
 	void GroundEffect(string groundEffect)
 	{
 		for (int i = 0; i < _groundEffects.Length; ++i)
@@ -837,10 +798,7 @@ public class EnemyBoss : CBaseUnit
 		_lazerEffect.SetActive(false);
 	}
 
-	/// <summary>
-	/// Called by the stone Elise's clip once the last pendant piece is in: the player speaks to the
-	/// stone and the last boss (GameSettings._finalBossID) comes out.
-	/// </summary>
+	// From the stone Elise's clip once the last pendant piece is in.
 	public void EventCreateLastBoss()
 	{
 		GameManager.Instance.IsLastBoss = true;
@@ -854,9 +812,6 @@ public class EnemyBoss : CBaseUnit
 		_bosses[_bossIndex].SetActive(false);
 	}
 
-	/// <summary>
-	/// The pendant is done; a jump waiting on it may go on.
-	/// </summary>
 	public void EventPendantAnimationEnd()
 	{
 		_emTest.PendantAnimationFlag = false;

@@ -6,9 +6,9 @@ using WELROFEN;
 public static class GLManager
 {
 	// Slots reserved for weapons, costumes and achievements; the tables may hold fewer entries.
-	public const int ITEM_SLOT_COUNT = 50;
-	public const int COSTUME_SLOT_COUNT = 50;
-	public const int ACHIEVE_SLOT_COUNT = 100;
+	const int ITEM_SLOT_COUNT = 50;
+	const int COSTUME_SLOT_COUNT = 50;
+	const int ACHIEVE_SLOT_COUNT = 100;
 	// Achievement progress rows come first; achievement ID n is kept in row ACHIEVE_SUCCESS_ROW + n.
 	const int ACHIEVE_SUCCESS_ROW = 21;
 
@@ -103,8 +103,7 @@ public static class GLManager
 		foreach (Hashtable saved in savedList)
 		{
 			Hashtable row;
-			string key = saved["saveKey"] as string;
-			if (key != null && rowByKey.TryGetValue(key, out row))
+			if (rowByKey.TryGetValue((string)saved["saveKey"], out row))
 			{
 				row["saveValue"] = saved["saveValue"];
 				row["saveState"] = saved["saveState"];

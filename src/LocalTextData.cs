@@ -17,16 +17,12 @@ public static class LocalTextData
 		return LC_LANGUAGE.ENGLISH;
 	}
 
-	// A key the sheet lacks (or a language column it lacks) reads as the key itself.
+	// A key the sheet lacks reads as the key itself.
 	public static string GetLocalText(string key, string languageKey)
 	{
 		Hashtable row;
-		if (key != null && _textTable.TryGetValue(key, out row))
-		{
-			string text = row[languageKey] as string;
-			if (text != null)
-				return text;
-		}
+		if (_textTable.TryGetValue(key, out row))
+			return (string)row[languageKey];
 
 		return key;
 	}

@@ -15,16 +15,9 @@ public static class LocalTextDataIOManager
 
 	public static bool LoadBaseLocalTextFromTable(List<Hashtable> tableList)
 	{
-		if (tableList == null)
-			return false;
-
 		Dictionary<string, Hashtable> table = new Dictionary<string, Hashtable>();
 		foreach (Hashtable row in tableList)
-		{
-			string key = row[baseLocalTextFirstKey] as string;
-			if (!string.IsNullOrEmpty(key))
-				table[key] = row;
-		}
+			table[(string)row[baseLocalTextFirstKey]] = row;
 
 		LocalTextData._textTable = table;
 		return true;

@@ -5,9 +5,7 @@ public class ParticlePlayEmit : MonoBehaviour
 {
 	public ParticleEmssionInfo[] _particles;
 
-	/// <summary>
-	/// pos is in the enemy's local space, as the hit effects are children of the enemy.
-	/// </summary>
+	// pos is in the enemy's local space, as the hit effects are children of the enemy.
 	public void PlayEmit(Vector3 pos)
 	{
 		for (int i = 0; i < _particles.Length; ++i)

@@ -11,12 +11,6 @@ public class SkillGaugeController : MonoBehaviour
 
 	public void InitGauge(int count)
 	{
-		for (int i = 0; i < _gauges.Count; ++i)
-		{
-			Destroy(_gauges[i].gameObject);
-		}
-		_gauges.Clear();
-
 		for (int i = 0; i < count; ++i)
 		{
 			GameObject cell = Instantiate(_gaugeTemplate.gameObject) as GameObject;
@@ -26,14 +20,9 @@ public class SkillGaugeController : MonoBehaviour
 			_gauges.Add(cell.GetComponent<SkillGauge>());
 		}
 		_gaugeTemplate.gameObject.SetActive(false);
-
-		SkillOn(0, 0);
 	}
 
-	/// <summary>
-	/// count is the loaded bullets (UIManager shows those); reloadCount is how many hits of the
-	/// bullet being loaded are in, so that many cells show the on image.
-	/// </summary>
+	// count is the loaded bullets (UIManager shows those); reloadCount cells show the hits of the bullet being loaded.
 	public void SkillOn(int count, int reloadCount)
 	{
 		for (int i = 0; i < _gauges.Count; ++i)

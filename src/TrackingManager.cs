@@ -1,9 +1,7 @@
+// Play tracking: each call is sent as one custom analytics event.
 using System.Collections.Generic;
 using UnityEngine.Analytics;
 
-/// <summary>
-/// Play tracking: each call is sent as one custom analytics event.
-/// </summary>
 public class TrackingManager
 {
 	public enum GoldUseType

@@ -35,7 +35,7 @@ public class UpgradeController : MonoBehaviour
 		int equipID = DataManager.Instance.PlayerEquipID;
 		for (int i = 0; i < _itemList.Count; i++)
 		{
-			_itemList[i].SetItem(DataManager.Instance._weaponData[i], i != equipID && DataManager.Instance.GetItemData(i), i);
+			_itemList[i].SetItem(DataManager.Instance._weaponData[i], DataManager.Instance.GetItemData(i), i);
 			_itemList[i]._itemSelected.gameObject.SetActive(i == equipID);
 			// This screen sells for gold only: a weapon sold for money gets no buy button here.
 			if (DataManager.Instance._weaponData[i]._type != E.UNLOCKTYPE.GOLD)

@@ -1,9 +1,7 @@
+// Downloads a URL and hands the finished WWW to whoever listens on _OnHttpRequest.
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Downloads a URL and hands the finished WWW to whoever listens on _OnHttpRequest.
-/// </summary>
 public class WWWManager : MonoBehaviour
 {
 	public delegate void OnHttpRequest(WWW www);
@@ -19,11 +17,6 @@ public class WWWManager : MonoBehaviour
 			}
 			return _instance;
 		}
-	}
-
-	void Awake()
-	{
-		_instance = this;
 	}
 
 	public IEnumerator RequestURL(string url)

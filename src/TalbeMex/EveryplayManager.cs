@@ -1,8 +1,6 @@
+// Game video recording with Everyplay; uploading ends the recording and opens its sharing page with the given metadata.
 namespace TalbeMex
 {
-	/// <summary>
-	/// Game video recording with Everyplay; uploading ends the recording and opens its sharing page with the given metadata.
-	/// </summary>
 	public class EveryplayManager
 	{
 		private static EveryplayManager _instance;

@@ -1,10 +1,8 @@
+// In-app purchases through the Android billing plugin; each callback gets the store's answer once.
 using System;
 
 namespace TalbeMex
 {
-	/// <summary>
-	/// In-app purchases through the Android billing plugin; each callback gets the store's answer once.
-	/// </summary>
 	public class IAPManager
 	{
 		public class PurchaseResult
@@ -14,7 +12,6 @@ namespace TalbeMex
 
 		public class RestoreResult
 		{
-			public BillingResult result;
 		}
 
 		public static void Purchase(string sku, Action<PurchaseResult> onResult)
@@ -22,9 +19,7 @@ namespace TalbeMex
 			Action<BillingResult> onPurchased = null;
 			onPurchased = delegate (BillingResult result) {
 				AndroidInAppPurchaseManager.ActionProductPurchased -= onPurchased;
-
-				if (onResult != null)
-					onResult(new PurchaseResult { result = result });
+				onResult(new PurchaseResult { result = result });
 			};
 
 			AndroidInAppPurchaseManager.ActionProductPurchased += onPurchased;
@@ -36,9 +31,7 @@ namespace TalbeMex
 			Action<BillingResult> onRetrieved = null;
 			onRetrieved = delegate (BillingResult result) {
 				AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= onRetrieved;
-
-				if (onResult != null)
-					onResult(new RestoreResult { result = result });
+				onResult(new RestoreResult());
 			};
 
 			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += onRetrieved;

@@ -1,8 +1,6 @@
+// Shares a text through the Android share sheet.
 namespace TalbeMex
 {
-	/// <summary>
-	/// Shares a text through the Android share sheet.
-	/// </summary>
 	public class NativeShareManager
 	{
 		private static NativeShareManager _instance;

@@ -1,8 +1,6 @@
+// Google Play Games: sign-in, the platform achievements (by index 0..10) and the score leaderboard.
 namespace TalbeMex
 {
-	/// <summary>
-	/// Google Play Games: sign-in, the platform achievements (by index 0..10) and the score leaderboard.
-	/// </summary>
 	public class SocialManager
 	{
 		private static SocialManager _instance;

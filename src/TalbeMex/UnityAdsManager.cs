@@ -1,11 +1,9 @@
+// Unity Ads rewarded video; returns false when no video is ready, so the caller can try another network.
 using System;
 using UnityEngine.Advertisements;
 
 namespace TalbeMex
 {
-	/// <summary>
-	/// Unity Ads rewarded video; returns false when no video is ready, so the caller can try another network.
-	/// </summary>
 	public class UnityAdsManager
 	{
 		const string REWARDED_VIDEO_PLACEMENT = "rewardedVideo";

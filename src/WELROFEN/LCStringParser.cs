@@ -16,7 +16,7 @@ namespace WELROFEN {
                 return false;
             }
 
-            List<List<string>> lines = SplitCSV(csv.TrimStart('\uFEFF'));
+            List<List<string>> lines = SplitCSV(csv);
             int headerLine = 0;
             if (!string.IsNullOrEmpty(firstColumnName)) {
                 while (headerLine < lines.Count && lines[headerLine][0] != firstColumnName) {
@@ -39,30 +39,17 @@ namespace WELROFEN {
             return true;
         }
 
-        // Columns are written in sortOrderList's order, or in the order the rows first name them when it is null.
         public static bool ParseTableListToCSV(List<Hashtable> tableList, out string csv, List<string> sortOrderList) {
             csv = null;
             if (tableList == null) {
                 return false;
             }
 
-            List<string> columns = sortOrderList;
-            if (columns == null) {
-                columns = new List<string>();
-                foreach (Hashtable row in tableList) {
-                    foreach (object key in row.Keys) {
-                        if (!columns.Contains((string)key)) {
-                            columns.Add((string)key);
-                        }
-                    }
-                }
-            }
-
             StringBuilder builder = new StringBuilder();
-            AppendLine(builder, columns);
+            AppendLine(builder, sortOrderList);
             foreach (Hashtable row in tableList) {
                 List<string> cells = new List<string>();
-                foreach (string column in columns) {
+                foreach (string column in sortOrderList) {
                     cells.Add(row[column] == null ? string.Empty : row[column].ToString());
                 }
                 AppendLine(builder, cells);

@@ -13,8 +13,6 @@ public class BillingResult
 		this.response = response;
 		this.message = message;
 	}
-
-	public bool isSuccess { get { return response == AndroidInAppPurchaseManager.BILLING_RESPONSE_RESULT_OK; } }
 }
 
 public class GoogleProductTemplate

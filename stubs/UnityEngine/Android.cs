@@ -1,13 +1,9 @@
-// Unity engine stand-in: AndroidJavaObject; logs and records the Java calls it is asked for, none reaches a device.
-using System.Collections.Generic;
-
+// Unity engine stand-in: AndroidJavaObject; logs the Java calls it is asked for, none reaches a device.
 namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
 		readonly string _className;
-
-		public List<string> calls = new List<string>();
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -17,9 +13,7 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args)
 		{
-			string call = methodName + "(" + string.Join(", ", args) + ")";
-			calls.Add(call);
-			Debug.Log("AndroidJavaObject " + _className + ": " + call);
+			Debug.Log("AndroidJavaObject " + _className + ": " + methodName + "(" + string.Join(", ", args) + ")");
 		}
 	}
 }

@@ -1,9 +1,8 @@
-// Unity engine stand-in: AudioSource, AudioClip, AudioListener; values and play state only, no sound.
+// Unity engine stand-in: AudioSource, AudioClip, AudioListener; values only, no sound.
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public class AudioListener : Behaviour
@@ -13,17 +12,13 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		bool _isPlaying;
-
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
 		public AudioClip clip;
 
-		public bool isPlaying { get { return _isPlaying; } }
-
-		public void Play() { _isPlaying = clip != null; }
-		public void Stop() { _isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip clip) { }
 	}
 }

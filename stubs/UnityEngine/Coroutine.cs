@@ -4,11 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal enum Wait { Frame, Seconds, EndOfFrame, Child, Async, Custom }
 
@@ -24,14 +20,14 @@ namespace UnityEngine
 		internal List<Coroutine> _waiters = new List<Coroutine>();
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float _seconds;
 
 		public WaitForSeconds(float seconds) { _seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
@@ -40,7 +36,7 @@ namespace UnityEngine
 		public abstract bool keepWaiting { get; }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal bool _isDone;
 

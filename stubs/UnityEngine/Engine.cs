@@ -34,8 +34,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(int buildIndex, Action builder) { _scenes[buildIndex] = builder; }
 
-		public static int Frame { get { return _frame; } }
-
 		public static int LoadedLevel { get { return _loadedLevel; } }
 
 		public static void LoadScene(int buildIndex)

@@ -32,7 +32,7 @@ namespace UnityEngine.EventSystems
 
 		List<Entry> _triggers = new List<Entry>();
 
-		public List<Entry> triggers { get { return _triggers; } set { _triggers = value; } }
+		public List<Entry> triggers { get { return _triggers; } }
 
 		public void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
 		public void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }

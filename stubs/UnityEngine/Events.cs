@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 		List<UnityAction> _calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { _calls.Add(call); }
-		public void RemoveAllListeners() { _calls.Clear(); }
 
 		public void Invoke()
 		{
@@ -25,7 +24,6 @@ namespace UnityEngine.Events
 		List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-		public void RemoveAllListeners() { _calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

@@ -38,8 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag) { return _tag == tag; }
-
 		public void SetActive(bool value)
 		{
 			if (_activeSelf == value)

@@ -15,13 +15,9 @@ namespace UnityEngine
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (Vector3)(a - b) == Vector3.zero; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
-		public override bool Equals(object o) { return o is Vector2 && (Vector2)o == this; }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
 	}
 
@@ -53,10 +49,8 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
-		public override bool Equals(object o) { return o is Vector3 && (Vector3)o == this; }
+		public override bool Equals(object o) { return o is Vector3 && (this - (Vector3)o).magnitude < 1e-5f; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
@@ -98,10 +92,10 @@ namespace UnityEngine
 		static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 f = forward.normalized;
-			if (f == Vector3.zero)
+			if (f.magnitude == 0f)
 				return identity;
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r == Vector3.zero)
+			if (r.magnitude == 0f)
 				r = Vector3.right;
 			Vector3 u = Vector3.Cross(f, r);
 			float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
@@ -141,7 +135,6 @@ namespace UnityEngine
 				double ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
 				return new Vector3(Norm(ex), Norm(ey), Norm(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Norm(double rad)
@@ -185,7 +178,6 @@ namespace UnityEngine
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
@@ -226,7 +218,7 @@ namespace UnityEngine
 
 		public static float value { get { return (float)_rng.NextDouble(); } }
 
-		// inclusive for floats; min > max is allowed as in Unity
+		// min > max is allowed as in Unity
 		public static float Range(float min, float max) { return min + (max - min) * (float)_rng.NextDouble(); }
 
 		// max exclusive; with min > max Unity returns a value in (max, min]

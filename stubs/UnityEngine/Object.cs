@@ -17,8 +17,6 @@ namespace UnityEngine
 			set { Component c = this as Component; if (c != null && c._gameObject != null) c._gameObject._name = value; else _name = value; }
 		}
 
-		public int GetInstanceID() { return _instanceId; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }

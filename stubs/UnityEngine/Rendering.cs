@@ -76,31 +76,25 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string name, Color value) { _colors[name] = value; }
-		public Color GetColor(string name) { Color c; return _colors.TryGetValue(name, out c) ? c : Color.clear; }
 	}
 
 	public class Renderer : Component
 	{
-		Material[] _materials = new Material[] { new Material() };
+		Material _material = new Material();
 		int _instancedFor;
 
 		public Material material
 		{
-			get { return materials[0]; }
-			set { _materials = new Material[] { value }; _instancedFor = GetInstanceID(); }
-		}
-
-		public Material[] materials
-		{
 			get
 			{
-				if (_instancedFor != GetInstanceID())
+				if (_instancedFor != _instanceId)
 				{
-					_materials = System.Array.ConvertAll(_materials, m => new Material(m) { name = m.name + " (Instance)" });
-					_instancedFor = GetInstanceID();
+					_material = new Material(_material) { name = _material.name + " (Instance)" };
+					_instancedFor = _instanceId;
 				}
-				return (Material[])_materials.Clone();
+				return _material;
 			}
+			set { _material = value; _instancedFor = _instanceId; }
 		}
 	}
 
@@ -136,7 +130,7 @@ namespace UnityEngine
 			{
 				foreach (GameObject go in Engine.HierarchyOrder())
 				{
-					Camera c = go.activeInHierarchy && go.CompareTag("MainCamera") ? (Camera)go.FindLocal(typeof(Camera)) : null;
+					Camera c = go.activeInHierarchy && go.tag == "MainCamera" ? (Camera)go.FindLocal(typeof(Camera)) : null;
 					if (c != null && c.enabled)
 						return c;
 				}

@@ -9,8 +9,7 @@ namespace UnityEngine
 	{
 		byte[] _bytes;
 
-		internal TextAsset() : this("") { }
-		public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text); }
+		internal TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] bytes) { _bytes = bytes; }
 
 		public string text { get { return Encoding.UTF8.GetString(_bytes); } }

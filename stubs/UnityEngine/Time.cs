@@ -10,7 +10,7 @@ namespace UnityEngine
 		public static float unscaledTime { get { return (float)Engine._unscaled; } }
 		public static float realtimeSinceStartup { get { return (float)Engine._unscaled; } }
 		public static float timeSinceLevelLoad { get { return (float)(Engine._time - Engine._levelLoadTime); } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 
 		public static float timeScale
 		{

@@ -24,11 +24,7 @@ namespace UnityEngine.UI
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		float _fillAmount = 1f;
 
@@ -43,7 +39,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 		public Font font = new Font();
@@ -64,7 +60,6 @@ namespace UnityEngine.UI
 					_targetGraphic = GetComponent<Image>();
 				return _targetGraphic as Image;
 			}
-			set { _targetGraphic = value; }
 		}
 	}
 

@@ -6,11 +6,10 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient _client = new HttpClient();
 
-		readonly string _url;
 		volatile bool _isDone;
 		Task _download;
 		string _error;
@@ -18,7 +17,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			_url = url;
 			string server = Environment.GetEnvironmentVariable("DATA_SERVER");
 			Uri source, target;
 			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out source) || !Uri.TryCreate(server, UriKind.Absolute, out target))
@@ -50,13 +48,8 @@ namespace UnityEngine
 		}
 
 		// Frames take no wall-clock time here, so the first poll waits for the download to end.
-		public override bool keepWaiting { get { return !isDone; } }
-		public bool isDone { get { if (_download != null) _download.Wait(TimeSpan.FromSeconds(30)); return _isDone; } }
-		public string url { get { return _url; } }
+		public override bool keepWaiting { get { if (_download != null) _download.Wait(TimeSpan.FromSeconds(30)); return !_isDone; } }
 		public string error { get { return _isDone ? _error : null; } }
-		public byte[] bytes { get { return _isDone ? _bytes : new byte[0]; } }
 		public string text { get { return _isDone ? Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF') : ""; } }
-
-		public void Dispose() { }
 	}
 }

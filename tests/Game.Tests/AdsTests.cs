@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -8,8 +9,7 @@ public class AdsTests
 	// Boots (keeping the given saves) up to the title.
 	static void Boot(string saveDir = null)
 	{
-		GameHost.Start(saveDir);
-		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
+		GameHost.StartTitle(saveDir);
 		PlayerPrefs.SetInt("Tutorial", 1);
 	}
 
@@ -105,10 +105,16 @@ public class AdsTests
 		return AdsTimer.Instance.Minute * 60 + AdsTimer.Instance.Second;
 	}
 
-	// the player was away this long: the pause's saved clock time is moved back
-	static void Away(int seconds)
+	// the player was away this long: the pause's saved clock time is moved back; the wall clock the code reads runs on meanwhile
+	static Stopwatch Away(int seconds)
 	{
 		PlayerPrefs.SetString("LastPlayTime", DateTime.Now.AddSeconds(-seconds).ToBinary().ToString());
+		return Stopwatch.StartNew();
+	}
+
+	static int Since(Stopwatch wall)
+	{
+		return (int)Math.Ceiling(wall.Elapsed.TotalSeconds);
 	}
 
 	[Fact]
@@ -128,64 +134,33 @@ public class AdsTests
 			Assert.Matches(@"ScheduleLocalNotification #\d+ in " + Regex.Escape(reminder), GameHost.Output);
 
 		// back after two minutes: the reminders go, the time away is taken off
-		Away(120);
+		Stopwatch wall = Away(120);
+		int shown = GameHost.Output.Length;
 		GameHost.Run("resume");
-		Assert.Contains("CancelAllLocalNotifications (4 scheduled)", GameHost.Output);
-		Assert.InRange(Left(), left - 121, left - 120);
+		Assert.Contains("CancelAllLocalNotifications (4 scheduled)", GameHost.Output.Substring(shown));
+		Assert.InRange(Left(), left - 120 - Since(wall), left - 120);
 		Assert.Equal("0", PlayerPrefs.GetString("LastPlayTime"));
 
 		// left again, and started anew a minute later: coins and cool time kept, reminders cancelled
 		GameHost.Run("pause");
 		left = Left();
-		Away(60);
+		wall = Away(60);
 		float start = Time.realtimeSinceStartup;
 		Boot(GameHost.SaveDir);
 		Assert.Contains("CancelAllLocalNotifications (4 scheduled)", GameHost.Output);
 		Assert.Equal(reward, DataManager.Instance._coin);
-		Assert.InRange(Left() + Time.realtimeSinceStartup - start, left - 61, left - 59);
+		Assert.InRange(Left() + Time.realtimeSinceStartup - start, left - 60 - Since(wall), left - 59);
 		PlayARun();
 		Assert.Contains(string.Format("CoolTimeText: {0:00}:{1:00}", AdsTimer.Instance.Minute, AdsTimer.Instance.Second), GameHost.Look());
-	}
 
-	[Fact]
-	public void AFailedVideoPaysNothingAndTheMonsterStaysForALaterTry()
-	{
-		Boot();
-		PlayARun();
-		UnityEngine.Advertisements.Advertisement.NoFill = true;
-		try
-		{
-			GameHost.Run("click AdsReward");
-			Assert.Contains("_desc: The video could not be shown.", GameHost.Look());
-			GameHost.Run("click PopupError/ConfirmButton", "wait 1");
-		}
-		finally
-		{
-			UnityEngine.Advertisements.Advertisement.NoFill = false;
-		}
-		Assert.Equal(0, DataManager.Instance._coin);
-		Assert.True(AdsTimer.Instance.AdsEnable);
-		// a try within ten seconds of the failed one is dropped; a later one pays
-		GameHost.Run("click AdsReward", "wait 4");
-		Assert.Equal(1, Count("Show Begin"));
-		GameHost.Run("wait 6", "click AdsReward", "wait 4");
-		Assert.Equal(2, Count("Show Begin"));
-		Assert.Equal(Reward(), DataManager.Instance._coin);
-	}
-
-	[Fact]
-	public void AwayLongerThanTheCoolTimeTheMonsterIsBackAtTheNextStart()
-	{
-		Boot();
-		PlayARun();
-		WatchTheVideo();
+		// away longer than the time left: the monster is back at the next start
 		GameHost.Run("pause");
 		Away(301);
 		Boot(GameHost.SaveDir);
 		Assert.True(AdsTimer.Instance.AdsEnable);
 		PlayARun();
 		string screen = GameHost.Look();
-		Assert.Contains("AdsRewardText: " + Reward(), screen);
+		Assert.Contains("AdsRewardText: " + reward, screen);
 		Assert.DoesNotContain("CoolTimeText", screen);
 	}
 

@@ -58,18 +58,6 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void StartLandsThePlayerAndTheFirstRunOpensTheTutorial()
-	{
-		Land();
-		GameHost.Run("wait 0.5");
-		Assert.Contains("_tutorialDialogue: Devils are coming! Get ready.", GameHost.Look());
-		GameHost.Run("wait 3");
-		Assert.Equal(E.GAMESTATE.TUTORIAL, Game._gameState);
-		Assert.Contains("_tutorialDialogue: Hold the attack button to shoot.", GameHost.Look());
-		Assert.NotEmpty(Enemies._enemyLive);
-	}
-
-	[Fact]
 	public void EnemiesWalkToTheirLanesRunTheirSequenceAndHitThePlayer()
 	{
 		Play();

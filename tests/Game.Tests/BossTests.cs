@@ -121,7 +121,6 @@ public class BossTests
 	public void TheLastBossAppearsAfterTheFinalWaveAndItsDeathLoadsTheEnding()
 	{
 		Play();
-		int start = GameHost.Output.Length;	// (a reset's teardown of the previous test may log)
 		for (int wave = 0; wave < 4; wave++)
 			ClearWave();
 		Assert.Equal(400, Game._gameScore);
@@ -135,14 +134,13 @@ public class BossTests
 		Assert.Equal(3, Engine.LoadedLevel);
 		GameHost.Run("send EndingManager EventEndingEnd", "wait 30", "click GoInfinityButton", "wait 1");
 		Assert.Equal(2, Engine.LoadedLevel);
-		Assert.DoesNotContain("Exception", GameHost.Output.Substring(start));
+		Assert.DoesNotContain("Exception", GameHost.Output);
 	}
 
 	[Fact]
 	public void EndlessPlayResumesWithTheCoinsAndKillsSavedAt400()
 	{
-		GameHost.Start();
-		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
+		GameHost.StartTitle();
 		PlayerPrefs.SetInt("Tutorial", 1);
 		DataManager.Instance.CoinBeforeShowEnding = 123;	// as GameManager keeps them when the score reaches 400
 		DataManager.Instance.KillBeforeShowEnding = 400;

@@ -26,6 +26,8 @@ public class DataServerTests
 		server.ErrorDataReceived += (sender, e) => { lock (requests) requests.AppendLine(e.Data); };
 		server.StandardOutput.ReadLine();
 		server.BeginErrorReadLine();
+		string dataServer = Environment.GetEnvironmentVariable("DATA_SERVER");
+		bool buildLocal = Scenes.BuildLocal;
 		Environment.SetEnvironmentVariable("DATA_SERVER", "http://127.0.0.1:" + port);
 		Scenes.BuildLocal = false;
 		try
@@ -46,8 +48,8 @@ public class DataServerTests
 		}
 		finally
 		{
-			Scenes.BuildLocal = true;
-			Environment.SetEnvironmentVariable("DATA_SERVER", null);
+			Scenes.BuildLocal = buildLocal;
+			Environment.SetEnvironmentVariable("DATA_SERVER", dataServer);
 			if (!server.HasExited)
 				server.Kill(true);
 		}

@@ -12,15 +12,24 @@ public static class GameHost
 
 	public static string SaveDir { get; private set; }
 
+	static string _fresh;
+
 	// Boots the game (scene 0) with an empty save folder, or with the given one to keep earlier saves.
+	// The previous run is torn down first, so its last writes and logs stay with it; the previous empty folder is removed.
 	public static void Start(string saveDir = null)
 	{
-		SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Engine.Reset();
+		if (saveDir == null)
+		{
+			if (_fresh != null && Directory.Exists(_fresh))
+				Directory.Delete(_fresh, true);
+			saveDir = _fresh = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		}
+		SaveDir = saveDir;
 		Directory.CreateDirectory(SaveDir);
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
 		_out = new StringWriter();
 		Console.SetOut(_out);
-		Engine.Reset();
 		Scenes.Register();
 		Engine.LoadScene(0);
 	}
@@ -41,8 +50,7 @@ public static class GameHost
 	// Boots, waits for the title, and starts the game scene.
 	public static void StartGame(string saveDir = null)
 	{
-		Start(saveDir);
-		RunUntil(() => Engine.LoadedLevel == 1, 20);
+		StartTitle(saveDir);
 		Run("click StartButton", "wait 1");
 	}
 

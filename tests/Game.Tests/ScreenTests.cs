@@ -1,6 +1,8 @@
-// The screens around a run: the skip minimap at the start, pause, game over with the coin-double offer, the result screen, the review prompt.
+// The screens around a run: the skip minimap, pause, game over with the coin-double offer, the result screen, failed videos, the review prompt; the title's options.
 using System.IO;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
 using Xunit;
 
 public class ScreenTests
@@ -8,8 +10,7 @@ public class ScreenTests
 	// Boots with a best score and gold in the save tables (tutorial done, as the game leaves them) and lands the player.
 	static void Land(int best, int coin)
 	{
-		GameHost.Start();
-		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
+		GameHost.StartTitle();
 		PlayerPrefs.SetInt("Tutorial", 1);
 		DataManager.Instance._highScore = best;
 		DataManager.Instance._coin = coin;
@@ -56,7 +57,7 @@ public class ScreenTests
 		string screen = GameHost.Look();
 		Assert.Contains("_readyMoney: 100", screen);
 		Assert.Contains("_ok: Start at 50 kills", screen);
-		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/75").GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/75").GetComponent<Button>().interactable);
 
 		GameHost.Run("click 25", "click BoostButton", "wait 3", "send PlayerModel EventSkipActionEnd", "wait 2");
 		Assert.False(Shown("SkipMinimap"));
@@ -85,7 +86,7 @@ public class ScreenTests
 		Land(20, 100);
 		Assert.True(Shown("OnlyStartButton"));
 		Assert.False(Shown("CanSkipButtons"));
-		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/25").GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/25").GetComponent<Button>().interactable);
 
 		GameHost.Run("key Escape", "wait 2");
 		Assert.False(Shown("SkipMinimap"));
@@ -158,6 +159,7 @@ public class ScreenTests
 		Assert.Equal(30, DataManager.Instance._highScore);
 	}
 
+	// the coin double, the ad monster and the buff each meet a failed video
 	[Fact]
 	public void AFailedVideoShowsTheErrorAndItsConfirmGoesOnWithoutTheReward()
 	{
@@ -166,7 +168,7 @@ public class ScreenTests
 		Kill(1);
 		TimeOut();
 		int coins = GameManager.Instance._currentCoin;
-		UnityEngine.Advertisements.Advertisement.NoFill = true;
+		Advertisement.NoFill = true;
 		try
 		{
 			GameHost.Run("click PopupGold/ConfirmButton");
@@ -175,12 +177,18 @@ public class ScreenTests
 			Assert.False(Shown("PopupError"));
 			Assert.Contains("_coinText: " + coins, GameHost.Look());
 
+			GameHost.Run("wait 10", "click AdsReward");
+			Assert.True(Shown("PopupError"));
+			GameHost.Run("click PopupError/ConfirmButton", "wait 1");
+			Assert.Equal(coins, DataManager.Instance._coin);
+			Assert.True(AdsTimer.Instance.AdsEnable);
+
 			GameHost.Run("wait 10", "click ReStartButton", "click PopupBuff/ConfirmButton", "click PopupError/ConfirmButton");
 			NextRun();
 		}
 		finally
 		{
-			UnityEngine.Advertisements.Advertisement.NoFill = false;
+			Advertisement.NoFill = false;
 		}
 		GameHost.Run("click OnlyStartButton", "wait 1");
 		Assert.Equal(0, GameManager.Instance._testPlayer._adsShieldCount);
@@ -230,15 +238,6 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void TheResultTitleButtonGoesToTheTitle()
-	{
-		Land(0, 0);
-		LoseARun();
-		GameHost.Run("click TitleButton", "wait 1");
-		Assert.Equal(1, Engine.LoadedLevel);
-	}
-
-	[Fact]
 	public void AfterAFewPlaysTheReviewIsAskedOnceAndLikingItOpensTheStoreAndThanks()
 	{
 		Land(0, 0);
@@ -250,7 +249,9 @@ public class ScreenTests
 		Assert.Contains("_title: Thank you", GameHost.Look());
 		Assert.Equal(1, PlayerPrefs.GetInt("ShowReviewCount"));
 
-		GameHost.Run("click PopupError/ConfirmButton", "click TitleButton", "wait 1", "click StartButton");
+		GameHost.Run("click PopupError/ConfirmButton", "click TitleButton", "wait 1");
+		Assert.Equal(1, Engine.LoadedLevel);
+		GameHost.Run("click StartButton");
 		NextRun();
 		LoseARun();
 		Assert.False(Shown("PopupReview"));
@@ -267,5 +268,23 @@ public class ScreenTests
 		Assert.False(Shown("PopupError"));
 		Assert.DoesNotContain("Application.OpenURL", GameHost.Output);
 		Assert.Equal(1, PlayerPrefs.GetInt("ShowReviewCount"));
+	}
+
+	[Fact]
+	public void OptionsKeepTheSliderVolumeOpenThePlatformScreensAndReplayTheTutorial()
+	{
+		GameHost.StartTitle();
+		PlayerPrefs.SetInt("Tutorial", 1);
+		GameHost.Run("click OptionButton", "wait 1", "send OptionController OnAchievenemtOpen", "send OptionController OnLeaderboardOpen");
+		Assert.Contains("[GooglePlayManager] ShowAchievementsUI", GameHost.Output);
+		Assert.Contains("[GooglePlayManager] ShowLeaderBoard leaderboard_score", GameHost.Output);
+		Engine.FindActive("SFXSlider").GetComponent<Slider>().value = 0.5f;	// dragged
+		Assert.Equal(0.5f, SoundManager.Instance._SFX_Source.volume);
+
+		GameHost.Run("click TutorialReplay");
+		NextRun();
+		Assert.Contains("_tutorialDialogue: Devils are coming! Get ready.", GameHost.Look());
+		GameHost.StartTitle(GameHost.SaveDir);
+		Assert.Equal(0.5f, SoundManager.Instance._SFX_Source.volume);
 	}
 }

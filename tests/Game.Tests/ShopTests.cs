@@ -1,11 +1,18 @@
 // The shop (stat upgrades, weapons, costumes, starter packs, purchases), the older upgrade screen, and what they hand to the fight.
+using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests
+public class ShopTests : IDisposable
 {
+	// the store's purchases that a test marked are forgotten after it
+	public void Dispose()
+	{
+		AndroidInAppPurchaseManager.Instance.inventory = new AndroidInventory();
+	}
+
 	// Boots into the game scene with this much gold and second currency, and opens the shop at a tab (HUD button).
 	static void Open(int coin, int aCoin, string hudButton)
 	{
@@ -124,7 +131,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AWeaponSoldForMoneyIsNotGrantedUnpaid()
+	public void ItemsSoldForMoneyAreGrantedOnlyWhenTheStoreMarksThemBoughtAndAreRestored()
 	{
 		Open(1000, 0, "GunShopButton");
 		GameHost.Run("click WeaponItem3/WeaponLockInfo/BuyButton", "click RemindBuyPopUp/YesButton");
@@ -132,13 +139,8 @@ public class ShopTests
 		Assert.True(DataManager.Instance.GetItemData(3));
 		Assert.Equal(0, DataManager.Instance.PlayerEquipID);
 		Assert.Equal(1000, DataManager.Instance._coin);
-	}
 
-	[Fact]
-	public void AnItemTheStoreMarksBoughtIsGrantedAndRestored()
-	{
 		AndroidInAppPurchaseManager.TestMarkPurchased("wep_le_3");
-		Open(0, 0, "GunShopButton");
 		GameHost.Run("click WeaponItem4/WeaponLockInfo/BuyButton", "click RemindBuyPopUp/YesButton", "wait 1");
 		Assert.Contains("WEAPON4,On,", Saved("Weapon"));
 		Assert.Equal(4, DataManager.Instance.PlayerEquipID);
@@ -150,8 +152,7 @@ public class ShopTests
 		Assert.Equal(0.5f, PassiveManager.Instance.GetPassiveData()._caDmgUp, 3);
 
 		AndroidInAppPurchaseManager.TestMarkPurchased("wep_le_10");
-		GameHost.Start(GameHost.SaveDir);
-		GameHost.RunUntil(() => Engine.LoadedLevel == 1, 20);
+		GameHost.StartTitle(GameHost.SaveDir);
 		Assert.False(DataManager.Instance.GetItemData(4));
 		Assert.True(DataManager.Instance.GetItemData(5));
 		// OptionController.Start hides its restore button, so the handler is sent as the scene wires it

@@ -1,6 +1,5 @@
 // The start jobs through the host: boot to the title, the sheet missing, the game's first prompt, saves across a restart, local text.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -40,6 +39,7 @@ public class StartTests
 		string sheet = Path.Combine(AppContext.BaseDirectory, "Resources", "DataStorage", "LocalText.csv");
 		File.Move(sheet, sheet + ".away");
 		LocalTextData._textTable.Clear();
+		bool debug = LCDebug.isDebug;
 		LCDebug.isDebug = true;
 		try
 		{
@@ -50,20 +50,23 @@ public class StartTests
 		}
 		finally
 		{
-			LCDebug.isDebug = false;
+			LCDebug.isDebug = debug;
 			File.Move(sheet + ".away", sheet, true);
 		}
 	}
 
+	// the JumpDown clip's events land the player
 	[Fact]
 	public void StartButtonLeadsToTheGameWhereTheLandedPlayerGetsTheTutorial()
 	{
 		GameHost.StartGame();
 		Assert.Equal(2, Engine.LoadedLevel);
-		GameHost.Run("send UnitPlayer EventPlayerLanding", "wait 0.5");
+		GameHost.Run("wait 1", "send PlayerModel EventPlayerLandingEffect", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState", "wait 0.5");
 		Assert.Contains("_tutorialDialogue: Devils are coming! Get ready.", GameHost.Look());
-		GameHost.Run("wait 2");
+		GameHost.Run("wait 3");
+		Assert.Equal(E.GAMESTATE.TUTORIAL, GameManager.Instance._gameState);
 		Assert.Contains("_tutorialDialogue: Hold the attack button to shoot.", GameHost.Look());
+		Assert.NotEmpty(GameManager.Instance._enemyManager._enemyLive);
 	}
 
 	[Fact]
