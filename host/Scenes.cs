@@ -208,7 +208,7 @@ public static partial class Scenes
 	static void Ending()
 	{
 		EndingManager ending = Add<EndingManager>("EndingManager");
-		ending._endingText = Many<Text>("EndingText", 5, ending.transform, false);
+		ending._endingText = Many<Text>("EndingText", 4, ending.transform, false);
 		ending._camera = Add<Camera>("Main Camera");
 		ending._camera.tag = "MainCamera";
 		ending._camera.orthographicSize = 3.6f;

@@ -102,11 +102,15 @@ public class BattleTests
 		CBaseEmemy[] live = Enemies._enemyLive.ToArray();
 		Shot(5);
 		Assert.Equal(1, Game._testPlayer.SkillBulletCount());
+		Assert.True(Game._uiMgr._bulletEffectCount[0].activeSelf);
+		GameHost.Run("send UIManager EventSKillOn 0");	// the loaded bullet's effect clip lights its icon
+		Assert.True(Game._uiMgr._bulletCount[0].activeSelf);
 		float guardHp = live[0]._hp;
 		GameHost.Run("click SkillButton");
 		Front.PlayerStateChange(E.UNITSTATE.GUARD);	// its sequence raises the guard
 		GameHost.Run("send PlayerModel EventUnitSpecialAttackActive");
 		Assert.Equal(0, Game._testPlayer.SkillBulletCount());
+		Assert.False(Game._uiMgr._bulletCount[0].activeSelf);
 		Assert.Equal(9f, guardHp - live[0]._hp);
 		Assert.True(live[0]._stun);
 		Assert.All(live.Skip(1), e => Assert.False(e._live));
@@ -157,10 +161,12 @@ public class BattleTests
 	[Fact]
 	public void KillsScoreDropCoinsAndSoulsAndAdvanceTheStage()
 	{
-		Play();
+		GameHost.Land(75, 75);
+		GameHost.SkipTo(75);
+		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), 20);
 		int coins = DataManager.Instance._coin;
 		float gauge = Gauge;
-		while (Game._gameScore < 1)
+		while (Game._gameScore < 76)
 			Shot();
 		GameHost.Run("wait 4");
 		Assert.True(Gauge < gauge);
@@ -168,7 +174,7 @@ public class BattleTests
 		Assert.Equal(coins + Game._currentCoin, DataManager.Instance._coin);
 		Assert.Contains("_displayCoin: " + Game._currentCoin, GameHost.Look());
 
-		while (Game._gameScore < 24)
+		while (Game._gameScore < 99)
 			GameHost.Run("send PlayerModel EventAttackActive left", "wait 0.4");
 		Assert.Equal(1, Game._gameStage);
 		GameHost.RunUntil(() => Enemies.BossAppearFlag, 5);

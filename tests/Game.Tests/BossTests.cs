@@ -10,12 +10,11 @@ public class BossTests
 	static EnemyBoss Boss { get { return Enemies._bossEnemy; } }
 	static string Body { get { return Boss._bosses.First(b => b.activeSelf).name; } }
 
-	// a returning player starts play with the back key on the skip prompt
-	static void Play(string saveDir = null)
+	// a returning player with a best score skips ahead on the minimap to these kills (the tiers are every 25; each wave's boss is its hundredth kill)
+	static void Play(int kills = 75)
 	{
-		GameHost.StartGame(saveDir);
-		PlayerPrefs.SetInt("Tutorial", 1);
-		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState", "key Escape", "wait 3");
+		GameHost.Land(375, kills);
+		GameHost.SkipTo(kills);
 	}
 
 	// holds attack and lets the attack clip fire until the condition holds
@@ -104,6 +103,7 @@ public class BossTests
 		Intro();
 		ShootUntil(() => !Boss._live);
 		GameHost.Run("send Boss1 EventDeadZoomIn", "wait 1", "send Boss1 EventDeadZoomOut", "send Boss1 EventBossDead", "wait 2");
+		Assert.Equal(100, Game.GameScore);
 		Assert.Equal(1, Game._gameWave);
 		Assert.Contains("SetTrigger Piece0", Game._pendantsAnim.calls);
 		Assert.True(Game._uiMgr._blackBG.activeSelf);
@@ -120,9 +120,8 @@ public class BossTests
 	[Fact]
 	public void TheLastBossAppearsAfterTheFinalWaveAndItsDeathLoadsTheEnding()
 	{
-		Play();
-		for (int wave = 0; wave < 4; wave++)
-			ClearWave();
+		Play(375);
+		ClearWave();
 		Assert.Equal(400, Game._gameScore);
 		GameHost.Run("send Pendants EventAppearStoneElise", "send StoneElise EventCreateLastBoss", "wait 0.5");
 		Assert.Equal("LastBoss", Body);
@@ -132,7 +131,10 @@ public class BossTests
 		GameHost.Run("send LastBoss EventDeadZoomIn", "wait 1", "send LastBoss EvnetLastBossDead", "send LastBoss EventLastBossDeadEffect",
 			"send StoneElise EventElisePurifySound", "send StoneElise EventShowEnding", "wait 2");
 		Assert.Equal(3, Engine.LoadedLevel);
-		GameHost.Run("send EndingManager EventEndingEnd", "wait 30", "click GoInfinityButton", "wait 1");
+		GameHost.Run("send EndingManager EventEndingEnd", "wait 30");
+		Assert.All(Engine.FindActive("EndingManager").GetComponent<EndingManager>()._endingText, t => Assert.Equal(1f, t.color.a));
+		Assert.Contains("EndingText3: Let's go together.", GameHost.Look());
+		GameHost.Run("click GoInfinityButton", "wait 1");
 		Assert.Equal(2, Engine.LoadedLevel);
 		Assert.DoesNotContain("Exception", GameHost.Output);
 	}

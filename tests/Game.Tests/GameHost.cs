@@ -54,6 +54,29 @@ public static class GameHost
 		Run("click StartButton", "wait 1");
 	}
 
+	// Boots with a best score and gold in the save tables (tutorial done, as the game leaves them) and lands the player: the skip minimap is up.
+	public static void Land(int best, int coin)
+	{
+		StartTitle();
+		PlayerPrefs.SetInt("Tutorial", 1);
+		DataManager.Instance._highScore = best;
+		DataManager.Instance._coin = coin;
+		Run("click StartButton");
+		NextRun();
+	}
+
+	public static void NextRun()
+	{
+		Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance._gameState == E.GAMESTATE.READY, 10));
+		Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5");
+	}
+
+	// Picks the minimap's tier at these kills and boosts; the skip's shot clip ends and play starts there.
+	public static void SkipTo(int kills)
+	{
+		Run("click " + kills, "click BoostButton", "wait 3", "send PlayerModel EventSkipActionEnd", "wait 3");
+	}
+
 	// Steps frames until the condition holds (at most the given seconds of game time).
 	public static bool RunUntil(Func<bool> condition, float seconds)
 	{

@@ -7,23 +7,6 @@ using Xunit;
 
 public class ScreenTests
 {
-	// Boots with a best score and gold in the save tables (tutorial done, as the game leaves them) and lands the player.
-	static void Land(int best, int coin)
-	{
-		GameHost.StartTitle();
-		PlayerPrefs.SetInt("Tutorial", 1);
-		DataManager.Instance._highScore = best;
-		DataManager.Instance._coin = coin;
-		GameHost.Run("click StartButton");
-		NextRun();
-	}
-
-	static void NextRun()
-	{
-		Assert.True(GameHost.RunUntil(() => GameManager.Instance != null && GameManager.Instance._gameState == E.GAMESTATE.READY, 10));
-		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5");
-	}
-
 	// The player shoots (button down, the clip's shot, button up) until the run has this many kills.
 	static void Kill(int score)
 	{
@@ -53,13 +36,13 @@ public class ScreenTests
 	[Fact]
 	public void SkipAheadPaysTheGoldAndStartsAtTheChosenStage()
 	{
-		Land(60, 100);
+		GameHost.Land(60, 100);
 		string screen = GameHost.Look();
 		Assert.Contains("_readyMoney: 100", screen);
 		Assert.Contains("_ok: Start at 50 kills", screen);
 		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/75").GetComponent<Button>().interactable);
 
-		GameHost.Run("click 25", "click BoostButton", "wait 3", "send PlayerModel EventSkipActionEnd", "wait 2");
+		GameHost.SkipTo(25);
 		Assert.False(Shown("SkipMinimap"));
 		Assert.Equal(25, GameManager.Instance.GameScore);
 		Assert.Equal(E.GAMESTATE.PLAY, GameManager.Instance._gameState);
@@ -69,7 +52,7 @@ public class ScreenTests
 	[Fact]
 	public void SkipWithoutTheGoldShowsTheToastAndClosingStartsFromStageOne()
 	{
-		Land(60, 10);
+		GameHost.Land(60, 10);
 		GameHost.Run("click BoostButton");
 		Assert.Contains("ToastText: Not enough gold.", GameHost.Look());
 		Assert.Equal(10, DataManager.Instance._coin);
@@ -83,7 +66,7 @@ public class ScreenTests
 	[Fact]
 	public void WithoutASkipTierOnlyTheStartIsOfferedAndTheBackKeyStarts()
 	{
-		Land(20, 100);
+		GameHost.Land(20, 100);
 		Assert.True(Shown("OnlyStartButton"));
 		Assert.False(Shown("CanSkipButtons"));
 		Assert.False(Engine.FindActive("SkipMinimap/MiniMap/25").GetComponent<Button>().interactable);
@@ -96,7 +79,7 @@ public class ScreenTests
 	[Fact]
 	public void PauseAndResumeByButtonAndBackKeyThenQuitToTheTitle()
 	{
-		Land(0, 0);
+		GameHost.Land(0, 0);
 		GameHost.Run("click OnlyStartButton", "wait 2", "click PauseButton");
 		Assert.True(Shown("GamePause"));
 		Assert.Equal(0f, Time.timeScale);
@@ -117,8 +100,8 @@ public class ScreenTests
 	[Fact]
 	public void GameOverDoublesTheCoinsByVideoAndMarksAndSavesTheNewBest()
 	{
-		Land(25, 100);
-		GameHost.Run("click 25", "click BoostButton", "wait 3", "send PlayerModel EventSkipActionEnd", "wait 3");
+		GameHost.Land(25, 100);
+		GameHost.SkipTo(25);
 		Kill(27);
 		TimeOut();
 		int coins = GameManager.Instance._currentCoin;
@@ -144,7 +127,7 @@ public class ScreenTests
 	[Fact]
 	public void RefusingTheCoinDoubleShowsTheResultWithTheRunsCoins()
 	{
-		Land(30, 0);
+		GameHost.Land(30, 0);
 		GameHost.Run("click CancelButton", "wait 2");
 		Kill(1);
 		TimeOut();
@@ -163,7 +146,7 @@ public class ScreenTests
 	[Fact]
 	public void AFailedVideoShowsTheErrorAndItsConfirmGoesOnWithoutTheReward()
 	{
-		Land(0, 0);
+		GameHost.Land(0, 0);
 		GameHost.Run("click OnlyStartButton", "wait 1");
 		Kill(1);
 		TimeOut();
@@ -184,7 +167,7 @@ public class ScreenTests
 			Assert.True(AdsTimer.Instance.AdsEnable);
 
 			GameHost.Run("wait 10", "click ReStartButton", "click PopupBuff/ConfirmButton", "click PopupError/ConfirmButton");
-			NextRun();
+			GameHost.NextRun();
 		}
 		finally
 		{
@@ -206,12 +189,12 @@ public class ScreenTests
 	[Fact]
 	public void RestartWithTheBuffVideoGivesTheNextRunAShield()
 	{
-		Land(0, 0);
+		GameHost.Land(0, 0);
 		LoseARun();
 		GameHost.Run("click ReStartButton");
 		Assert.Contains("_title: Blessing", GameHost.Look());
 		GameHost.Run("click PopupBuff/ConfirmButton", "wait 4");
-		NextRun();
+		GameHost.NextRun();
 		GameHost.Run("click OnlyStartButton", "wait 1");
 		Assert.Equal(1, GameManager.Instance._testPlayer._adsShieldCount);
 	}
@@ -219,10 +202,10 @@ public class ScreenTests
 	[Fact]
 	public void TheBuffRefusedTheBackKeyShowsTheResultOverTheCoinOfferThenGoesToTheTitle()
 	{
-		Land(0, 0);
+		GameHost.Land(0, 0);
 		LoseARun();
 		GameHost.Run("click ReStartButton", "click PopupBuff/CancelButton");
-		NextRun();
+		GameHost.NextRun();
 		GameHost.Run("click OnlyStartButton", "wait 1");
 		Assert.Equal(0, GameManager.Instance._testPlayer._adsShieldCount);
 
@@ -240,7 +223,7 @@ public class ScreenTests
 	[Fact]
 	public void AfterAFewPlaysTheReviewIsAskedOnceAndLikingItOpensTheStoreAndThanks()
 	{
-		Land(0, 0);
+		GameHost.Land(0, 0);
 		PlayerPrefs.SetInt("PlayCountForReview", 2);
 		LoseARun();
 		Assert.Contains("_confirmBtnText: I LIKE IT", GameHost.Look());
@@ -252,7 +235,7 @@ public class ScreenTests
 		GameHost.Run("click PopupError/ConfirmButton", "click TitleButton", "wait 1");
 		Assert.Equal(1, Engine.LoadedLevel);
 		GameHost.Run("click StartButton");
-		NextRun();
+		GameHost.NextRun();
 		LoseARun();
 		Assert.False(Shown("PopupReview"));
 	}
@@ -260,7 +243,7 @@ public class ScreenTests
 	[Fact]
 	public void LaterClosesTheReviewAndCountsAsAsked()
 	{
-		Land(0, 0);
+		GameHost.Land(0, 0);
 		PlayerPrefs.SetInt("PlayCountForReview", 2);
 		LoseARun();
 		GameHost.Run("click PopupReview/Confirm1Button", "wait 1");
@@ -282,7 +265,7 @@ public class ScreenTests
 		Assert.Equal(0.5f, SoundManager.Instance._SFX_Source.volume);
 
 		GameHost.Run("click TutorialReplay");
-		NextRun();
+		GameHost.NextRun();
 		Assert.Contains("_tutorialDialogue: Devils are coming! Get ready.", GameHost.Look());
 		GameHost.StartTitle(GameHost.SaveDir);
 		Assert.Equal(0.5f, SoundManager.Instance._SFX_Source.volume);
