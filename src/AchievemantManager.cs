@@ -483,17 +483,14 @@ public class AchievemantManager : MonoBehaviour
             ResetDailyAchieve();
         }
 
-        if(_popUpAnimator.gameObject.activeSelf)
-            CheckBoss();
-
         // Starts a new coroutine rather than looping, so this forms an endless one-second chain.
         StartCoroutine(UpdateTimer());
     }
 
     public void CheckBoss()
     {
-        // Pop-up for the last _achieveData entry, which SetSorting skips; the LastBoss flag makes
-        // it show only once.
+        // Called when the last boss dies. Pop-up for the last _achieveData entry, which SetSorting
+        // skips; the LastBoss flag makes it show only once.
         if (PlayerPrefs.GetInt("LastBoss", 0) == 0)
         {
             _achieveCompleteText.text = LocalTextData.GetLocalText("TEXT_ACHIEVE_DONE", DataManager.Instance._languageKey);

@@ -497,6 +497,7 @@ public class EnemyBoss : CBaseUnit
 	{
 		_emTest.BossAppearFlag = false;
 		GameManager.Instance.UnlockStoneElise();
+		AchievemantManager.Instance.CheckBoss();
 	}
 
 	public void EventBoss1Attack()

@@ -70,28 +70,34 @@ public class AchievementTests
 		Assert.Equal(10, Achieve._value[(int)ACHIEVEMANT.KILLCOUNTTOTAL]);
 		Assert.Equal("TEXT_ACHIEVE7_NAME", Achieve._clear[(int)ACHIEVEMANT.PLAYCOUNT]._name);
 		Assert.Equal("TEXT_ACHIEVE8_NAME", Achieve._clear[(int)ACHIEVEMANT.KILLCOUNTTOTAL]._name);
-		Assert.Null(Achieve._clear[(int)ACHIEVEMANT.GOLDEARN]);
+		Assert.Equal("TEXT_ACHIEVE11_NAME", Achieve._clear[(int)ACHIEVEMANT.GOLDEARN]._name);
+		Assert.Null(Achieve._clear[(int)ACHIEVEMANT.SKILLSHOT]);
 	}
 
 	[Fact]
 	public void TheScreenListsClaimableGoalsFirstThenTheNextTiersWithProgressAndSwitchesTabs()
 	{
-		GameHost.StartGame();
-		Achieve.CheckArchievemant(ACHIEVEMANT.PLAYCOUNT, 1);
+		// a new player's first run ends with no kill; the game counts it
+		GameHost.Land(0, 0);
+		GameHost.Run("click OnlyStartButton", "wait 1");
+		Assert.True(GameHost.RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
+		GameHost.Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 3");
 		Achieve.CheckArchievemant(ACHIEVEMANT.KILLCOUNTTOTAL, 10);
 		Achieve.CheckArchievemant(ACHIEVEMANT.SKILLSHOT, 2);
 		GameHost.Run("click AchievementButton", "wait 1");
 
-		// the last boss, done by CheckBoss a second after boot, holds the first claimable row until it is claimed
-		Assert.Equal(new[] { "Demon slayer 1 / 1", "Hunter 10 / 10", "Regular 1 / 5", "Slayer 10 / 100", "Gold digger 0 / 100",
-			"First upgrade 0 / 1", "New weapon 0 / 1", "Skill shooter 2 / 5", "Guard master 0 / 5" }, Rows("NormalList"));
+		// the last boss is not beaten: its goal waits at the end of the list and no toast told of it
+		Assert.Equal(-1, PlayerPrefs.GetInt("LastBoss", -1));	// no key saved
+		Assert.NotEqual("Demon slayer", TextOf("CompleteName"));
+		Assert.Equal(new[] { "First fight 1 / 1", "Hunter 10 / 10", "Regular 1 / 5", "Slayer 10 / 100", "Gold digger 0 / 100",
+			"First upgrade 0 / 1", "New weapon 0 / 1", "Skill shooter 2 / 5", "Guard master 0 / 5", "Demon slayer 0 / 1" }, Rows("NormalList"));
 		Assert.Equal("ACHIEVEMENTS", TextOf("Achievement/Title"));
 		Assert.Null(Engine.FindActive("TimeLeft"));
 
 		GameHost.Run("click DailyTab", "wait 1");
 		Assert.Empty(Rows("NormalList"));
 		Assert.Equal(5, Rows("DailyList").Count);
-		Assert.Equal("New goals in 23h 59m", TextOf("TimeLeft"));
+		Assert.StartsWith("New goals in 23h ", TextOf("TimeLeft"));
 
 		GameHost.Run("click NormalTab", "click AchieveClose");
 		Assert.Null(Engine.FindActive("Achievement"));
@@ -104,12 +110,11 @@ public class AchievementTests
 		Achieve.CheckArchievemant(ACHIEVEMANT.PLAYCOUNT, 1);
 		Achieve.CheckArchievemant(ACHIEVEMANT.KILLCOUNTTOTAL, 10);
 		GameHost.Run("click AchievementButton", "wait 1", "click AchieveReward0/GetButton");
-		Assert.Equal(1000, DataManager.Instance._coin);
-		Assert.Equal(1, PlayerPrefs.GetInt("LastBossReward"));
-		Assert.Equal("You got 1000 gold!", TextOf("ToastText"));
+		Assert.Equal(50, DataManager.Instance._coin);
+		Assert.Equal("You got 50 gold!", TextOf("ToastText"));
 
 		GameHost.Run("click AchieveReward0/GetButton", "click AchieveReward0/GetButton");
-		Assert.Equal(1100, DataManager.Instance._coin);
+		Assert.Equal(100, DataManager.Instance._coin);
 		Assert.True(DataManager.Instance.GetRewardState(0));
 		Assert.True(DataManager.Instance.GetRewardState(1));
 		// data index 0 is platform achievement 0; index 1 has none
@@ -117,11 +122,18 @@ public class AchievementTests
 		Assert.DoesNotContain("achievement_1 ", GameHost.Output);
 		Assert.Equal(new[] { "Regular 1 / 5", "Slayer 10 / 100" }, Rows("NormalList").Take(2));
 
+		// the second weapon's goal, data index 13, is platform achievement 3
+		Achieve.CheckArchievemant(ACHIEVEMANT.GUNUNLOCK, 1);
+		Achieve.CheckArchievemant(ACHIEVEMANT.GUNUNLOCK, 1);
+		GameHost.Run("click AchieveClose", "click AchievementButton", "wait 1", "click AchieveReward0/GetButton", "click AchieveReward0/GetButton");
+		Assert.Equal(300, DataManager.Instance._coin);
+		Assert.True(DataManager.Instance.GetRewardState(13));
+		Assert.Contains("[GooglePlayManager] achievement achievement_3 unlocked", GameHost.Output);
+
 		GameHost.StartGame(GameHost.SaveDir);
 		GameHost.Run("click AchievementButton", "wait 1");
-		Assert.Equal(1100, DataManager.Instance._coin);
+		Assert.Equal(300, DataManager.Instance._coin);
 		Assert.Null(Engine.FindActive("AchieveReward0"));
-		Assert.DoesNotContain("Demon slayer 1 / 1", Rows("NormalList"));
 	}
 
 	[Fact]

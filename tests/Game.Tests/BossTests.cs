@@ -48,6 +48,11 @@ public class BossTests
 		GameHost.Run("send Pendants EventPendantAnimationEnd", "wait 1.5", "send PlayerModel EventPlayerJumping", "wait 0.5", "send PlayerModel EventPlayerLanding", "wait 2");
 	}
 
+	static int PopUps()
+	{
+		return AchievemantManager.Instance._popUpAnimator.calls.Count(c => c == "SetTrigger PlayPopUp");
+	}
+
 	static float Gauge { get { return Game._darkGauge._darkGauge.fillAmount; } }
 
 	[Fact]
@@ -128,14 +133,19 @@ public class BossTests
 		Intro();
 		Assert.Contains("_dialogueBossText: You are the last one.", GameHost.Look());
 		ShootUntil(() => !Boss._live);
-		GameHost.Run("send LastBoss EventDeadZoomIn", "wait 1", "send LastBoss EvnetLastBossDead", "send LastBoss EventLastBossDeadEffect",
-			"send StoneElise EventElisePurifySound", "send StoneElise EventShowEnding", "wait 2");
+		Assert.Equal(0, PlayerPrefs.GetInt("LastBoss", 0));
+		int popups = PopUps();
+		GameHost.Run("send LastBoss EventDeadZoomIn", "wait 1", "send LastBoss EvnetLastBossDead", "send LastBoss EventLastBossDeadEffect");
+		Assert.Equal(1, PlayerPrefs.GetInt("LastBoss", 0));
+		Assert.Contains("CompleteName: Demon slayer", GameHost.Look());
+		GameHost.Run("send StoneElise EventElisePurifySound", "send StoneElise EventShowEnding", "wait 2");
 		Assert.Equal(3, Engine.LoadedLevel);
 		GameHost.Run("send EndingManager EventEndingEnd", "wait 30");
 		Assert.All(Engine.FindActive("EndingManager").GetComponent<EndingManager>()._endingText, t => Assert.Equal(1f, t.color.a));
 		Assert.Contains("EndingText3: Let's go together.", GameHost.Look());
 		GameHost.Run("click GoInfinityButton", "wait 1");
 		Assert.Equal(2, Engine.LoadedLevel);
+		Assert.Equal(popups + 1, PopUps());	// the goal's toast played once
 		Assert.DoesNotContain("Exception", GameHost.Output);
 	}
 
