@@ -123,6 +123,17 @@ public class UpgradeStats : MonoBehaviour
         {
             _newSkillRutine = ShowNewSkill();
         }
+        else
+        {
+            // A reopening: levels may have been bought in the shop since, so the price, bonus and
+            // finished state are read again from the saved level, as Start read them.
+            _showCurrentUpgradeStat = 0;
+            CheckName( true );
+            upgradeDone = 15 <= _Index;
+            _isUpgrade.SetActive( !upgradeDone );
+            _UpgradeDone.SetActive( upgradeDone );
+            _showPrice.text = price.ToString();
+        }
 
 
         // The new-skill blink restarts when the current level sits on an unlock level. 14 is

@@ -23,8 +23,8 @@ namespace UnityEngine.Advertisements
 		static bool _isShowing;
 		static UnityAdsVideo _video;
 
-		// Only a test sets this: the network has no video to give (no fill), so nothing is ready.
-		public static bool NoFill;
+		// The setting ADS_NO_FILL=1 (or a test) sets this: the network has no video to give (no fill), so nothing is ready.
+		public static bool NoFill = Environment.GetEnvironmentVariable("ADS_NO_FILL") == "1";
 
 		public static bool isShowing { get { return _isShowing; } }
 

@@ -210,5 +210,18 @@ public class ShopTests : IDisposable
 		Assert.Contains("_showInfoName: Hunter gun", screen);
 		Assert.Contains("_itemDesc: A gun that lands more critical hits.", screen);
 		Assert.False(Shown("UpgradeBuy3"));
+
+		// levels bought in the new shop meanwhile: a reopening shows and charges the saved level's price and state
+		DataManager.Instance._coin = 1000;
+		GameHost.Run("click UpgradeClose", "click StatsShopButton", "wait 1", "click StatsAtk/BuyButton", "click StatsAtk/BuyButton", "wait 1");
+		DataManager.Instance.PlayerDefLv = 15;
+		int coin = DataManager.Instance._coin;
+		GameHost.Run("click UpgradeButton", "wait 1");
+		Assert.Contains("_showPrice: 100", GameHost.Look());
+		GameHost.Run("click UpgradeAtk/BuyButton", "click UpgradeGrd/BuyButton");
+		Assert.Equal(coin - 100, DataManager.Instance._coin);
+		Assert.Equal(8, DataManager.Instance.PlayerAtkLv);
+		Assert.True(Shown("UpgradeGrd/UpgradeDone"));
+		Assert.Equal(15, DataManager.Instance.PlayerDefLv);
 	}
 }
