@@ -79,9 +79,7 @@ public class AchievementTests
 	{
 		// a new player's first run ends with no kill; the game counts it
 		GameHost.Land(0, 0);
-		GameHost.Run("click OnlyStartButton", "wait 1");
-		Assert.True(GameHost.RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
-		GameHost.Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 3");
+		GameHost.LoseARun();
 		Achieve.CheckArchievemant(ACHIEVEMANT.KILLCOUNTTOTAL, 10);
 		Achieve.CheckArchievemant(ACHIEVEMANT.SKILLSHOT, 2);
 		GameHost.Run("click AchievementButton", "wait 1");

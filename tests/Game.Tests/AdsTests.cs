@@ -23,10 +23,8 @@ public class AdsTests
 	// The player lands and starts, then stands still until the run times out; its result screen.
 	static void LoseTheRun()
 	{
-		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5", "click OnlyStartButton");
-		Assert.True(GameHost.RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
-		GameHost.Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 3");
-		Assert.NotNull(Engine.FindActive("GameResult"));
+		GameHost.NextRun();
+		GameHost.LoseARun();
 	}
 
 	static void PlayARun()

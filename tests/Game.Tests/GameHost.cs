@@ -71,6 +71,22 @@ public static class GameHost
 		Run("wait 1", "send PlayerModel EventPlayerLanding", "wait 0.5");
 	}
 
+	// The player stands still until the dark gauge fills; the time-out death clip ends and the run is over.
+	public static void TimeOut()
+	{
+		Assert.True(RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
+		Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 1");
+	}
+
+	// From the skip prompt the run starts and is lost with no kill: its result screen.
+	public static void LoseARun()
+	{
+		Run("click OnlyStartButton", "wait 1");
+		TimeOut();
+		Run("wait 2");
+		Assert.NotNull(Engine.FindActive("GameResult"));
+	}
+
 	// Picks the minimap's tier at these kills and boosts; the skip's shot clip ends and play starts there.
 	public static void SkipTo(int kills)
 	{

@@ -16,13 +16,6 @@ public class ScreenTests
 		Assert.Equal(score, GameManager.Instance.GameScore);
 	}
 
-	// The player stops; the dark gauge fills, the time-out death clip ends and the run is over.
-	static void TimeOut()
-	{
-		Assert.True(GameHost.RunUntil(() => GameManager.Instance._gameState == E.GAMESTATE.TIMEOUT, 300));
-		GameHost.Run("send PlayerModel EventTimeOutDeadAnimFinish", "wait 1");
-	}
-
 	static bool Shown(string name)
 	{
 		return Engine.FindActive(name) != null;
@@ -103,7 +96,7 @@ public class ScreenTests
 		GameHost.Land(25, 100);
 		GameHost.SkipTo(25);
 		Kill(27);
-		TimeOut();
+		GameHost.TimeOut();
 		int coins = GameManager.Instance._currentCoin;
 		Assert.True(coins > 0);
 		Assert.Contains("_descCoin: " + coins + " X2", GameHost.Look());
@@ -130,7 +123,7 @@ public class ScreenTests
 		GameHost.Land(30, 0);
 		GameHost.Run("click CancelButton", "wait 2");
 		Kill(1);
-		TimeOut();
+		GameHost.TimeOut();
 		int coins = GameManager.Instance._currentCoin;
 		GameHost.Run("click PopupGold/CancelButton", "wait 3");
 		string screen = GameHost.Look();
@@ -149,7 +142,7 @@ public class ScreenTests
 		GameHost.Land(0, 0);
 		GameHost.Run("click OnlyStartButton", "wait 1");
 		Kill(1);
-		TimeOut();
+		GameHost.TimeOut();
 		int coins = GameManager.Instance._currentCoin;
 		Advertisement.NoFill = true;
 		try
@@ -178,19 +171,11 @@ public class ScreenTests
 	}
 
 	// a run that ends with no kill: no coins, so no offer; straight to the result
-	static void LoseARun()
-	{
-		GameHost.Run("click OnlyStartButton", "wait 1");
-		TimeOut();
-		GameHost.Run("wait 2");
-		Assert.True(Shown("GameResult"));
-	}
-
 	[Fact]
 	public void RestartWithTheBuffVideoGivesTheNextRunAShield()
 	{
 		GameHost.Land(0, 0);
-		LoseARun();
+		GameHost.LoseARun();
 		GameHost.Run("click ReStartButton");
 		Assert.Contains("_title: Blessing", GameHost.Look());
 		GameHost.Run("click PopupBuff/ConfirmButton", "wait 4");
@@ -203,14 +188,14 @@ public class ScreenTests
 	public void TheBuffRefusedTheBackKeyShowsTheResultOverTheCoinOfferThenGoesToTheTitle()
 	{
 		GameHost.Land(0, 0);
-		LoseARun();
+		GameHost.LoseARun();
 		GameHost.Run("click ReStartButton", "click PopupBuff/CancelButton");
 		GameHost.NextRun();
 		GameHost.Run("click OnlyStartButton", "wait 1");
 		Assert.Equal(0, GameManager.Instance._testPlayer._adsShieldCount);
 
 		Kill(1);
-		TimeOut();
+		GameHost.TimeOut();
 		GameHost.Run("key Escape", "wait 3");
 		Assert.Equal(2, Engine.LoadedLevel);
 		Assert.False(Shown("PopupGold"));
@@ -225,7 +210,7 @@ public class ScreenTests
 	{
 		GameHost.Land(0, 0);
 		PlayerPrefs.SetInt("PlayCountForReview", 2);
-		LoseARun();
+		GameHost.LoseARun();
 		Assert.Contains("_confirmBtnText: I LIKE IT", GameHost.Look());
 		GameHost.Run("click PopupReview/ConfirmButton", "wait 1");
 		Assert.Contains("Application.OpenURL: https://store.example/", GameHost.Output);
@@ -236,7 +221,7 @@ public class ScreenTests
 		Assert.Equal(1, Engine.LoadedLevel);
 		GameHost.Run("click StartButton");
 		GameHost.NextRun();
-		LoseARun();
+		GameHost.LoseARun();
 		Assert.False(Shown("PopupReview"));
 	}
 
@@ -245,7 +230,7 @@ public class ScreenTests
 	{
 		GameHost.Land(0, 0);
 		PlayerPrefs.SetInt("PlayCountForReview", 2);
-		LoseARun();
+		GameHost.LoseARun();
 		GameHost.Run("click PopupReview/Confirm1Button", "wait 1");
 		Assert.False(Shown("PopupReview"));
 		Assert.False(Shown("PopupError"));
