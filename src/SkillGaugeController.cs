@@ -8,7 +8,6 @@ public class SkillGaugeController : MonoBehaviour
 	public float _cellSpace = 20.0f;
 
 	List<SkillGauge> _gauges = new List<SkillGauge>();
-	int _loadedCount = 0;
 
 	public void InitGauge(int count)
 	{
@@ -23,12 +22,10 @@ public class SkillGaugeController : MonoBehaviour
 		_gaugeTemplate.gameObject.SetActive(false);
 	}
 
-	// count is the loaded bullets: a newly loaded one plays its effect on the HUD; reloadCount cells show the hits of the bullet being loaded.
+	// count is the loaded bullets: UIManager plays the effect of a newly loaded one, whose icon is not lit yet; reloadCount cells show the hits of the bullet being loaded.
 	public void SkillOn(int count, int reloadCount)
 	{
-		if (count > _loadedCount)
-			GameManager.Instance.DisplayLoadedSkillBullet();
-		_loadedCount = count;
+		GameManager.Instance.DisplayLoadedSkillBullet();
 		for (int i = 0; i < _gauges.Count; ++i)
 		{
 			bool on = i < reloadCount;
