@@ -67,11 +67,11 @@ namespace WELROFEN {
         }
 
         public override bool Equals(object obj) {
-            return base.Equals(obj);
+            return obj is LCDouble && ((double)this).Equals((double)(LCDouble)obj);
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return ((double)this).GetHashCode();
         }
 
         //
@@ -93,39 +93,39 @@ namespace WELROFEN {
         }
 
         /// <summary>
-        /// Arithmetic and comparisons go through (int), so fractional parts are dropped. For
-        /// example, 1.7 + 2.9 gives 3.
+        /// Arithmetic and comparisons work on the unmasked doubles. For example, 1.7 + 2.9
+        /// gives 4.6.
         /// </summary>
         public static LCDouble operator +(LCDouble lcValueA, LCDouble lcValueB) {
-            return new LCDouble((int)(double)(lcValueA) + (int)(double)(lcValueB)); 
+            return new LCDouble((double)(lcValueA) + (double)(lcValueB)); 
         }
 
         public static LCDouble operator -(LCDouble lcValueA, LCDouble lcValueB) {
-            return new LCDouble((int)(double)(lcValueA) - (int)(double)(lcValueB));
+            return new LCDouble((double)(lcValueA) - (double)(lcValueB));
         }
 
         public static LCDouble operator *(LCDouble lcValueA, LCDouble lcValueB) {
-            return new LCDouble((int)(double)(lcValueA) * (int)(double)(lcValueB));
+            return new LCDouble((double)(lcValueA) * (double)(lcValueB));
         }
 
         public static LCDouble operator /(LCDouble lcValueA, LCDouble lcValueB) {
-            return new LCDouble((int)(double)(lcValueA) / (int)(double)(lcValueB));
+            return new LCDouble((double)(lcValueA) / (double)(lcValueB));
         }
 
         public static LCDouble operator ++(LCDouble lcValueA) {
-            return new LCDouble((int)(double)(lcValueA) + 1);
+            return new LCDouble((double)(lcValueA) + 1);
         }
 
         public static LCDouble operator --(LCDouble lcValueA) {
-            return new LCDouble((int)(double)(lcValueA) - 1);
+            return new LCDouble((double)(lcValueA) - 1);
         }
 
         public static bool operator ==(LCDouble lcValueA, LCDouble lcValueB) {
-            return (int)(double)(lcValueA) == (int)(double)(lcValueB);
+            return (double)(lcValueA) == (double)(lcValueB);
         }
 
         public static bool operator !=(LCDouble lcValueA, LCDouble lcValueB) {
-            return !((int)(double)(lcValueA) == (int)(double)(lcValueB));
+            return !((double)(lcValueA) == (double)(lcValueB));
         }
     }
 }

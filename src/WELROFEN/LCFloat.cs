@@ -66,11 +66,11 @@ namespace WELROFEN {
         }
 
         public override bool Equals(object obj) {
-            return base.Equals(obj);
+            return obj is LCFloat && ((float)this).Equals((float)(LCFloat)obj);
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return ((float)this).GetHashCode();
         }
 
         //
@@ -92,38 +92,38 @@ namespace WELROFEN {
         }
 
         /// <summary>
-        /// Operands are truncated to int first, so 2.5 * 2.5 gives 4 rather than 6.25.
+        /// Arithmetic and comparisons work on the unmasked floats, so 2.5 * 2.5 gives 6.25.
         /// </summary>
         public static LCFloat operator +(LCFloat lcValueA, LCFloat lcValueB) {
-            return new LCFloat((int)(float)(lcValueA) + (int)(float)(lcValueB)); 
+            return new LCFloat((float)(lcValueA) + (float)(lcValueB)); 
         }
 
         public static LCFloat operator -(LCFloat lcValueA, LCFloat lcValueB) {
-            return new LCFloat((int)(float)(lcValueA) - (int)(float)(lcValueB));
+            return new LCFloat((float)(lcValueA) - (float)(lcValueB));
         }
 
         public static LCFloat operator *(LCFloat lcValueA, LCFloat lcValueB) {
-            return new LCFloat((int)(float)(lcValueA) * (int)(float)(lcValueB));
+            return new LCFloat((float)(lcValueA) * (float)(lcValueB));
         }
 
         public static LCFloat operator /(LCFloat lcValueA, LCFloat lcValueB) {
-            return new LCFloat((int)(float)(lcValueA) / (int)(float)(lcValueB));
+            return new LCFloat((float)(lcValueA) / (float)(lcValueB));
         }
 
         public static LCFloat operator ++(LCFloat lcValueA) {
-            return new LCFloat((int)(float)(lcValueA) + 1);
+            return new LCFloat((float)(lcValueA) + 1);
         }
 
         public static LCFloat operator --(LCFloat lcValueA) {
-            return new LCFloat((int)(float)(lcValueA) - 1);
+            return new LCFloat((float)(lcValueA) - 1);
         }
 
         public static bool operator ==(LCFloat lcValueA, LCFloat lcValueB) {
-            return (int)(float)(lcValueA) == (int)(float)(lcValueB);
+            return (float)(lcValueA) == (float)(lcValueB);
         }
 
         public static bool operator !=(LCFloat lcValueA, LCFloat lcValueB) {
-            return !((int)(float)(lcValueA) == (int)(float)(lcValueB));
+            return !((float)(lcValueA) == (float)(lcValueB));
         }
     }
 }

@@ -66,11 +66,11 @@ namespace WELROFEN {
         }
 
         public override bool Equals(object obj) {
-            return base.Equals(obj);
+            return obj is LCInt && (int)this == (int)(LCInt)obj;
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return ((int)this).GetHashCode();
         }
 
         //
