@@ -320,7 +320,7 @@ public class ShopController : MonoBehaviour {
         {
             for (int j = 0; j < _gunPassive.Count; j++)
             {
-                if (j == data._passive.Count)
+                if (j >= data._passive.Count)
                 {
                     _costumePassive[j].gameObject.SetActive(false);
                 }
@@ -354,7 +354,7 @@ public class ShopController : MonoBehaviour {
         {
             for (int j = 0; j < _gunPassive.Count; j++)
             {
-                if (j == data._passive.Count)
+                if (j >= data._passive.Count)
                 {
                     _gunPassive[j].gameObject.SetActive(false);
                 }
@@ -371,7 +371,7 @@ public class ShopController : MonoBehaviour {
     //스크롤바가 끝까지 올라갔을 때 왼쪽 화살표 안보임
     public void OnValueChanged(Vector2 position)
     {
-        if (position.x >= 0)
+        if (position.x > 0)
         {
             _arrowLeft.SetActive(true);
         }
@@ -379,7 +379,7 @@ public class ShopController : MonoBehaviour {
         {
             _arrowLeft.SetActive(false);
         }
-        if (position.x <= 1)
+        if (position.x < 1)
         {
             _arrowRight.SetActive(true);
         }

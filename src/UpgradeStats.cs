@@ -281,13 +281,14 @@ public class UpgradeStats : MonoBehaviour
     }
 
     /// <summary>
-    /// Buying needs coins at least equal to price, the cost of the level being bought. The coins
-    /// are taken before CheckName(false) raises _Index and reprices to the next level.
+    /// Buying needs a row not yet finished and coins at least equal to price, the cost of the level
+    /// being bought. The coins are taken before CheckName(false) raises _Index and reprices to the
+    /// next level.
     /// </summary>
     public void OnBuy()
     {
         
-        if( DataManager.Instance._coin < price )
+        if( upgradeDone || DataManager.Instance._coin < price )
         {
             return;
         }

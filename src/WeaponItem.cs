@@ -93,7 +93,7 @@ public class WeaponItem : MonoBehaviour
             for (int i = 0; i < _skillSprite.Count; i++)
             {
   
-                if(i == _passive.Count)
+                if(i >= _passive.Count)
                 {
                     _skillSprite[i].gameObject.SetActive(false);
                 }

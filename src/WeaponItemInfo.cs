@@ -70,7 +70,7 @@ public class WeaponItemInfo : MonoBehaviour
         {
             for (int i = 0; i < _skillObj.Count; i++)
             {
-                if(i == passive.Count)
+                if(i >= passive.Count)
                 {
                     _skillIcon[i].gameObject.SetActive(false);
                     _skillName[i].gameObject.SetActive(false);
