@@ -63,7 +63,7 @@ public class AdsTimer : MonoBehaviour
         }
 
         // Runs on every instance, including a duplicate being destroyed, so saved sleep time is
-        // restored and a timer started each time.
+        // restored each time and a timer started while time is left.
         AwakeGetSleepTime();
     }
 
@@ -172,7 +172,8 @@ public class AdsTimer : MonoBehaviour
         // Marks the saved time as consumed so a later read does not subtract the same absence
         // twice.
         PlayerPrefs.SetString("LastPlayTime", "0");
-        StartTimer();
+        if (leftSeconds > 0)
+            StartTimer();
     }
 
     /// <summary>
@@ -208,6 +209,7 @@ public class AdsTimer : MonoBehaviour
         if (leftSeconds <= 0)
         {
             AdsEnable = true;
+            RunTimer = false;
         }
         else
         {
