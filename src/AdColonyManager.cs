@@ -105,7 +105,8 @@ public class AdColonyManager : MonoBehaviour
 	public static void Show(string zoneName, Action<AdColonyAd> successCallback = null, Action failedCallback = null)
 	{
 		// Declared before assignment so the handler can unsubscribe itself after the first
-		// finished video, which keeps handlers from piling up across calls.
+		// finished video (or be removed when no video is found), which keeps handlers from piling
+		// up across calls.
 		AdColony.VideoFinishedWithInfoDelegate onVideoFinishedWithInfo = null;
 		onVideoFinishedWithInfo = delegate(AdColonyAd info) {
 			AdColony.OnVideoFinishedWithInfo -= onVideoFinishedWithInfo;
@@ -118,9 +119,14 @@ public class AdColonyManager : MonoBehaviour
 
 		string zoneId = GetZoneIdFromName (zoneName);
 
-		// Three checks one second apart; failedCallback runs only after the last check finds no
-		// video.
-		_instance.StartCoroutine (_instance.CoRetryShow (zoneId, 3, 1, failedCallback));
+		// Three checks one second apart; the handler is removed and failedCallback runs only
+		// after the last check finds no video.
+		_instance.StartCoroutine (_instance.CoRetryShow (zoneId, 3, 1, delegate() {
+			AdColony.OnVideoFinishedWithInfo -= onVideoFinishedWithInfo;
+
+			if (failedCallback != null)
+				failedCallback();
+		}));
 	}
 
 	IEnumerator CoRetryShow(string zoneId, int retryCount, float delay, Action failedCallback = null)

@@ -1,4 +1,4 @@
-// Stands in for the AdColony SDK (AdColony, AdColonyAd): every zone has a video, which "plays" for a few seconds of game time (unscaled), then reports it was shown.
+// Stands in for the AdColony SDK (AdColony, AdColonyAd): every zone has a video (unless a test sets NoFill), which "plays" for a few seconds of game time (unscaled), then reports it was shown.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -18,6 +18,9 @@ public class AdColony
 
 	static AdColonyVideo _video;
 
+	// A test sets this: the network has no video to give (no fill), so no zone has one available.
+	public static bool NoFill;
+
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
 		Console.WriteLine("[AdColony] Configure " + app_version + " " + app_id + " zones " + string.Join(",", zone_ids));
@@ -25,8 +28,8 @@ public class AdColony
 
 	public static bool IsVideoAvailable(string zone_id)
 	{
-		Console.WriteLine("[AdColony] IsVideoAvailable " + zone_id + ": True");
-		return true;
+		Console.WriteLine("[AdColony] IsVideoAvailable " + zone_id + ": " + !NoFill);
+		return !NoFill;
 	}
 
 	public static bool ShowVideoAd(string zone_id)

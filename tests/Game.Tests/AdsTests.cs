@@ -163,6 +163,56 @@ public class AdsTests
 	}
 
 	[Fact]
+	public void ACoolTimeThatRanOutWhileAwayEndsAndTheNextVideoWaitsFiveMinutesAgain()
+	{
+		Boot();
+		PlayARun();
+		WatchTheVideo();
+		Clip("Bye", "eventSetDisableButton", "eventPlaySetEyeBye", "eventSetActiveFalse");
+		int reward = DataManager.Instance._coin;
+
+		// back after more than the time left: the monster is back at the next result screen
+		GameHost.Run("pause");
+		Away(301);
+		GameHost.Run("resume", "click TitleButton", "wait 2");
+		PlayARun();
+		Assert.Contains("AdsRewardText: " + reward, GameHost.Look());
+
+		// its video starts the cool time anew, five minutes as the first
+		GameHost.Run("click AdsReward", "wait 3.7");
+		Assert.Equal(2 * reward, DataManager.Instance._coin);
+		float paid = Time.realtimeSinceStartup;
+		Assert.True(GameHost.RunUntil(() => AdsTimer.Instance.AdsEnable, 310));
+		Assert.InRange(Time.realtimeSinceStartup - paid, 298f, 302f);
+	}
+
+	// AdColony's zone has no video at all three checks: only the failure is reported, and the next show's video pays once
+	[Fact]
+	public void AnAdColonyShowWithNoVideoFailsOnceAndLeavesTheNextVideoAlone()
+	{
+		Boot();
+		AdColonyManager.instance._zoneIds = new AdColonyManager.ZoneId[] { new AdColonyManager.ZoneId { zoneName = "Default", zoneId_AOS = "vz1" } };
+		int failed = 0, paid = 0, paidFirst = 0;
+		AdColony.NoFill = true;
+		try
+		{
+			AdColonyManager.Show("Default", ad => paidFirst++, () => failed++);
+			GameHost.Run("wait 4");
+		}
+		finally
+		{
+			AdColony.NoFill = false;
+		}
+		Assert.Equal(1, failed);
+		AdColonyManager.Show("Default", ad => paid++, () => failed++);
+		GameHost.Run("wait 4");
+		Assert.Contains("[AdColony] vz1: shown", GameHost.Output);
+		Assert.Equal(1, paid);
+		Assert.Equal(0, paidFirst);
+		Assert.Equal(1, failed);
+	}
+
+	[Fact]
 	public void InterstitialsShowWhenTheOptionsTheGameTheShopAndTheAchievementsOpen()
 	{
 		Boot();
