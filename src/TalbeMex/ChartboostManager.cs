@@ -20,7 +20,7 @@ namespace TalbeMex
 		public string[] _locations;
 
 		/// <summary>
-		/// A duplicate instance is destroyed, but its SDK object is still activated below.
+		/// A duplicate instance is destroyed and returns before its SDK object is activated below.
 		/// </summary>
 		void Awake ()
 		{
@@ -29,6 +29,7 @@ namespace TalbeMex
 				DontDestroyOnLoad (gameObject);
 			} else {
 				Destroy (gameObject);
+				return;
 			}
 
 			if (_chartboostComponentObject != null) {
@@ -107,13 +108,16 @@ namespace TalbeMex
 			bool has = Chartboost.hasInterstitial (location);
 			Debug.Log (string.Format("[ChartboostManager - hasInterstitial] {0}", has.ToString()));
 
-			// A cached ad is shown immediately. Otherwise the first cache event shows this
-			// location, even if the event was raised for another location.
+			// A cached ad is shown immediately. Otherwise the cache event for this location shows
+			// it; cache events for other locations are passed over.
 			if (has == true) {
 				Chartboost.showInterstitial (location);
 			} else {
 				Action<CBLocation> onDidCacheInterstitial = null;
 				onDidCacheInterstitial = delegate (CBLocation loc) {
+					if (loc != location)
+						return;
+
 					Chartboost.didCacheInterstitial -= onDidCacheInterstitial;
 
 					Chartboost.showInterstitial (location);
