@@ -359,6 +359,13 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
 			_hpSlider = _hpbars[5].gameObject.GetComponent<EnemyHP>();
             _hpSlider._amount = 1.0f;
 
+            var temp = _monsters[5].GetComponentsInChildren<SkinnedMeshRenderer>();
+
+            for (int i = 0; i < temp.Length; ++i)
+            {
+                _meshRenderer.Add(temp[i]);
+            }
+
             _animatorIndex = enemyData._animatorIndex;
             _animator.runtimeAnimatorController = DataManager.Instance._enemyAnimatorData[_animatorIndex];
 		}
@@ -416,6 +423,10 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         if(_direction == MgConst.DIRECTION.LEFT)
         {
             transform.localScale = new Vector3(-1, 1, 1);
+        }
+        else
+        {
+            transform.localScale = new Vector3(1, 1, 1);
         }
 
         EnemyMove();

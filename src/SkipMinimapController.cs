@@ -394,9 +394,9 @@ public class SkipMinimapController : MonoBehaviour {
 			_cancel.text = LocalTextData.GetLocalText("TEXT_START", DataManager.Instance._languageKey);
 			_needsCoinAlarmText.text = LocalTextData.GetLocalText("TEXT_NOT_ENOUGH_GOLD", DataManager.Instance._languageKey);
 			int num = (maxStage / 25);
-			int maxGrade = Mathf.Min(DataManager.Instance._gameSettings._stageJumpMax / 25, _skipGradeButtons.Length);
+			int maxGrade = Mathf.Min(DataManager.Instance._gameSettings._stageJumpMax / 25, _skipGradeButtons.Length - 1);
 
-			// Clamped to the button count so num-1 and the loops stay in range.
+			// Clamped to the last button so num-1, RefreshCost(num) and the loops stay in range.
 			num = Mathf.Min(num, maxGrade);
 
 			for (int i = num + 1; i < _skipGradeButtons.Length; i++) {

@@ -288,6 +288,7 @@ public class UIManager : MonoBehaviour
     {
         if (flag)
         {
+            StopCoroutine("SkipEffectBGOff");
             _skipEffectBG.gameObject.SetActive(flag);
             StartCoroutine(UtilFuncs.ImageFadeTo(_skipEffectBG, 1f, 1f));
             _skipPlayerParticle.gameObject.SetActive(true);

@@ -110,9 +110,7 @@ public static class UtilFuncs
 		if( sprite != null )
 		{
 			float startTime = Time.time;
-			// The start value is read from the color alpha, not from localScale, so the scale
-			// begins at the current alpha (an opaque image starts at scale 1).
-			float startValue = sprite.color.a;
+			float startValue = sprite.transform.localScale.x;
 			float rate;
 			RectTransform rectTransform = sprite.gameObject.GetComponent<RectTransform>();
 			float changeSize;

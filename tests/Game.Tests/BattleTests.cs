@@ -75,6 +75,41 @@ public class BattleTests
 		Assert.Equal(Enumerable.Range(0, Enemies._enemyLive.Count), Enemies._enemyLive.Select(e => e._area));
 	}
 
+	// the live enemies die; the next three from the pool walk in
+	static void NextThree()
+	{
+		foreach (CBaseEmemy e in Enemies._enemyLive.ToArray())
+			e.UnitDamaged(1000);
+		GameHost.Run("wait 2");
+		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), 10);
+	}
+
+	[Fact]
+	public void AnEnemyTypeNoNamedBodyMatchesTakesHitsInTheSpareBody()
+	{
+		Play();
+		DataManager.Instance._enemyData["GUARDIAN_1"]._name = "GHOUL_1";	// the table's type matches no body by name
+		NextThree();
+		Assert.True(Front._monsters[5].activeSelf);
+		Shot();
+		Assert.True(Front._hp < Front._maxHP);
+		Assert.DoesNotContain("Exception", GameHost.Output);
+	}
+
+	[Fact]
+	public void PooledEnemiesFaceTheWayTheirTypeSaysOnEveryReuse()
+	{
+		Play();
+		EnemyData guardian = DataManager.Instance._enemyData["GUARDIAN_1"];
+		guardian._direction = E.DIRECTION.LEFT;
+		NextThree();
+		Assert.All(Enemies._enemyLive, e => Assert.Equal(-1f, e.transform.localScale.x));
+		guardian._direction = E.DIRECTION.RIGHT;
+		NextThree();
+		NextThree();	// the pool of six comes round to the bodies that faced left
+		Assert.All(Enemies._enemyLive, e => Assert.Equal(1f, e.transform.localScale.x));
+	}
+
 	[Fact]
 	public void HeldAttackShootsTheFrontEnemyAndChargesTheSkillGauge()
 	{
