@@ -156,8 +156,8 @@ public class AchievemantManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds all lists from saved state. Queues are cleared only when _achieveClear is
-    /// non-empty, so the queues are refilled on top of their old contents otherwise.
+    /// Rebuilds all lists from saved state. The queues and the success and clear lists are
+    /// cleared first, so they are not refilled on top of their old contents.
     /// </summary>
     public IEnumerator ResetAchieve()
     {
@@ -169,15 +169,12 @@ public class AchievemantManager : MonoBehaviour
             _dailyValue[i] = PlayerPrefs.GetInt(string.Format("Daily{0}Value", i), 0);
         }
 
-        if (_achieveClear.Count > 0)
-        {
-            _achieveSuccess.Clear();
-            _achieveClear.Clear();
+        _achieveSuccess.Clear();
+        _achieveClear.Clear();
 
-            for (int i = 0; i < (int)E.ACHIEVEMANT._END; i++)
-            {
-                _achieve[i].Clear();
-            }
+        for (int i = 0; i < (int)E.ACHIEVEMANT._END; i++)
+        {
+            _achieve[i].Clear();
         }
 
         // Routing: achieved and rewarded goes to _achieveSuccess, achieved but unrewarded to

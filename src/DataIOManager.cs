@@ -106,9 +106,6 @@ public class DataIOManager {
             // Only the bundled copy exists, so it is written to storage for the next load.
             SaveCSVToStorage(storagePath, loadCSV);
 
-        } else {
-            loadCSV = LoadFileFromResources(resourcePath);
-            SaveCSVToStorage(storagePath, loadCSV);
         }
 
         Debug.Log("Loaded CSV String : " + loadCSV);

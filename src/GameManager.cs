@@ -210,7 +210,8 @@ public class GameManager : MonoBehaviour
     }
 	
 	void OnDestroy(){
-		_instance = null;
+		if(_instance == this)
+			_instance = null;
 	}
 	
 	void Start() 

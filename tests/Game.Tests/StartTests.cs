@@ -1,4 +1,4 @@
-// The start jobs through the host: boot to the title, the sheet missing, the game's first prompt, saves across a restart, local text.
+// The start jobs through the host: boot to the title, the sheet missing, the game's first prompt, a second GameManager, saves across a restart, local text.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,7 +34,7 @@ public class StartTests
 
 	// LCDebug.LogWarning prints only under the code's own switch LCDebug.isDebug, which it leaves off.
 	[Fact]
-	public void WithoutTheTextSheetLoadingGoesOnWithTheWarning()
+	public void WithoutTheTextSheetLoadingGoesOnWithTheWarningOrTheStoredCopy()
 	{
 		string sheet = Path.Combine(AppContext.BaseDirectory, "Resources", "DataStorage", "LocalText.csv");
 		File.Move(sheet, sheet + ".away");
@@ -47,6 +47,15 @@ public class StartTests
 			GameHost.Run("click OptionButton");
 			Assert.Contains("DataIOManager.LoadForBase : Can't Read Init Data( LocalText )", GameHost.Output);
 			Assert.Contains("_titleText: TEXT_OPTION_TITLE", GameHost.Look());
+
+			// a boot with the sheet stores its copy in the save folder; later boots read that copy
+			File.Move(sheet + ".away", sheet);
+			GameHost.StartTitle();
+			File.Move(sheet, sheet + ".away");
+			LocalTextData._textTable.Clear();
+			Assert.True(GameHost.StartTitle(GameHost.SaveDir));
+			GameHost.Run("click OptionButton");
+			Assert.Contains("_titleText: OPTIONS", GameHost.Look());
 		}
 		finally
 		{
@@ -67,6 +76,17 @@ public class StartTests
 		Assert.Equal(E.GAMESTATE.TUTORIAL, GameManager.Instance._gameState);
 		Assert.Contains("_tutorialDialogue: Hold the attack button to shoot.", GameHost.Look());
 		Assert.NotEmpty(GameManager.Instance._enemyManager._enemyLive);
+	}
+
+	// a second GameManager, as a reload of the game scene may make while the old one lives, destroys itself
+	[Fact]
+	public void ASecondGameManagerLeavesTheLiveOneInCharge()
+	{
+		GameHost.StartGame();
+		GameManager live = GameManager.Instance;
+		UnityEngine.Object.Instantiate(live);
+		GameHost.Run("wait 0.5");
+		Assert.Same(live, GameManager.Instance);
 	}
 
 	[Fact]
