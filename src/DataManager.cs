@@ -459,8 +459,8 @@ public class DataManager : MonoBehaviour
 		_playerData._skillShotReloadCount = node1["skillShotReloadCount"].AsInt;
 		_playerData._maxSkillShotBullet = node1["maxSkillShotBullet"].AsInt;
 		_playerData._testatklv = node1["level_atk"].AsInt;
-		_playerData._testdeflv = node1["level_spd"].AsInt;
-		_playerData._testspdlv = node1["level_def"].AsInt;
+		_playerData._testdeflv = node1["level_def"].AsInt;
+		_playerData._testspdlv = node1["level_spd"].AsInt;
 
 		//player state data
 		var node2 = jsonNode["PlayerStateData"];
@@ -1320,7 +1320,7 @@ public class DataManager : MonoBehaviour
 		set
 		{
 			int count = PlayerPrefs.GetInt("SpecialPopupCount", 0);
-			count += value;
+			count = value;
 			PlayerPrefs.SetInt("SpecialPopupCount", count);
 		}
 	}
