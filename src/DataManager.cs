@@ -92,7 +92,8 @@ public class DataManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this)
+			_instance = null;
 	}
 
 	public string _languageKey
