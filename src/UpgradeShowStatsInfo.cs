@@ -37,21 +37,18 @@ public class UpgradeShowStatsInfo : MonoBehaviour
         _alpha.alpha = 1f;
         _closeButton.SetActive(true);
         // Slots beyond passive.Count are hidden, so they show nothing from the previous call.
+        for (int i = 0; i < _skillName.Count; i++)
+        {
+            _skillName[i].gameObject.SetActive(i < passive.Count);
+            _skillDesc[i].gameObject.SetActive(i < passive.Count);
+            _skillIcon[i].gameObject.SetActive(i < passive.Count);
+        }
         for (int i = 0; i < passive.Count; i++)
         {
             tempPassive = DataManager.Instance.GetPassiveData(passive[i]);
-            _skillName[i].gameObject.SetActive(true);
-            _skillDesc[i].gameObject.SetActive(true);
-            _skillIcon[i].gameObject.SetActive(true);
             _skillName[i].text = LocalTextData.GetLocalText(tempPassive._name, DataManager.Instance._languageKey);
             _skillDesc[i].text = LocalTextData.GetLocalText(tempPassive._desc, DataManager.Instance._languageKey);
             _skillIcon[i].sprite = _upgradeController._sprite.GetIconSprite(tempPassive._icon);
-        }
-        for (int i = passive.Count; i < _skillName.Count; i++)
-        {
-            _skillName[i].gameObject.SetActive(false);
-            _skillDesc[i].gameObject.SetActive(false);
-            _skillIcon[i].gameObject.SetActive(false);
         }
         gameObject.transform.localPosition = position;
     }
