@@ -14,13 +14,19 @@ public class BattleTests
 		GameHost.Run("wait 1", "send PlayerModel EventPlayerLandingEffect", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState");
 	}
 
+	// three enemies stand in their lanes
+	static void InLanes(float seconds)
+	{
+		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), seconds);
+	}
+
 	// a returning player: no tutorial; the back key on the skip prompt starts play, enemies come in
 	static void Play()
 	{
 		GameHost.StartGame();
 		PlayerPrefs.SetInt("Tutorial", 1);
 		GameHost.Run("wait 1", "send PlayerModel EventPlayerLanding", "send PlayerModel EventCanChangeState", "key Escape");
-		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), 20);
+		InLanes(20);
 	}
 
 	// one shot as the attack clip fires it
@@ -81,7 +87,7 @@ public class BattleTests
 		foreach (CBaseEmemy e in Enemies._enemyLive.ToArray())
 			e.UnitDamaged(1000);
 		GameHost.Run("wait 2");
-		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), 10);
+		InLanes(10);
 	}
 
 	[Fact]
@@ -198,7 +204,7 @@ public class BattleTests
 	{
 		GameHost.Land(75, 75);
 		GameHost.SkipTo(75);
-		GameHost.RunUntil(() => Enemies._enemyLive.Count == 3 && !Enemies._enemyLive.Any(e => e._isMoving), 20);
+		InLanes(20);
 		int coins = DataManager.Instance._coin;
 		float gauge = Gauge;
 		while (Game._gameScore < 76)
