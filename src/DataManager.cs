@@ -637,7 +637,7 @@ public class DataManager : MonoBehaviour
 		string[] priceType = {"DamageUpgrade", "SpeedUpgrade", "DefenceUpgrade"};
 
 		var node3 = jsonNode["UpgradePrice"];
-		for( int i = 0 ; i < (int)node3.Count ; ++i )
+		for( int i = 0 ; i < node3.Count ; ++i )
 		{
 			var priceNode = node3[i];
 			var priceData = new UpgradePrice();
@@ -661,7 +661,7 @@ public class DataManager : MonoBehaviour
 
 		var node = jsonNode["SPWeaponData"];
 		
-		for( int i = 0 ; i < (int)node.Count ; ++i )
+		for( int i = 0 ; i < node.Count ; ++i )
 		{
 			var data = new WeaponData();
 			data._id = (string)node[i]["id"];
@@ -707,7 +707,7 @@ public class DataManager : MonoBehaviour
 
 			data._passive = new List<string>();
 			var node3 = node[i]["passive"];
-			for( int j = 0 ; j < (int)node3.Count ; ++j )
+			for( int j = 0 ; j < node3.Count ; ++j )
 				data._passive.Add((string)node3[j]);
 
 			_weaponData.Add(data);
@@ -722,7 +722,7 @@ public class DataManager : MonoBehaviour
 		
 		var node = jsonNode["CostumeData"];
 		
-		for( int i = 0 ; i < (int)node.Count ; ++i )
+		for( int i = 0 ; i < node.Count ; ++i )
 		{
 			var data = new CostumeData();
 			data._id = (string)node[i]["id"];
@@ -760,7 +760,7 @@ public class DataManager : MonoBehaviour
 			
 			data._passive = new List<string>();
 			var node3 = node[i]["passive"];
-			for( int j = 0 ; j < (int)node3.Count ; ++j )
+			for( int j = 0 ; j < node3.Count ; ++j )
 				data._passive.Add((string)node3[j]);
 			
 			_costumeData.Add(data);
@@ -875,7 +875,7 @@ public class DataManager : MonoBehaviour
 		_gameSettings._stageJumpMax = node["stageJumpMax"].AsInt;
 		_gameSettings._stageJumpPrice = new List<int>();
 		var node2 = node["stageJumpPrice"];
-		for( int i = 0 ; i < (int)node2.Count ; ++i )
+		for( int i = 0 ; i < node2.Count ; ++i )
 		{
 			_gameSettings._stageJumpPrice.Add(node2[i].AsInt);
 		}
@@ -905,27 +905,27 @@ public class DataManager : MonoBehaviour
 		var node6 = node["flamewall_hp"];
 		var node7 = node["flamewall_hpSecRegen"];
 		var node8 = node["flamewall_reviveSec"];
-		for( int i = 0 ; i < (int)node3.Count ; ++i )
+		for( int i = 0 ; i < node3.Count ; ++i )
 		{
 			_gameSettings._secretHp.Add(node3[i].AsInt);
 		}
-		for( int i = 0 ; i < (int)node4.Count ; ++i )
+		for( int i = 0 ; i < node4.Count ; ++i )
 		{
 			_gameSettings._secretReviveSec.Add(node4[i].AsInt);
 		}
-		for( int i = 0 ; i < (int)node5.Count ; ++i )
+		for( int i = 0 ; i < node5.Count ; ++i )
 		{
 			_gameSettings._ghostReviveSec.Add(node5[i].AsInt);
 		}
-		for( int i = 0 ; i < (int)node6.Count ; ++i )
+		for( int i = 0 ; i < node6.Count ; ++i )
 		{
 			_gameSettings._hellfireHP.Add(node6[i].AsInt);
 		}
-		for( int i = 0 ; i < (int)node7.Count ; ++i )
+		for( int i = 0 ; i < node7.Count ; ++i )
 		{
 			_gameSettings._hellfireHPSecRegen.Add(node7[i].AsInt);
 		}
-		for( int i = 0 ; i < (int)node8.Count ; ++i )
+		for( int i = 0 ; i < node8.Count ; ++i )
 		{
 			_gameSettings._hellfireReviveSec.Add(node8[i].AsInt);
 		}
