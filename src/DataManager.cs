@@ -1077,26 +1077,26 @@ public class DataManager : MonoBehaviour
 	public bool GetAchieveSuccess(int ID)
 	{
 		string success = string.Empty;
-		success = (string)GLManager.achievemantTableList[21 + ID]["saveValue"];
+		success = (string)GLManager.achievemantTableList[GLManager.ACHIEVE_SUCCESS_ROW + ID]["saveValue"];
 		return success == "On" ? true : false;
 	}
 	
 	public void SetAchieveSuccess(int ID, bool value)
 	{
-		GLManager.achievemantTableList[21 + ID]["saveValue"] = value ? "On" : "Off";
+		GLManager.achievemantTableList[GLManager.ACHIEVE_SUCCESS_ROW + ID]["saveValue"] = value ? "On" : "Off";
 		GLManager.SaveAchieveData();
 	}
 	
 	public bool GetRewardState(int ID)
 	{
 		string success = string.Empty;
-		success = (string)GLManager.achievemantTableList[21 + ID]["saveState"];
+		success = (string)GLManager.achievemantTableList[GLManager.ACHIEVE_SUCCESS_ROW + ID]["saveState"];
 		return success == "On" ? true : false;
 	}
 	
 	public void SetRewardState(int ID, bool value)
 	{
-		GLManager.achievemantTableList[21 + ID]["saveState"] = value ? "On" : "Off";
+		GLManager.achievemantTableList[GLManager.ACHIEVE_SUCCESS_ROW + ID]["saveState"] = value ? "On" : "Off";
 		GLManager.SaveAchieveData();
 	}
 	

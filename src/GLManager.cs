@@ -10,7 +10,7 @@ public static class GLManager
 	const int COSTUME_SLOT_COUNT = 50;
 	const int ACHIEVE_SLOT_COUNT = 100;
 	// Achievement progress rows come first; achievement ID n is kept in row ACHIEVE_SUCCESS_ROW + n.
-	const int ACHIEVE_SUCCESS_ROW = 21;
+	public const int ACHIEVE_SUCCESS_ROW = 21;
 
 	const string SAVE_BASIC = "PlayerBasic";
 	const string SAVE_COSTUME = "PlayerCostume";
