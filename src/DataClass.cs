@@ -79,8 +79,7 @@ public class DataClass
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
-                DataClass bundle = (DataClass) formatter.Deserialize( ms );
-                return bundle;
+                return (DataClass) formatter.Deserialize( ms );
             }
             catch (System.Exception ex)
             {
@@ -140,7 +139,7 @@ public class PlayerData : System.ICloneable
     public object Clone()
     {
         // Cloning
-        var ret_clone = new PlayerData()
+        return new PlayerData()
         {
             _dicStateData = this._dicStateData,
             _direction = this._direction,
@@ -164,7 +163,5 @@ public class PlayerData : System.ICloneable
             _testspdlv = DataManager.Instance.PlayerSpeedLv
 
         };
-
-        return ret_clone;
     }
 }

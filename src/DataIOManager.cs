@@ -333,8 +333,7 @@ public class DataIOManager {
             if (LCSecurity.IsEncryptedByLCAES(fileBytes)) {
                 fileBytes = LCSecurity.DecryptBytesByLCAES(fileBytes);
             }
-            string fileString = Encoding.UTF8.GetString(fileBytes);
-            return fileString;
+            return Encoding.UTF8.GetString(fileBytes);
         }
 
         return null;

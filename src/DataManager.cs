@@ -821,7 +821,6 @@ public class DataManager : MonoBehaviour
 		else
 			grid = CSVReader.SplitCsvGrid(_achieveDataAsset.text);
 
-		int frames = grid.GetUpperBound(0);
 		int DataSize = grid.GetUpperBound(1);
 		for (int j = 1; j < DataSize; ++j)
 		{
@@ -846,7 +845,6 @@ public class DataManager : MonoBehaviour
 		else
 			grid = CSVReader.SplitCsvGrid(_dailyAchieveDataAsset.text);
 		
-		int frames = grid.GetUpperBound(0);
 		int DataSize = grid.GetUpperBound(1);
 		for (int j = 1; j < DataSize; ++j)
 		{
@@ -980,8 +978,7 @@ public class DataManager : MonoBehaviour
 
 	private int GetBestScore()
 	{
-		var score = System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.HIGHSCORE]["saveValue"]);
-		return score;
+		return System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.HIGHSCORE]["saveValue"]);
 	}
 
 	void SetCoin(int coin)
@@ -992,8 +989,7 @@ public class DataManager : MonoBehaviour
 
 	int GetCoin()
 	{
-		var coin = System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.COIN]["saveValue"]);
-		return coin;
+		return System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.COIN]["saveValue"]);
 	}
 
 	void SetACoin(int coin)
@@ -1004,8 +1000,7 @@ public class DataManager : MonoBehaviour
 	
 	int GetACoin()
 	{
-		var coin = System.Convert.ToInt32(GLManager.costumeDataTableList[(int)E.COSTUMESAVE.ASHEN]["saveValue"]);
-		return coin;
+		return System.Convert.ToInt32(GLManager.costumeDataTableList[(int)E.COSTUMESAVE.ASHEN]["saveValue"]);
 	}
 	
 	void SetUpgrade( int index, int value )
@@ -1016,14 +1011,12 @@ public class DataManager : MonoBehaviour
 
 	int GetUpgrade( int index )
 	{
-		var upgrade = System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.LV_ATK + index]["saveValue"]);
-		return upgrade;
+		return System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.LV_ATK + index]["saveValue"]);
 	}
 	
 	int GetUserItemID()
 	{
-		var upgrade = System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.WEAPON]["saveValue"]);
-		return upgrade;
+		return System.Convert.ToInt32(GLManager.saveDataTableList[(int)E.NORMSAVE.WEAPON]["saveValue"]);
 	}
 
 	void SetUserItemID( int ID )
@@ -1034,8 +1027,7 @@ public class DataManager : MonoBehaviour
 	
 	int GetUserCostumeID()
 	{
-		var costumeid = System.Convert.ToInt32(GLManager.costumeDataTableList[(int)E.COSTUMESAVE.CURCOSTUMEID]["saveValue"]);
-		return costumeid;
+		return System.Convert.ToInt32(GLManager.costumeDataTableList[(int)E.COSTUMESAVE.CURCOSTUMEID]["saveValue"]);
 	}
 	
 	void SetUserCostumeID( int ID )
@@ -1058,16 +1050,13 @@ public class DataManager : MonoBehaviour
 	
 	public int GetUserAchieveProgress( E.ACHIEVEMANT index )
 	{
-		var achieveProgress = System.Convert.ToInt32(GLManager.achievemantTableList[(int)index]["saveValue"]);
-
-		return achieveProgress;
+		return System.Convert.ToInt32(GLManager.achievemantTableList[(int)index]["saveValue"]);
 	}
 	
 	public int GetUserAchieveProgress(int index)
 	{
 		try{
-			var achieveProgress = System.Convert.ToInt32(GLManager.achievemantTableList[index]["saveValue"]);
-			return achieveProgress;
+			return System.Convert.ToInt32(GLManager.achievemantTableList[index]["saveValue"]);
 		}
 		catch{
 			return 0;
@@ -1314,15 +1303,12 @@ public class DataManager : MonoBehaviour
 	{
 		get
 		{
-			int count = PlayerPrefs.GetInt("SpecialPopupCount", 0);
-			return count;
+			return PlayerPrefs.GetInt("SpecialPopupCount", 0);
 		}
 
 		set
 		{
-			int count = PlayerPrefs.GetInt("SpecialPopupCount", 0);
-			count = value;
-			PlayerPrefs.SetInt("SpecialPopupCount", count);
+			PlayerPrefs.SetInt("SpecialPopupCount", value);
 		}
 	}
 

@@ -297,9 +297,7 @@ public static class UtilFuncs
 				3 * (Mathf.Pow(t, 2)) * (startY - 2 * startControlY + endControlY) +
 					3 * t * (startControlY - startY) + startY;
 			
-			Vector2 item =  new Vector2(m_X, m_Y);
-			
-			result.Add(item);
+			result.Add(new Vector2(m_X, m_Y));
 		}
 		
 		
@@ -317,8 +315,7 @@ public static class UtilFuncs
 		Vector2 frameDistance = terminalPosition - initialPosition;
 		// Solves d = v*t + g*t*t/2 for v; a distance of (10, 0), gravity (0, -10) and t = 2 give v
 		// = (5, 10).
-		Vector2 velocity = (frameDistance / arrivalTime) - (0.5f * gravity * arrivalTime);
-		return velocity;
+		return (frameDistance / arrivalTime) - (0.5f * gravity * arrivalTime);
 	}
 	
 	/// <summary>
