@@ -69,11 +69,8 @@ public class AdColonyManager : MonoBehaviour
 
 	string[] GetZoneIds()
 	{
-		// This one-element array is replaced on the next line; the result always has exactly one
-		// id per entry of _zoneIds, in the same order.
-		string[] zoneIds = new string[]{ string.Empty };
-
-		zoneIds = new string[_zoneIds.Length];
+		// The result always has exactly one id per entry of _zoneIds, in the same order.
+		string[] zoneIds = new string[_zoneIds.Length];
 
 		for (int i=0; i<zoneIds.Length; i++) {
 			zoneIds [i] = _zoneIds [i].zoneId_AOS;

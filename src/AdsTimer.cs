@@ -258,7 +258,6 @@ public class AdsTimer : MonoBehaviour
     public int UserGetCoinAdsReward()
     {
         int temp = 0;
-        int reward = 0;
 
         // Sums the first upgrade price table once per level reached in attack, speed and defence,
         // indices 0 through each level inclusive.
@@ -271,8 +270,6 @@ public class AdsTimer : MonoBehaviour
 
         // Example: temp 100 gives sqrt 10 * 1.2 = 12, ceil 12, times 10 = 120 coins; rewards are
         // always multiples of 10.
-        reward = (int)Mathf.Ceil(Mathf.Sqrt(temp) * 12f / 10f) * 10;
-
-        return reward;
+        return (int)Mathf.Ceil(Mathf.Sqrt(temp) * 12f / 10f) * 10;
     }
 }

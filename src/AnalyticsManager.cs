@@ -14,8 +14,6 @@ public class AnalyticsManager  {
     /// </summary>
     public static void GameOver(string Stage,int Score,string WeaponName,int Coin)
     {
-        string name = "GameOver";
-
         Dictionary<string, object> datas = new Dictionary<string, object>();
         datas.Add("OverStage", Stage);
         datas.Add("OverScore", Score);
@@ -25,7 +23,7 @@ public class AnalyticsManager  {
         datas.Add("LevelDef", DataManager.Instance.PlayerDefLv);
         datas.Add("LevelSpd", DataManager.Instance.PlayerSpeedLv);
         datas.Add("TotalPlay", DataManager.Instance.GetUserAchieveProgress(E.ACHIEVEMANT.PLAYCOUNT));
-        Analytics.CustomEvent(name, datas);
+        Analytics.CustomEvent("GameOver", datas);
 
         // Ends the ad session after the game-over event is sent.
         AdUtils.finishSession ();
@@ -42,41 +40,33 @@ public class AnalyticsManager  {
         switch (type)
         {
             case E.STATSTYPE.ATK:
-                string name = "Upgrade";
-
                 Dictionary<string, object> datas = new Dictionary<string, object>();
                 datas.Add("UpgradeType", "Attack");
                 datas.Add("UpgradeLevel", DataManager.Instance.PlayerAtkLv);
-                Analytics.CustomEvent(name, datas);
+                Analytics.CustomEvent("Upgrade", datas);
                 break;
             case E.STATSTYPE.DEF:
-                string name2 = "Upgrade";
-
                 Dictionary<string, object> datas2 = new Dictionary<string, object>();
                 datas2.Add("UpgradeType", "Defence");
                 datas2.Add("UpgradeLevel", DataManager.Instance.PlayerDefLv);
-                Analytics.CustomEvent(name2, datas2);
+                Analytics.CustomEvent("Upgrade", datas2);
                 break;
             case E.STATSTYPE.SPD:
-                string name3 = "Upgrade";
-
                 Dictionary<string, object> datas3 = new Dictionary<string, object>();
                 datas3.Add("UpgradeType", "Speed");
                 datas3.Add("UpgradeLevel", DataManager.Instance.PlayerSpeedLv);
-                Analytics.CustomEvent(name3, datas3);
+                Analytics.CustomEvent("Upgrade", datas3);
                 break;
         }     
     }
    
     public static void WeaponBuy(string name)
     {
-        string names = "WeaponBuy";
-
         Dictionary<string, object> datas = new Dictionary<string, object>();
         datas.Add("WeaponName", LocalTextData.GetLocalText(name, "ko_KR"));
         // The GUNUNLOCK progress counter is reported as the current weapon count.
         datas.Add("CurrentWeaponCount", DataManager.Instance.GetUserAchieveProgress(E.ACHIEVEMANT.GUNUNLOCK));
-        Analytics.CustomEvent(names, datas);
+        Analytics.CustomEvent("WeaponBuy", datas);
     }
     #endregion
 }

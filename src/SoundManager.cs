@@ -159,9 +159,7 @@ public class SoundManager : BaseLoader
         if(request == null)
             yield break;
         yield return StartCoroutine(request);
-        // The clip created here is replaced by the loaded asset on the next line.
-        AudioClip loadClip = new AudioClip();
-        loadClip = request.GetAsset<AudioClip>();
+        AudioClip loadClip = request.GetAsset<AudioClip>();
 
         // Names whose first underscore-separated part is "SFX" go to effects and all others to
         // music; for example "SFX_Jump" is an effect. A duplicate name throws on Add.
