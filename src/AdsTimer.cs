@@ -134,20 +134,20 @@ public class AdsTimer : MonoBehaviour
 
     public void AwakeGetSleepTime()
     {
-        string current_date = PlayerPrefs.GetString("LastPlayTime", "NULL");
+        string lastPlayTime = PlayerPrefs.GetString("LastPlayTime", "NULL");
         // No saved time means a first run; the timer is not started in that case.
-        if (current_date == "NULL") return;
+        if (lastPlayTime == "NULL") return;
 
         //지난 시간에서 경과한 시간을 계산
-        long temp = System.Convert.ToInt64(PlayerPrefs.GetString("LastPlayTime"));
+        long lastPlayBinary = System.Convert.ToInt64(PlayerPrefs.GetString("LastPlayTime"));
         int elapsed = 0;
         // "0" marks a time already consumed, so elapsed stays zero and the saved minutes and
         // seconds are used as they are.
-        if (temp != 0)
+        if (lastPlayBinary != 0)
         {
-            System.DateTime oldDate = System.DateTime.Now;
-            System.DateTime newDate = System.DateTime.FromBinary(temp);
-            System.TimeSpan difference = oldDate.Subtract(newDate);
+            System.DateTime now = System.DateTime.Now;
+            System.DateTime lastPlayDate = System.DateTime.FromBinary(lastPlayBinary);
+            System.TimeSpan difference = now.Subtract(lastPlayDate);
             elapsed = (int)difference.TotalSeconds;
         }
 
@@ -182,19 +182,19 @@ public class AdsTimer : MonoBehaviour
     /// </summary>
     public void GetSleepTime()
     {
-        string current_date = PlayerPrefs.GetString("LastPlayTime", "NULL");
+        string lastPlayTime = PlayerPrefs.GetString("LastPlayTime", "NULL");
 
-        if (current_date == "NULL") return;
+        if (lastPlayTime == "NULL") return;
 
         //지난 시간에서 경과한 시간을 계산
-        long temp = System.Convert.ToInt64(PlayerPrefs.GetString("LastPlayTime"));
+        long lastPlayBinary = System.Convert.ToInt64(PlayerPrefs.GetString("LastPlayTime"));
         int elapsed = 0;
-        if (temp != 0)
+        if (lastPlayBinary != 0)
         {
-            System.DateTime oldDate = System.DateTime.Now;
-            System.DateTime newDate = System.DateTime.FromBinary(temp);
-            print("oldDate: " + newDate);
-            System.TimeSpan difference = oldDate.Subtract(newDate);
+            System.DateTime now = System.DateTime.Now;
+            System.DateTime lastPlayDate = System.DateTime.FromBinary(lastPlayBinary);
+            print("oldDate: " + lastPlayDate);
+            System.TimeSpan difference = now.Subtract(lastPlayDate);
             print("Difference: " + difference.TotalSeconds);
 
             elapsed = (int)difference.TotalSeconds;
@@ -257,19 +257,19 @@ public class AdsTimer : MonoBehaviour
 
     public int UserGetCoinAdsReward()
     {
-        int temp = 0;
+        int upgradePrice = 0;
 
         // Sums the first upgrade price table once per level reached in attack, speed and defence,
         // indices 0 through each level inclusive.
         for (int i = 0; i < DataManager.Instance._upgradePrice[0]._data.Count; i++)
         {
-            if (i <= DataManager.Instance.PlayerAtkLv) temp += DataManager.Instance._upgradePrice[0]._data[i];
-            if (i <= DataManager.Instance.PlayerSpeedLv) temp += DataManager.Instance._upgradePrice[0]._data[i];
-            if (i <= DataManager.Instance.PlayerDefLv) temp += DataManager.Instance._upgradePrice[0]._data[i];
+            if (i <= DataManager.Instance.PlayerAtkLv) upgradePrice += DataManager.Instance._upgradePrice[0]._data[i];
+            if (i <= DataManager.Instance.PlayerSpeedLv) upgradePrice += DataManager.Instance._upgradePrice[0]._data[i];
+            if (i <= DataManager.Instance.PlayerDefLv) upgradePrice += DataManager.Instance._upgradePrice[0]._data[i];
         }
 
-        // Example: temp 100 gives sqrt 10 * 1.2 = 12, ceil 12, times 10 = 120 coins; rewards are
+        // Example: upgradePrice 100 gives sqrt 10 * 1.2 = 12, ceil 12, times 10 = 120 coins; rewards are
         // always multiples of 10.
-        return (int)Mathf.Ceil(Mathf.Sqrt(temp) * 12f / 10f) * 10;
+        return (int)Mathf.Ceil(Mathf.Sqrt(upgradePrice) * 12f / 10f) * 10;
     }
 }
