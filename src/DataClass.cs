@@ -91,14 +91,14 @@ public class DataClass
 
     public static byte[] ToByteArray( DataClass bundle )
     {
-        BinaryFormatter b_formatter = new BinaryFormatter();
-        byte[] byileArray;
-        using (MemoryStream ws_stream = new MemoryStream())
+        BinaryFormatter formatter = new BinaryFormatter();
+        byte[] byteArray;
+        using (MemoryStream stream = new MemoryStream())
         {
-            b_formatter.Serialize(ws_stream, bundle);
-            byileArray = ws_stream.ToArray();
+            formatter.Serialize(stream, bundle);
+            byteArray = stream.ToArray();
         }
-        return byileArray;
+        return byteArray;
     }
 }
 
