@@ -36,7 +36,7 @@ public class LCNotification : MonoBehaviour {
         return true;
     }
     /// <summary>
-    /// Stub for the iPhone path. It cancels nothing and always returns false.
+    /// The iPhone path. It cancels nothing and always returns false.
     /// </summary>
     public static bool _AllLocalNotificationCancel() {                                                              // return: success
         return false;
