@@ -124,16 +124,16 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         // Texture index chosen from the wave. Waves cycle through 0 to 3 by wave % 4, and only the
         // wave equal to _stageSplit.Count - 1 uses index 4. For example, wave 6 uses 2 and wave 0
         // stays 0. Every texture array must therefore hold at least five entries.
-        int count = GameManager.Instance._gameWave;
-        if (count > 0)
+        int textureIndex = GameManager.Instance._gameWave;
+        if (textureIndex > 0)
         {
-            if (count != DataManager.Instance._stageSplit.Count - 1)
+            if (textureIndex != DataManager.Instance._stageSplit.Count - 1)
             {
-                count %= 4;
+                textureIndex %= 4;
             }
             else
             {
-                count = 4;
+                textureIndex = 4;
             }
         }
 
@@ -157,28 +157,28 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
             _preAttackNoticeParticle = _preAttackNoticeParticles[0];
             _attackNoticeParticle = _attackNoticeParticles[0];
 
-            var temp = _monsters[0].GetComponentsInChildren<SkinnedMeshRenderer>();
+            var skinnedMeshes = _monsters[0].GetComponentsInChildren<SkinnedMeshRenderer>();
             
-            for(int i=0; i<temp.Length; ++i)
+            for(int i=0; i<skinnedMeshes.Length; ++i)
             {
-                if( temp[i].name.Contains("Weapon") )
+                if( skinnedMeshes[i].name.Contains("Weapon") )
                 {
-                    temp[i].material.mainTexture = GameManager.Instance._monster1_weaponTex[count];
-                    _weaponRender.Add(temp[i]);
+                    skinnedMeshes[i].material.mainTexture = GameManager.Instance._monster1_weaponTex[textureIndex];
+                    _weaponRender.Add(skinnedMeshes[i]);
                 }
 
-                else if( temp[i].name.Contains("Monster"))
+                else if( skinnedMeshes[i].name.Contains("Monster"))
                 {
-                    _meshRenderer.Add(temp[i]);
-                    temp[i].material.mainTexture = GameManager.Instance._monster1Tex[count];
+                    _meshRenderer.Add(skinnedMeshes[i]);
+                    skinnedMeshes[i].material.mainTexture = GameManager.Instance._monster1Tex[textureIndex];
                 }
             }
 
-            var temp2 = _monsters[0].GetComponentsInChildren<MeshRenderer>();
+            var meshes = _monsters[0].GetComponentsInChildren<MeshRenderer>();
 
-            for (int i=0; i<temp2.Length; ++i)
+            for (int i=0; i<meshes.Length; ++i)
             {
-                _weaponMesh.Add(temp2[i]);
+                _weaponMesh.Add(meshes[i]);
             }
 		}
 		
@@ -199,23 +199,23 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
             _preAttackNoticeParticle = _preAttackNoticeParticles[1];
             _attackNoticeParticle = _attackNoticeParticles[1];
 
-            var temp = _monsters[1].GetComponentsInChildren<SkinnedMeshRenderer>();
+            var skinnedMeshes = _monsters[1].GetComponentsInChildren<SkinnedMeshRenderer>();
 
-            for (int i = 0; i < temp.Length; ++i)
+            for (int i = 0; i < skinnedMeshes.Length; ++i)
             {
-                if (temp[i].name.Contains("Monster"))
+                if (skinnedMeshes[i].name.Contains("Monster"))
                 {
-                    _meshRenderer.Add(temp[i]);
-                    temp[i].material.mainTexture = GameManager.Instance._monster2Tex[count];
+                    _meshRenderer.Add(skinnedMeshes[i]);
+                    skinnedMeshes[i].material.mainTexture = GameManager.Instance._monster2Tex[textureIndex];
                 }
             }
 
-            var temp2 = _monsters[1].GetComponentsInChildren<MeshRenderer>();
+            var meshes = _monsters[1].GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < temp2.Length; ++i)
+            for (int i = 0; i < meshes.Length; ++i)
             {
-                _weaponMesh.Add(temp2[i]);
-                _weaponRender.Add(temp2[i]);
+                _weaponMesh.Add(meshes[i]);
+                _weaponRender.Add(meshes[i]);
             }
         }
 		
@@ -236,26 +236,26 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
             _preAttackNoticeParticle = _preAttackNoticeParticles[2];
             _attackNoticeParticle = _attackNoticeParticles[2];
 
-            var temp = _monsters[2].GetComponentsInChildren<SkinnedMeshRenderer>();
+            var skinnedMeshes = _monsters[2].GetComponentsInChildren<SkinnedMeshRenderer>();
 
-            for (int i = 0; i < temp.Length; ++i)
+            for (int i = 0; i < skinnedMeshes.Length; ++i)
             {
-                if (temp[i].name.Contains("monster"))
+                if (skinnedMeshes[i].name.Contains("monster"))
                 {
-                    _meshRenderer.Add(temp[i]);
-                    temp[i].material.mainTexture = GameManager.Instance._monster3Tex[count];
+                    _meshRenderer.Add(skinnedMeshes[i]);
+                    skinnedMeshes[i].material.mainTexture = GameManager.Instance._monster3Tex[textureIndex];
                 }
             }
 
-            var temp2 = _monsters[2].GetComponentsInChildren<MeshRenderer>();
+            var meshes = _monsters[2].GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < temp2.Length; ++i)
+            for (int i = 0; i < meshes.Length; ++i)
             {
-                if (temp2[i].name.Contains("Weapon"))
+                if (meshes[i].name.Contains("Weapon"))
                 {
-                    temp2[i].material.mainTexture = GameManager.Instance._monster3_weaponTex[count];
-                    _weaponMesh.Add(temp2[i]);
-                    _weaponRender.Add(temp2[i]);
+                    meshes[i].material.mainTexture = GameManager.Instance._monster3_weaponTex[textureIndex];
+                    _weaponMesh.Add(meshes[i]);
+                    _weaponRender.Add(meshes[i]);
                 }
             }
         }
@@ -276,44 +276,44 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
             _preAttackNoticeParticle = _preAttackNoticeParticles[3];
             _attackNoticeParticle = _attackNoticeParticles[3];
 
-            var temp = _monsters[3].GetComponentsInChildren<SkinnedMeshRenderer>();
+            var skinnedMeshes = _monsters[3].GetComponentsInChildren<SkinnedMeshRenderer>();
 
-            for (int i = 0; i < temp.Length; ++i)
+            for (int i = 0; i < skinnedMeshes.Length; ++i)
             {
-                if (temp[i].name.Contains("Monster"))
+                if (skinnedMeshes[i].name.Contains("Monster"))
                 {
-                    temp[i].material.mainTexture = GameManager.Instance._monster4Tex[count];
-                    _meshRenderer.Add(temp[i]);
+                    skinnedMeshes[i].material.mainTexture = GameManager.Instance._monster4Tex[textureIndex];
+                    _meshRenderer.Add(skinnedMeshes[i]);
                 }
             }
 
-            var temp2 = _monsters[3].GetComponentsInChildren<MeshRenderer>();
+            var meshes = _monsters[3].GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < temp2.Length; ++i)
+            for (int i = 0; i < meshes.Length; ++i)
             {
-                if (temp2[i].name.Contains("Sword"))
+                if (meshes[i].name.Contains("Sword"))
                 {
-                    temp2[i].material.mainTexture = GameManager.Instance._monster4_weaponTex[count];
-                    _weaponMesh.Add(temp2[i]);
-                    _weaponRender.Add(temp2[i]);
+                    meshes[i].material.mainTexture = GameManager.Instance._monster4_weaponTex[textureIndex];
+                    _weaponMesh.Add(meshes[i]);
+                    _weaponRender.Add(meshes[i]);
                 }
-                else if (temp2[i].name.Contains("Shield"))
+                else if (meshes[i].name.Contains("Shield"))
                 {
-                    temp2[i].material.mainTexture = GameManager.Instance._monster4_shieldTex[count];
-                    _weaponMesh.Add(temp2[i]);
-                    _weaponRender.Add(temp2[i]);
+                    meshes[i].material.mainTexture = GameManager.Instance._monster4_shieldTex[textureIndex];
+                    _weaponMesh.Add(meshes[i]);
+                    _weaponRender.Add(meshes[i]);
                 }
             }
 
-            var temp3 = _monsters[3].GetComponentsInChildren<ParticleSystem>();
+            var particles = _monsters[3].GetComponentsInChildren<ParticleSystem>();
             // Selects the head aura whose object name carries the 1-based texture index, for
             // example fx_head_aura_3 for index 2.
-            var tempName = string.Format("fx_head_aura_{0}", count + 1);
-            for (int i = 0; i<temp3.Length; ++i)
+            var auraName = string.Format("fx_head_aura_{0}", textureIndex + 1);
+            for (int i = 0; i<particles.Length; ++i)
             {
-                if (temp3[i].gameObject.name.CompareTo(tempName) == 0)
+                if (particles[i].gameObject.name.CompareTo(auraName) == 0)
                 {
-                    _tankerHeadAura = temp3[i];
+                    _tankerHeadAura = particles[i];
                 }
             }
         }
@@ -332,19 +332,19 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
             _spine = _spines[4];
             _shadow = _shadows[4];
 
-            var temp = _monsters[4].GetComponentsInChildren<SkinnedMeshRenderer>();
+            var skinnedMeshes = _monsters[4].GetComponentsInChildren<SkinnedMeshRenderer>();
 
-            for (int i = 0; i < temp.Length; ++i)
+            for (int i = 0; i < skinnedMeshes.Length; ++i)
             {
-                _meshRenderer.Add(temp[i]);
+                _meshRenderer.Add(skinnedMeshes[i]);
             }
 
-            var temp2 = _monsters[4].GetComponentsInChildren<MeshRenderer>();
+            var meshes = _monsters[4].GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < temp2.Length; ++i)
+            for (int i = 0; i < meshes.Length; ++i)
             {
-                _weaponMesh.Add(temp2[i]);
-                _weaponRender.Add(temp2[i]);
+                _weaponMesh.Add(meshes[i]);
+                _weaponRender.Add(meshes[i]);
             }
         }
 
@@ -359,11 +359,11 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
 			_hpSlider = _hpbars[5].gameObject.GetComponent<EnemyHP>();
             _hpSlider._amount = 1.0f;
 
-            var temp = _monsters[5].GetComponentsInChildren<SkinnedMeshRenderer>();
+            var skinnedMeshes = _monsters[5].GetComponentsInChildren<SkinnedMeshRenderer>();
 
-            for (int i = 0; i < temp.Length; ++i)
+            for (int i = 0; i < skinnedMeshes.Length; ++i)
             {
-                _meshRenderer.Add(temp[i]);
+                _meshRenderer.Add(skinnedMeshes[i]);
             }
 
             _animatorIndex = enemyData._animatorIndex;
@@ -487,7 +487,7 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         float stateTime;
         float wait_time;
         float min_wait_time;
-        float second_wait;
+        float max_wait_time;
 
         while(_live)
         {
@@ -567,9 +567,9 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
                     // Non-attack steps wait a random time in [_stateTime - range, _stateTime +
                     // range]. For example, 2.0 ± 0.5 gives 1.5 to 2.5 seconds.
                     min_wait_time = _aiSeqData[_aiState]._stateTime - _aiSeqData[_aiState]._stateTime_range;
-                    second_wait = _aiSeqData[_aiState]._stateTime + _aiSeqData[_aiState]._stateTime_range;
+                    max_wait_time = _aiSeqData[_aiState]._stateTime + _aiSeqData[_aiState]._stateTime_range;
 
-                    wait_time = UnityEngine.Random.Range(min_wait_time, second_wait);
+                    wait_time = UnityEngine.Random.Range(min_wait_time, max_wait_time);
 
                     yield return new WaitForSeconds(wait_time);
                 }
@@ -616,7 +616,7 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         // example, moving from x = 10.0 to the first lane at -12.5 is a gap of 22.5, giving 0.5 *
         // 22.5 / 12 = 0.9375 seconds. A zero gap gives 0, so the fraction below becomes infinite
         // or NaN on the first frame.
-        float totalDistance = 0.5f * (Mathf.Abs(moveTo.x - transform.localPosition.x) / 12.0f);
+        float travelTime = 0.5f * (Mathf.Abs(moveTo.x - transform.localPosition.x) / 12.0f);
         float startTime = Time.time;
         float journeyFraction;
         float startMove = transform.localPosition.x;
@@ -629,7 +629,7 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
             currentTime = Time.time;
             // Elapsed time over travel time. It passes 1.0 at arrival, and Lerp clamps the
             // position to the target from then on.
-            journeyFraction = (currentTime - startTime) / totalDistance;
+            journeyFraction = (currentTime - startTime) / travelTime;
             _isMoving = true;
 
             moving = Mathf.Lerp(startMove, moveTo.x, journeyFraction);
@@ -717,8 +717,8 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         {
             if (_weaponMesh[i].gameObject.name.CompareTo("Weapon") == 0)
             {
-                Transform tempTr = _weaponMesh[i].GetComponent<Transform>();
-                GameObject fireball = Instantiate(GameManager.Instance._mobSkillFireball, tempTr.position, Quaternion.identity) as GameObject;
+                Transform weaponTr = _weaponMesh[i].GetComponent<Transform>();
+                GameObject fireball = Instantiate(GameManager.Instance._mobSkillFireball, weaponTr.position, Quaternion.identity) as GameObject;
 
                 FireballAttack fireballAttack = fireball.GetComponent<FireballAttack>();
                 fireballAttack._attack = _attack;
@@ -745,10 +745,10 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
 
     public void MonsterSkill2()
     {
-        var tempPos = _cloudEffect.gameObject.transform.position;
+        var cloudPos = _cloudEffect.gameObject.transform.position;
 
         // The meteor spawns 2 units left of the cloud, at the cloud's height.
-        var fireballPos = new Vector3((tempPos.x - 2.0f), _cloudEffect.gameObject.transform.position.y, _cloudEffect.gameObject.transform.position.z);
+        var fireballPos = new Vector3((cloudPos.x - 2.0f), _cloudEffect.gameObject.transform.position.y, _cloudEffect.gameObject.transform.position.z);
         GameObject skillMeteo = Instantiate(GameManager.Instance._mobSkillMeteo, fireballPos, Quaternion.identity) as GameObject;
         FireballAttack fireballAttack = skillMeteo.GetComponent<FireballAttack>();
         fireballAttack._attack = _attack;
@@ -808,8 +808,8 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         {
             if(_weaponMesh[i].gameObject.name.CompareTo("Weapon") == 0)
             {
-                Transform tempTr = _weaponMesh[i].GetComponent<Transform>();
-                GameObject fireball = Instantiate(GameManager.Instance._mobSkillFireball, tempTr.position, Quaternion.identity) as GameObject;
+                Transform weaponTr = _weaponMesh[i].GetComponent<Transform>();
+                GameObject fireball = Instantiate(GameManager.Instance._mobSkillFireball, weaponTr.position, Quaternion.identity) as GameObject;
                 FireballAttack fireballAttack = fireball.GetComponent<FireballAttack>();
                 fireballAttack._attack = _attack;
                 fireballAttack.Gogo(0.1f);
@@ -1140,9 +1140,9 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         PlayerStateChange(E.UNITSTATE.DEAD);
 
         // The integer Random.Range excludes the maximum, so the gold is _minGold to _maxGold - 1.
-        int random = UnityEngine.Random.Range(_minGold, _maxGold);
+        int gold = UnityEngine.Random.Range(_minGold, _maxGold);
 
-        GameManager.Instance.CoinDrain(transform.position, random);
+        GameManager.Instance.CoinDrain(transform.position, gold);
 
         GameManager.Instance.SoulDrain(transform.position, cpValue, true);    //death reward cp
         GameManager.Instance.SoulDrain(transform.position, cpValue, true);
@@ -1173,28 +1173,28 @@ public class CBaseEmemy : CBaseUnit, IBaseEnemy {
         float DeadTime = 0.5f;
         float startTime = Time.time;
         float journeyRatio;
-        float startAlpha;
-        float moveAlpha;
+        float brightness;
+        float alpha;
 
         while (true)
         {
             journeyRatio = (Time.time - startTime) / DeadTime;
-            startAlpha = Mathf.Lerp(1.0f, 0.0f, journeyRatio);
-            moveAlpha = Mathf.Lerp(1.0f, 0.5f, journeyRatio);
+            brightness = Mathf.Lerp(1.0f, 0.0f, journeyRatio);
+            alpha = Mathf.Lerp(1.0f, 0.5f, journeyRatio);
 
             for (int i = 0; i < _meshRenderer.Count; ++i)
             {
-                _meshRenderer[i].material.SetColor("_TintColor", new Color(startAlpha, startAlpha, startAlpha, moveAlpha));
+                _meshRenderer[i].material.SetColor("_TintColor", new Color(brightness, brightness, brightness, alpha));
             }
             if(_weaponRender.Count > 0)
             {
                 for (int i=0; i<_weaponRender.Count; ++i)
                 {
-                    _weaponRender[i].material.SetColor("_TintColor", new Color(startAlpha, startAlpha, startAlpha, moveAlpha));
+                    _weaponRender[i].material.SetColor("_TintColor", new Color(brightness, brightness, brightness, alpha));
                 }
             }
 
-            if (startAlpha <= 0)
+            if (brightness <= 0)
             {
                 StartCoroutine("WalkOut", 1.0f);
                 yield break;
