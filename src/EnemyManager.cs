@@ -196,46 +196,46 @@ public class EnemyManager : MonoBehaviour {
   private EnemyData GetEnemyInfo(int stage)
   {
     
-    List<StagePoolData> temp;
-    temp = _dataManager._stageData[stage]._stagePoolData;
+    List<StagePoolData> pool;
+    pool = _dataManager._stageData[stage]._stagePoolData;
 
     EnemyData _enemyInfo = new EnemyData();
-    float tempLow = 0;
+    float bandLow = 0;
     // The upper bound is clamped to 1 further down, so ratios summing past 1 shrink the later
     // bands.
-    float tempHigh = temp[0]._ratio;
-    float tempRandom = Random.Range(0f, 1f);
+    float bandHigh = pool[0]._ratio;
+    float roll = Random.Range(0f, 1f);
 
 
 
-    for (int loop= 0;loop<temp.Count;loop++)
+    for (int loop= 0;loop<pool.Count;loop++)
     {
-      if (tempLow <= tempRandom && tempHigh > tempRandom)
+      if (bandLow <= roll && bandHigh > roll)
       {
         // Writes _killCP into the shared _enemyData entry, so the value stays for later lookups of
         // the same key.
-        _enemyInfo = _dataManager._enemyData[temp[loop]._key];
-        _enemyInfo._killCP = temp[loop]._killCP;
+        _enemyInfo = _dataManager._enemyData[pool[loop]._key];
+        _enemyInfo._killCP = pool[loop]._killCP;
         break;
       }
       else
       {
-        if(loop+1 == temp.Count)
+        if(loop+1 == pool.Count)
         {
-          tempLow += temp[loop]._ratio;
+          bandLow += pool[loop]._ratio;
         }
-        if (loop + 1 < temp.Count)
+        if (loop + 1 < pool.Count)
         {
-          tempHigh += temp[loop + 1]._ratio;
+          bandHigh += pool[loop + 1]._ratio;
         }
-        if(tempHigh > 1)
+        if(bandHigh > 1)
         {
-          tempHigh = 1;
+          bandHigh = 1;
         }
-        if (loop == temp.Count-1)
+        if (loop == pool.Count-1)
         {
-          _enemyInfo = _dataManager._enemyData[temp[loop]._key];
-          _enemyInfo._killCP = temp[loop]._killCP;
+          _enemyInfo = _dataManager._enemyData[pool[loop]._key];
+          _enemyInfo._killCP = pool[loop]._killCP;
           break;
         }
       }
@@ -426,12 +426,12 @@ public class EnemyManager : MonoBehaviour {
   {
     if (anim == null)
     { yield break; }
-    float temp = anim.speed;
+    float speed = anim.speed;
     anim.speed = 0;
 
     yield return new WaitForSeconds(0.2f);
 
-    anim.speed = temp;
+    anim.speed = speed;
   }
 
   //튜토리얼 전용

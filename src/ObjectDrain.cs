@@ -36,13 +36,13 @@ public class ObjectDrain : MonoBehaviour {
 		// The curve bends through this random point, biased to the right (-1 to 2.5).
 		Vector2 randomVec = new Vector2(_startPos.x + Random.Range(-1f, 2.5f), _startPos.y + Random.Range(-2f, 2f));
 
-		List<Vector2> enemyMoveList;
-		UtilFuncs.calcBezier (_startPos, _endPos, randomVec, randomVec, 90f, out enemyMoveList);
+		List<Vector2> bezier;
+		UtilFuncs.calcBezier (_startPos, _endPos, randomVec, randomVec, 90f, out bezier);
 
 		_moveList = new List<Vector2> ();		
 		// Keeping every third sample triples the speed along the curve.
-		for (int i = 0; i < enemyMoveList.Count; i+=3) {
-			_moveList.Add (enemyMoveList [i]);
+		for (int i = 0; i < bezier.Count; i+=3) {
+			_moveList.Add (bezier [i]);
 		}
 
 		gameObject.SetActive(true);
