@@ -445,7 +445,7 @@ public class GameManager : MonoBehaviour
 		// Kills are split evenly over 13 steps, and the remainder is added after. For 135 kills,
 		// each step adds 10 (130 total) and the loop below adds the last 5. Under 13 kills, every
 		// kill goes through the loop below.
-		int skip_time = killCount/13;
+		int kills_per_step = killCount/13;
 		_shotEffect = true;	
 		
 		StartCoroutine("BigShot");
@@ -453,7 +453,7 @@ public class GameManager : MonoBehaviour
 		SoundManager.Instance.PlaySFXSound("SFX_skip_after");
 		
 		for (int i = 0; i < 13; ++i) {
-			for (int j = 0; j < skip_time; ++j) {
+			for (int j = 0; j < kills_per_step; ++j) {
 				_gameScore++;
 				CheckGameStage();
 				_enemyManager._summonCount++;
@@ -717,9 +717,9 @@ public class GameManager : MonoBehaviour
 			if(_currentCoin == 0)
 				return false;
 						
-			int questAdRate = UnityEngine.Random.Range (0, 100);
+			int adRoll = UnityEngine.Random.Range (0, 100);
 			
-			if(DataManager.Instance._gameSettings._adRateGoldDouble > questAdRate)
+			if(DataManager.Instance._gameSettings._adRateGoldDouble > adRoll)
 			{
 				CallbackDelegate YesResponse = delegate (object value) {
 					TalbeMex.SocialManager.Instance.LeaderboardProgress(GameScore);
@@ -1360,13 +1360,13 @@ public class GameManager : MonoBehaviour
 		float sSize = 3.6f;
 		float eSize = 1.5f;
 
-		float timeMult = 0.01f;
+		float duration = 0.01f;
 		
 		// The appear intro takes 0.15 seconds and frames 1 unit left of the boss. The death zoom
 		// takes 0.01 seconds and hides the HUD itself.
 		if(isAppear) {
 			ePosX = pos.x - 1.0f;
-			timeMult = 0.15f;
+			duration = 0.15f;
 			if(GetStageTheme() == 1) {
 				for(int i = 0; i < _boss2EFrogffect.Length; ++i) {
 					_boss2EFrogffect[i].SetActive(false);
@@ -1375,7 +1375,7 @@ public class GameManager : MonoBehaviour
 		} else UIOff();
 
 		while(true) {
-			t = (Time.time - startTime)/ timeMult / 1.0f;
+			t = (Time.time - startTime)/ duration / 1.0f;
 
 			cam_posX = Mathf.Lerp(sPosX, ePosX, t);
 			cam_posY = Mathf.Lerp(sPosY, ePosY, t);
@@ -1453,17 +1453,17 @@ public class GameManager : MonoBehaviour
 		float sSize = 1.5f;
 		float eSize = 3.6f;
 
-		float timeMult = 0.01f;
+		float duration = 0.01f;
 
 		if(isAppear) {
 			sPosX = pos.x - 1.0f;
 			_bossBg.gameObject.SetActive(false);
-			timeMult = 0.15f;
+			duration = 0.15f;
 			
 		}
 
 		while(true) {
-			t = (Time.time - startTime)/timeMult;
+			t = (Time.time - startTime)/duration;
 
 			cam_posX = Mathf.Lerp(sPosX, 0.0f, t);
 			cam_posY = Mathf.Lerp(sPosY, ePosY, t);
@@ -1512,17 +1512,17 @@ public class GameManager : MonoBehaviour
 		float sSize = 2.2f;
 		float eSize = 3.6f;
 
-		float timeMult = 0.01f;
+		float duration = 0.01f;
 
 		if(isAppear) {
 			sPosX = pos.x - 1.0f;
 			_bossBg.gameObject.SetActive(false);
-			timeMult = 0.15f;
+			duration = 0.15f;
 			
 		}
 
 		while(true) {
-			t = (Time.time - startTime)/timeMult;
+			t = (Time.time - startTime)/duration;
 
 			cam_posX = Mathf.Lerp(sPosX, 0.0f, t);
 			cam_posY = Mathf.Lerp(sPosY, ePosY, t);
@@ -1567,11 +1567,11 @@ public class GameManager : MonoBehaviour
 		float sSize = 3.6f;
 		float eSize = 2.2f;
 
-		float timeMult = 0.01f;
+		float duration = 0.01f;
 		
 		if(isAppear) {
 			ePosX = pos.x - 1.0f;
-			timeMult = 0.15f;
+			duration = 0.15f;
 			if(GetStageTheme() == 1) {
 				for(int i = 0; i < _boss2EFrogffect.Length; ++i) {
 					_boss2EFrogffect[i].SetActive(false);
@@ -1580,7 +1580,7 @@ public class GameManager : MonoBehaviour
 		} else UIOff();
 
 		while(true) {
-			t = (Time.time - startTime)/ timeMult / 1.0f;
+			t = (Time.time - startTime)/ duration / 1.0f;
 
 			cam_posX = Mathf.Lerp(sPosX, ePosX, t);
 			cam_posY = Mathf.Lerp(sPosY, ePosY, t);
