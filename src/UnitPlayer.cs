@@ -253,18 +253,18 @@ public class UnitPlayer : CBaseUnit
             }
         }
 
-        MeshRenderer[] meshrendere = _animator.gameObject.GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] meshRenderers = _animator.gameObject.GetComponentsInChildren<MeshRenderer>();
         // The gun meshes are told apart by material name; the last match wins for the skill
         // weapon.
-        for (int i = 0; i < meshrendere.Length; i++)
+        for (int i = 0; i < meshRenderers.Length; i++)
         {
-            if (meshrendere[i].material.name.Contains("gun_large_01"))
+            if (meshRenderers[i].material.name.Contains("gun_large_01"))
             {
-                _skillWeaponMeshRenderer = meshrendere[i];
+                _skillWeaponMeshRenderer = meshRenderers[i];
             }
-            else if (meshrendere[i].material.name.Contains("shopImg_wep_basic"))
+            else if (meshRenderers[i].material.name.Contains("shopImg_wep_basic"))
             {
-                _normalWeaponMeshRenderer.Add(meshrendere[i]);
+                _normalWeaponMeshRenderer.Add(meshRenderers[i]);
             }
         }
 
@@ -986,7 +986,7 @@ public class UnitPlayer : CBaseUnit
     /// </summary>
     IEnumerator SetTimeScaleNormal()
     {
-        float max = 0.3f;
+        float duration = 0.3f;
         float start = Time.time;
 
         GameManager.Instance.CameraShake();
@@ -995,7 +995,7 @@ public class UnitPlayer : CBaseUnit
         {
             if (GameManager.Instance._gameState != GAMESTATE.PAUSED)
             {
-                float rate = (Time.time - start) / max;
+                float rate = (Time.time - start) / duration;
 
                 Time.timeScale = Mathf.Lerp(0.2f, 1.0f, rate);
                 if (Time.timeScale >= 1)
@@ -1012,7 +1012,7 @@ public class UnitPlayer : CBaseUnit
     /// </summary>
     IEnumerator DamagedEffect()
     {
-        float max = 0.3f;
+        float duration = 0.3f;
         float start = Time.time;
 
         _damagedEffect.gameObject.SetActive(true);
@@ -1020,7 +1020,7 @@ public class UnitPlayer : CBaseUnit
 
         while (true)
         {
-            float rate = (Time.time - start) / max;
+            float rate = (Time.time - start) / duration;
             float setAlpha = Mathf.Lerp(0f, 1f, rate);
 
             for (int i = 0; i < _playerBodyMeshRenderers.Count; i++)
