@@ -668,7 +668,6 @@ public class UnitPlayer : CBaseUnit
 
     public void EventSkipGunEffet()
     {
-        float maxDelay = 0;
         for (int i = 0; i < _skipGunEffect.Length; i++)
         {
             _skipGunEffect[i].Play();
@@ -685,7 +684,6 @@ public class UnitPlayer : CBaseUnit
         {
             GameManager.Instance.SetTutorialOff(0);
         }
-        float maxDelay = 0;
         if (arm.CompareTo("left") == 0)
         {
             if (_isCritical)
