@@ -13,7 +13,7 @@ public class SkillGaugeController : MonoBehaviour
 	{
 		for (int i = 0; i < count; ++i)
 		{
-			GameObject cell = Instantiate(_gaugeTemplate.gameObject) as GameObject;
+			GameObject cell = Instantiate(_gaugeTemplate.gameObject);
 			cell.transform.SetParent(transform, false);
 			cell.transform.localPosition = new Vector3(_cellSpace * i, 0, 0);
 			cell.SetActive(true);
