@@ -33,49 +33,49 @@ public class FireballAttack : MonoBehaviour {
 		{
 			// Uses localPosition against a world target, so the gap matches the plain fireball
 			// branch only when the parent sits at the world origin.
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 		else if(_isBigEnergyBeam)
 		{
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 		else if(_isEnergyBeam)
 		{
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 		else if(_isDarkball)
 		{
 			SoundManager.Instance.PlaySFXSound("SFX_fireball_fire");		//fireball
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 		else if(_isDeathScythe)
 		{
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 		else if(_isWindKnife)
 		{
 			SoundManager.Instance.PlaySFXSound("SFX_windball");		//windball
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 		else if(_isMeteo)
 		{
 			SoundManager.Instance.PlaySFXSound("SFX_meteor_drop");		//mateoball
-			float absDis = gameObject.transform.localPosition.x - _endPos.x;
+			float gapX = gameObject.transform.localPosition.x - _endPos.x;
 			// Meteor alone moves in local space toward the world-space end point.
-			StartCoroutine(UtilFuncs.GameObjectMoveToLocal(gameObject, _endPos, time * absDis, callback));
+			StartCoroutine(UtilFuncs.GameObjectMoveToLocal(gameObject, _endPos, time * gapX, callback));
 		}
 		else
 		{
 			SoundManager.Instance.PlaySFXSound("SFX_fireball_fire");		//fireball
 			// Only this branch measures the gap in world space.
-			float absDis = gameObject.transform.position.x - _endPos.x;
-			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * absDis, callback));
+			float gapX = gameObject.transform.position.x - _endPos.x;
+			StartCoroutine(UtilFuncs.GameObjectMoveTo(gameObject, _endPos, time * gapX, callback));
 		}
 	}
 
