@@ -323,7 +323,7 @@ public class AchievemantController : MonoBehaviour
 		case REWARDTYPE.GOLD:
 			DataManager.Instance._coin += data._reward;
 			TrackingManager.TrackGoldGain(data._reward, TrackingManager.GoldGainType.Achievement);
-			PopupManager.Instance.ActiveTostPopUp(string.Format(LocalTextData.GetLocalText("TEXT_GET_GOLD", DataManager.Instance._languageKey), data._reward), (Sprite)null);
+			PopupManager.Instance.ActiveTostPopUp(string.Format(LocalTextData.GetLocalText("TEXT_GET_GOLD", DataManager.Instance._languageKey), data._reward), null);
 			break;
 		case REWARDTYPE.COIN:
 			DataManager.Instance._aCoin += data._reward;

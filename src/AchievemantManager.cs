@@ -422,7 +422,7 @@ public class AchievemantManager : MonoBehaviour
             var time = (int)diff.TotalSeconds;
             // Absolute value, so a clock set backwards still counts as elapsed time instead of
             // giving a negative number.
-            _runTime = (int)Mathf.Abs(time);
+            _runTime = Mathf.Abs(time);
 
             if (_runTime < 86400)
             {
@@ -457,7 +457,7 @@ public class AchievemantManager : MonoBehaviour
 
                 TimeSpan diff = DateTime.Now - stored;
                 var time = (int)diff.TotalSeconds;
-                _runTime = (int)Mathf.Abs(time);
+                _runTime = Mathf.Abs(time);
                 leftTime = 86400 - _runTime;
             }
         }

@@ -193,7 +193,7 @@ public class GameResultManager : MonoBehaviour
 			RectTransform rect = _bestSign.GetComponent<RectTransform>();
 			// For bests of 100 or less, the sign sits at the same 6.64 units per point that
 			// ScoreUpdate uses for the player, so the kick fires where they meet.
-			rect.localPosition = new Vector2(rect.localPosition.x + ((float)(_bestScore - 1) * 6.64f), rect.localPosition.y);
+			rect.localPosition = new Vector2(rect.localPosition.x + ((_bestScore - 1) * 6.64f), rect.localPosition.y);
 		}
 
 		PlayerPrefs.SetInt("PlayCountForReview", playCountForReview + 1);
@@ -282,7 +282,7 @@ public class GameResultManager : MonoBehaviour
 
 			// player 위치 이동
 			else if (mapMove == false)
-				_playerObj.localPosition = new Vector2(orignalPos + ((float)(playerScore - 1) * 6.64f), _playerObj.localPosition.y);
+				_playerObj.localPosition = new Vector2(orignalPos + ((playerScore - 1) * 6.64f), _playerObj.localPosition.y);
 
 			if (playerScore > _bestScore && _bestSign.activeSelf == true && _playBestScore == false)
 			{
@@ -331,7 +331,7 @@ public class GameResultManager : MonoBehaviour
 			// The road scrolls left 6.64 units per point, measured from the score where the
 			// current road segment starts (100 plus 50 per wrap). Example: at 130 with no wraps
 			// the offset is (130-100-1)*-6.64 = -192.56 from mapOrginPos.
-			_miniRoadMoveFirst.localPosition = new Vector2(mapOrginPos + ((float)(playerScore - (mapForMoveCount + mapToFiftyCount * checkNextMap) - 1) * -6.64f), _miniRoadMoveFirst.localPosition.y);
+			_miniRoadMoveFirst.localPosition = new Vector2(mapOrginPos + ((playerScore - (mapForMoveCount + mapToFiftyCount * checkNextMap) - 1) * -6.64f), _miniRoadMoveFirst.localPosition.y);
 
 			if (playerScore > _bestScore && _bestSign.activeSelf == true && _playBestScore == false)
 			{
@@ -422,8 +422,8 @@ public class GameResultManager : MonoBehaviour
 			// The skip tier is the score divided by 25, capped by _stageJumpMax divided by 25. The
 			// popup only appears when the tier goes above the stored one, so each tier is offered
 			// once.
-			int stageSkipDrasticallyCount = (int)(stageNo / 25);
-			int canSkip = (int)(DataManager.Instance._gameSettings._stageJumpMax / 25);
+			int stageSkipDrasticallyCount = stageNo / 25;
+			int canSkip = DataManager.Instance._gameSettings._stageJumpMax / 25;
 			stageSkipDrasticallyCount = Mathf.Min (stageSkipDrasticallyCount, canSkip);
 			int tmp = PlayerPrefs.GetInt ("CanSkipOrder",0);
 			if (stageSkipDrasticallyCount > tmp) 
