@@ -76,10 +76,9 @@ public class AchievemantManager : MonoBehaviour
             _achieve = new List<List<AchievemantData>>();
             _dailyAchieve = new List<AchievemantData>();
             
-            // Sized 13; this must be at least E.ACHIEVEMANT._END, or indexing by achievement type
-            // overflows.
-            _value = new int[13];
-            _achieveProgress = new int[13];
+            // One slot per achievement type, as indexing by type needs.
+            _value = new int[(int)E.ACHIEVEMANT._END];
+            _achieveProgress = new int[(int)E.ACHIEVEMANT._END];
             // Five daily slots, matching the Daily0..Daily4 PlayerPrefs keys.
             _dailyValue = new int[5];
 

@@ -588,17 +588,17 @@ public class UIManager : MonoBehaviour
     public void TutorialBtnBlockOn(int value)
     {
         //value - 1 : attack, 2: shield, 4: skill
-        if ((value & 1) == 1)
+        if ((value & ETUTOBLOCK_ATTACK) == ETUTOBLOCK_ATTACK)
             _tutorialAttackBtnBlock.sortingLayerName = "TopUI";
         else
             _tutorialAttackBtnBlock.sortingLayerName = "UI";
 
-        if ((value & 2) == 2)
+        if ((value & ETUTOBLOCK_SHIELD) == ETUTOBLOCK_SHIELD)
             _tutorialShieldBtnBlock.sortingLayerName = "TopUI";
         else
             _tutorialShieldBtnBlock.sortingLayerName = "UI";
 
-        if ((value & 4) == 4)
+        if ((value & ETUTOBLOCK_SKILL) == ETUTOBLOCK_SKILL)
             _tutorialSkillBtnBlock.sortingLayerName = "TopUI";
         else
             _tutorialSkillBtnBlock.sortingLayerName = "UI";
@@ -689,7 +689,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public IEnumerator TutorialWait()
     {
-        TutorialBtnBlockOn(7);
+        TutorialBtnBlockOn(ETUTOBLOCK_ALL);
         yield return new WaitForSeconds(3f);
         _tutorialOKEffect.SetActive(false);
     }
@@ -772,7 +772,7 @@ public class UIManager : MonoBehaviour
         _attackBtnCanvas.sortingLayerName = "UI";
         btn.enabled = true;
         // All buttons stay blocked for 1 s before only skill (3 leaves bit 4 clear) is opened.
-        TutorialBtnBlockOn(7);
+        TutorialBtnBlockOn(ETUTOBLOCK_ALL);
         yield return new WaitForSeconds(1f);
         TutorialBtnBlockOn(3);
 
@@ -786,7 +786,7 @@ public class UIManager : MonoBehaviour
 
     public void TutorialSkillEventOff()
     {
-        TutorialBtnBlockOn(7);
+        TutorialBtnBlockOn(ETUTOBLOCK_ALL);
         _tutorialBG.SetActive(false);
         _skillBtnCanvas.sortingLayerName = "UI";
         _skillBulletCanvas.sortingLayerName = "UI";
