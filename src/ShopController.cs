@@ -105,8 +105,8 @@ public class ShopController : MonoBehaviour {
     float _DefC;
 
     string ATK;
-    string SPD;
     string DEF;
+    string SPD;
     string CRI;
 
     private void OnEnable()
@@ -122,12 +122,12 @@ public class ShopController : MonoBehaviour {
         _upgradeCostumeText.text = LocalTextData.GetLocalText("TEXT_COSTUME", DataManager.Instance._languageKey);
 
         ATK =  LocalTextData.GetLocalText("TEXT_STAT_ATK", DataManager.Instance._languageKey);
-        SPD = LocalTextData.GetLocalText("TEXT_STAT_DEF", DataManager.Instance._languageKey) ;
-        DEF = LocalTextData.GetLocalText("TEXT_STAT_SPD", DataManager.Instance._languageKey);
+        DEF = LocalTextData.GetLocalText("TEXT_STAT_DEF", DataManager.Instance._languageKey) ;
+        SPD = LocalTextData.GetLocalText("TEXT_STAT_SPD", DataManager.Instance._languageKey);
         CRI = LocalTextData.GetLocalText("TEXT_STAT_CRT", DataManager.Instance._languageKey);
         _atkText.text = ATK;
-        _defText.text = SPD;
-        _spdText.text = DEF;
+        _defText.text = DEF;
+        _spdText.text = SPD;
         _criText.text = CRI;
         SetWeapon();
         SetCostume();
@@ -405,7 +405,7 @@ public class ShopController : MonoBehaviour {
     {
         PopupManager.Instance.ExistBackKeyDelegate -= ShowAngelShop;
         SetAciveDoubleFalse();
-        PopupManager.Instance._angelShopPopUp.InitPopup(string.Empty, string.Empty, cvt, cvs);
+        PopupManager.Instance._angelShopPopUp.InitPopup(string.Empty, string.Empty, OnAngelShopCancel, cvs);
         PopupManager.Instance._angelShopPopUp.gameObject.SetActive(true);
         PopupManager.Instance._currentActivePopUp.Add(PopupManager.Instance._angelShopPopUp.gameObject);
     }
@@ -639,7 +639,7 @@ public class ShopController : MonoBehaviour {
         }
     }
        
-    void cvt(object value)
+    void OnAngelShopCancel(object value)
     {
         if (PopupManager.Instance._exitAngelShopPopUp.gameObject.activeInHierarchy)
             return;

@@ -117,7 +117,7 @@ public class UpgradeStats : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        SetSpecialWeapon();
+        LoadLevels();
 
         if ( _newSkillRutine == null)
         {
@@ -409,7 +409,7 @@ public class UpgradeStats : MonoBehaviour
     /// Refreshes the unlock levels and the current level from DataManager each time the row is
     /// enabled.
     /// </summary>
-    void SetSpecialWeapon()
+    void LoadLevels()
     {
         if ( string.Compare( this.name, "UpgradeAtk" ) == 0 )
         {
