@@ -425,8 +425,8 @@ public class GameResultManager : MonoBehaviour
 			int stageSkipDrasticallyCount = stageNo / 25;
 			int canSkip = DataManager.Instance._gameSettings._stageJumpMax / 25;
 			stageSkipDrasticallyCount = Mathf.Min (stageSkipDrasticallyCount, canSkip);
-			int tmp = PlayerPrefs.GetInt ("CanSkipOrder",0);
-			if (stageSkipDrasticallyCount > tmp) 
+			int shownSkipOrder = PlayerPrefs.GetInt ("CanSkipOrder",0);
+			if (stageSkipDrasticallyCount > shownSkipOrder) 
 			{
 				PlayerPrefs.SetInt ("CanSkipOrder", stageSkipDrasticallyCount);
 

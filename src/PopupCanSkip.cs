@@ -17,9 +17,9 @@ public class PopupCanSkip : PopupForm
 	public override void InitPopup(string strTitle, string strDesc, CallbackDelegate cancel, CallbackDelegate callback = null, CallbackDelegate callback2 = null)
 	{
 		_title.text = LocalTextData.GetLocalText(strTitle,DataManager.Instance._languageKey);
-		int resetorder = PlayerPrefs.GetInt("CanSkipOrder", 0);
+		int skipOrder = PlayerPrefs.GetInt("CanSkipOrder", 0);
 		// Each stored skip counts as 25 percent, so an order of 3 shows 75.
-		_desc.text = string.Format(LocalTextData.GetLocalText(strDesc,DataManager.Instance._languageKey), resetorder*25);	// 스킵할때 마다 gold증가량은 25%씩
+		_desc.text = string.Format(LocalTextData.GetLocalText(strDesc,DataManager.Instance._languageKey), skipOrder*25);	// 스킵할때 마다 gold증가량은 25%씩
 		// Only the cancel label is set here.
 		_cancelBtnText.text = LocalTextData.GetLocalText("TEXT_CONFIRM_CAPS", DataManager.Instance._languageKey);
 		_cancel = cancel;
