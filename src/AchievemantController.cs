@@ -279,7 +279,7 @@ public class AchievemantController : MonoBehaviour
 	/// </summary>
 	public void SetDailyArchievemant()
 	{
-		int num = 0;
+		int claimedCount = 0;
 		for (int i = 0; i < AchievemantManager.Instance._dailyAchieve.Count; i++)
 		{
 			if (PlayerPrefs.GetInt(string.Format("Daily{0}Reward", i), 0) == 1)
@@ -298,11 +298,11 @@ public class AchievemantController : MonoBehaviour
 			{
 				this._achieveDailyRewardList[i].gameObject.SetActive(false);
 				this._achieveDailyList[i].gameObject.SetActive(false);
-				num++;
+				claimedCount++;
 			}
 		}
 		// Shows the all-done banner once five or more daily slots have been claimed.
-		if (num >= 5)
+		if (claimedCount >= 5)
 		{
 			this._clearAchieve.SetActive(true);
 		}

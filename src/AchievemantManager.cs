@@ -350,7 +350,7 @@ public class AchievemantManager : MonoBehaviour
     {
         leftTime = 86400 - _runTime;
 
-        int[] num = new int[5];
+        int[] picked = new int[5];
         _dailyAchieve.Clear();
         int count = 0;
         // Rejection sampling for five distinct indices. It never ends if _dailyAchieveData has
@@ -358,21 +358,21 @@ public class AchievemantManager : MonoBehaviour
         while (count < 5)
         {
             
-            bool overTime = false;
+            bool alreadyPicked = false;
 
-            int at = UnityEngine.Random.Range(0, DataManager.Instance._dailyAchieveData.Count);
+            int pick = UnityEngine.Random.Range(0, DataManager.Instance._dailyAchieveData.Count);
 
             for (int i = 0; i < count; i++)
             {
-                if (at == num[i])
+                if (pick == picked[i])
                 {
-                    overTime = true;
+                    alreadyPicked = true;
                 }
             }
 
-            if (!overTime)
+            if (!alreadyPicked)
             {
-                num[count] = at;
+                picked[count] = pick;
             }
             else
             {
@@ -386,7 +386,7 @@ public class AchievemantManager : MonoBehaviour
         // fresh.
         for (int i = 0; i < 5; i++)
         {
-            PlayerPrefs.SetInt(string.Format("Daily{0}", i), num[i]);
+            PlayerPrefs.SetInt(string.Format("Daily{0}", i), picked[i]);
             PlayerPrefs.SetInt(string.Format("Daily{0}Value", i), 0);
             PlayerPrefs.SetInt(string.Format("Daily{0}Reward", i), 0);
         }
