@@ -351,10 +351,9 @@ public class AchievemantController : MonoBehaviour
 
 	public void OnTypeChanged(ACHIEVETYPE value)
 	{
-		ACHIEVETYPE achieveType = value;
-		if (achieveType != ACHIEVETYPE.NORMAL)
+		if (value != ACHIEVETYPE.NORMAL)
 		{
-			if (achieveType == ACHIEVETYPE.DAILY)
+			if (value == ACHIEVETYPE.DAILY)
 			{
 				this._normalAchieve.SetActive(false);
 				this._dailyAchieve.SetActive(true);

@@ -209,8 +209,7 @@ public class AchievemantManager : MonoBehaviour
         // handles that entry separately.
         for (int i = 0; i < DataManager.Instance._achieveData.Count-1; i++)
         {
-            AchievemantData temp = new AchievemantData();
-            temp = DataManager.Instance._achieveData[i];
+            AchievemantData temp = DataManager.Instance._achieveData[i];
 
             if (DataManager.Instance.GetAchieveSuccess(i))
             {

@@ -648,7 +648,6 @@ public class GameResultManager : MonoBehaviour
 	{
 		SoundManager.Instance.PlaySFXSound("SFX_sell");
 		int upgradePrice = 0;
-		int resultCoin = 0;
 
 		// An entry is added once for each stat whose level is at or above its index, so entries
 		// 0..level count for each of the three stats.
@@ -666,9 +665,7 @@ public class GameResultManager : MonoBehaviour
 		}
 		// The reward is the square root of the summed upgrade prices, times 1.2, rounded up to a
 		// multiple of 10. Example: a sum of 100 gives ceil(10*1.2)*10 = 120.
-		resultCoin = (int)Mathf.Ceil(Mathf.Sqrt(upgradePrice) * 12f / 10f) * 10;
-
-		return resultCoin;
+		return (int)Mathf.Ceil(Mathf.Sqrt(upgradePrice) * 12f / 10f) * 10;
 	}
 
 	public void OnEveryplay()

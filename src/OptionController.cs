@@ -97,10 +97,9 @@ public class OptionController : MonoBehaviour {
 		else
 			_sfxSprite.sprite = _sfxVolumeOn;
 
-		float mult = 1.0f;
-		SoundManager.Instance._SFX_Source.volume = value * mult; 
+		SoundManager.Instance._SFX_Source.volume = value; 
 		// The SFX slider also drives the BGMSFX source.
-		SoundManager.Instance._BGMSFX_Source.volume = value * mult; 
+		SoundManager.Instance._BGMSFX_Source.volume = value; 
 		DataManager.Instance.SFXVolume = value;
 	}
 

@@ -274,8 +274,7 @@ public class ShopController : MonoBehaviour {
     //Current Stats 갱신
     public void CalculateAll()
     {
-        PassiveEffect passive = new PassiveEffect();
-        passive = PassiveManager.Instance.GetPassiveData();
+        PassiveEffect passive = PassiveManager.Instance.GetPassiveData();
 
         _totalAtk = (DataManager.Instance._playerData._attack + DataManager.Instance.PlayerAtkLv * DataManager.Instance._upgradeData[0]._data._increaseAmount + _currentWeapon._data._damage) * (1 + passive._totalDmgUp);
         _totalDef = (DataManager.Instance._playerData._defence + DataManager.Instance.PlayerDefLv * DataManager.Instance._upgradeData[2]._data._increaseAmount) * (1 + passive._totalDefUp);

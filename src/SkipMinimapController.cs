@@ -163,11 +163,9 @@ public class SkipMinimapController : MonoBehaviour {
 
 				// 버튼 이벤트 입력
 				EventTrigger eventTrigger = _skipGradeButtons[i].GetComponent<EventTrigger>();
-				UnityAction<int> action_e = this.OnPointDownStage;
-				AddEventTrigger(eventTrigger, EventTriggerType.PointerDown, action_e, order);
+				AddEventTrigger(eventTrigger, EventTriggerType.PointerDown, OnPointDownStage, order);
 
-				UnityAction<int> action_e1 = this.OnPointUpStage;
-				AddEventTrigger(eventTrigger, EventTriggerType.PointerUp, action_e1, order);
+				AddEventTrigger(eventTrigger, EventTriggerType.PointerUp, OnPointUpStage, order);
 			}
 			else {
 				Text text = _skipGradeButtons[i].GetComponentInChildren<Text>();

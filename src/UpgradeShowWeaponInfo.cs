@@ -69,8 +69,7 @@ public class UpgradeShowWeaponInfo : MonoBehaviour
     {
         _alpha.alpha = 1f;
         _CloseButton.SetActive(true);
-        Vector3 tempV3 = item.gameObject.transform.localPosition;
-        SetWeaponVector(item,tempV3);
+        SetWeaponVector(item, item.gameObject.transform.localPosition);
         _itemDesc.text = item._itemDesc;
         // Damage suffix is a fixed string, not localized like the skill text.
         _itemDMG.text = item._itemDamage.ToString() + " 伤害";

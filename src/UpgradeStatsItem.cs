@@ -80,8 +80,7 @@ public class UpgradeStatsItem : MonoBehaviour
             _obj.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
             _obj.transform.localPosition = new Vector3(0, 0, 0);
             _obj.transform.SetParent(_sprite.gameObject.transform, false);
-            Animator t = _obj.GetComponent<Animator>();
-            _iconlights.Add(_passive._index, t);
+            _iconlights.Add(_passive._index, _obj.GetComponent<Animator>());
         }
         if (_passive._index == 8)
         {
