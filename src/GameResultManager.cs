@@ -252,9 +252,7 @@ public class GameResultManager : MonoBehaviour
 		int playerScore = 0;
 		int originBestScore = _bestScore;
 		float orignalPos = _playerObj.localPosition.x;
-		float mapOrginPos = _miniRoadMoveFirst.localPosition.x;
 		bool mapMove = false;
-		int mapToTenthCount = 0;
 		while (true)
 		{
 			float perc = (Time.time - currentLerpTime) / lerpTime;
@@ -313,7 +311,6 @@ public class GameResultManager : MonoBehaviour
 		int playerScore = 0;
 		int originBestScore = _bestScore;
 		float mapOrginPos = _miniRoadMoveFirst.localPosition.x;
-		float lastScorePos = 0;
 		int checkNextMap = 50;
 		int mapToFiftyCount = 0;
 		int mapForMoveCount = 100;
